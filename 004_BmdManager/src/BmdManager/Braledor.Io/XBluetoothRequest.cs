@@ -1,0 +1,11 @@
+namespace Braledor.Io
+{
+    public enum BluetoothRequest
+    {
+        RequestCheckDevice = 0,
+        RequestScanDevice,
+        RequestConnectDevice,
+        RequestBypassState,
+        RequestInitialize        
+    }
+}

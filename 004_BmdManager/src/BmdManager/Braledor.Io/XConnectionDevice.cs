@@ -1,0 +1,9 @@
+namespace Braledor.Io
+{
+    public enum ConnectionDevice
+    {
+        USBSerial = 0,
+        BluetoothInternal,
+        BluetoothExternal
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braledor.Io
+{
+    public enum ConnectionMode
+    {
+        DataTransmitReceive = 0,
+        BluetoothATCommandReady
+    }
+}

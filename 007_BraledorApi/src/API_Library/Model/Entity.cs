@@ -1,0 +1,10 @@
+namespace Braledor.Api.Model
+{
+    public class Entity
+    {
+        /// <summary>
+        /// 측정일
+        /// </summary>
+        public string STDDATE { get; set; }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity.ModelConfiguration;
+
+namespace Braledor.Api.Model
+{
+    // 腰臀比
+    public class WaistHipRatio : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public int ControlValue { get; set; }
+        public int Grade { get; set; }
+        public int Level { get; set; }
+        public int Type { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+    }
+
+    // 腰臀比
+    public class WaistHipRatioTypeConfiguration : EntityTypeConfiguration<WaistHipRatio>
+    {
+        public WaistHipRatioTypeConfiguration()
+        {
+            ToTable("AWHR");
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.Value).HasColumnName("Value").HasPrecision(4, 3);            
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+        }
+    }
+}

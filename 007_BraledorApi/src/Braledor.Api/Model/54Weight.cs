@@ -1,0 +1,40 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity.ModelConfiguration;
+
+namespace Braledor.Api.Model
+{   
+    public class Weight : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public decimal ControlValue { get; set; }
+        public decimal WeightRecommend { get; set; }
+        public int Grade { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+        public decimal CLOTHWEIGHT { get; set; }
+    }
+
+    // 体重
+    public class WeightTypeConfiguration : EntityTypeConfiguration<Weight>
+    {
+        public WeightTypeConfiguration()
+        {
+            ToTable("AWGT");
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.Value).HasColumnName("Value").HasPrecision(4, 3);
+            Property(e => e.ControlValue).HasColumnName("ControlValue").HasPrecision(4, 3);
+            Property(e => e.WeightRecommend).HasColumnName("WeightRecommend").HasPrecision(4, 3);            
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.CLOTHWEIGHT).HasColumnName("CLOTHWEIGHT").HasPrecision(4, 3);
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity.ModelConfiguration;
+
+namespace Braledor.Api.Model
+{
+    public class IntraCellularFluid : Entity
+    {
+        public long    Id                   { get; set; }
+        public decimal Value                { get; set; }
+        public int ControlValue { get; set; }
+        public int Grade { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+        public decimal ArmLeftValue { get; set; }
+        public decimal ArmRightValue { get; set; }
+        public decimal LegLeftValue { get; set; }
+        public decimal LegRightValue { get; set; }
+        public decimal TrunkValue { get; set; }
+    }
+
+    public class IntraCellularFluidTypeConfiguration : EntityTypeConfiguration<IntraCellularFluid>
+    {
+        public IntraCellularFluidTypeConfiguration()
+        {
+            ToTable("AICF");
+
+            // PK
+            this.HasKey(e => e.Id);
+            this.Property(e => e.Id)
+               .HasColumnName("Id")
+               .HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+
+            this.Property(e => e.Value)
+                .HasColumnName("Value")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.BoundaryMin)
+                .HasColumnName("BoundaryMin")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.BoundaryMax)
+                .HasColumnName("BoundaryMax")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.BoundaryLow)
+                .HasColumnName("BoundaryLow")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.BoundaryTop)
+                .HasColumnName("BoundaryTop")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.BoundaryStandard)
+                .HasColumnName("BoundaryStandard")
+                .HasPrecision(4, 3);
+            this.Property(e => e.ArmLeftValue)
+                .HasColumnName("ArmLeftValue")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.ArmRightValue)
+                .HasColumnName("ArmRightValue")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.LegLeftValue)
+                .HasColumnName("LegLeftValue")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.LegRightValue)
+                .HasColumnName("LegRightValue")
+                .HasPrecision(4, 3);
+
+            this.Property(e => e.TrunkValue)
+                .HasColumnName("TrunkValue")
+                .HasPrecision(4, 3);
+        }
+    }
+}

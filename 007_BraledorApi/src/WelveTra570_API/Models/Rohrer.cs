@@ -1,0 +1,39 @@
+namespace Braledor.Api.Model
+{
+    using System.ComponentModel.DataAnnotations.Schema;
+    using System.Data.Entity.ModelConfiguration;
+
+    //
+    // 로러계수
+    //
+    public class Rohrer : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public decimal TopMaxLimit { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+    }
+
+    public class RohrerTypeConfiguration : EntityTypeConfiguration<Rohrer>
+    {
+        public RohrerTypeConfiguration()
+        {
+            ToTable("ARHR");
+
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.Value).HasColumnName("Value").HasPrecision(4, 3);
+            Property(e => e.TopMaxLimit).HasColumnName("TopMaxLimit").HasPrecision(4, 3);
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+
+        }
+    }
+}

@@ -1,0 +1,37 @@
+namespace Braledor.Api.Model
+{
+    using System.ComponentModel.DataAnnotations.Schema;
+    using System.Data.Entity.ModelConfiguration;
+
+    //
+    // 체수분 / 제지방량
+    //
+    public class TotalBodyWaterLeanBodyMass : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+    }
+
+    public class TotalBodyWaterLeanBodyMassTypeConfiguration : EntityTypeConfiguration<TotalBodyWaterLeanBodyMass>
+    {
+        public TotalBodyWaterLeanBodyMassTypeConfiguration()
+        {
+            ToTable("ATLBM");
+
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.Value).HasColumnName("Value").HasPrecision(4, 3);
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+
+        }
+    }
+}
