@@ -1372,5 +1372,2874 @@ namespace Braledor.Manager.Properties {
                 return ResourceManager.GetString("Cancel", resourceCulture);
             }
         }
+        
+        public static string ChangeYourDiet {
+            get {
+                return ResourceManager.GetString("ChangeYourDiet", resourceCulture);
+            }
+        }
+        
+        public static string ChildGrowthDescriptionNth {
+            get {
+                return ResourceManager.GetString("ChildGrowthDescriptionNth", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentile3rd {
+            get {
+                return ResourceManager.GetString("ChildPercentile3rd", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileDescription_CN {
+            get {
+                return ResourceManager.GetString("ChildPercentileDescription_CN", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_CN {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_CN", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_CZ {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_CZ", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_DE {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_DE", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_DK {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_DK", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_FI {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_FI", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_FR {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_FR", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_IT {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_IT", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_KR {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_KR", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_NO {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_NO", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_PL {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_PL", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_RU {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_RU", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_SA {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_SA", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_SE {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_SE", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_TR {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_TR", resourceCulture);
+            }
+        }
+        
+        public static string ChildPercentileNUnit_VN {
+            get {
+                return ResourceManager.GetString("ChildPercentileNUnit_VN", resourceCulture);
+            }
+        }
+        
+        public static string Chinese {
+            get {
+                return ResourceManager.GetString("Chinese", resourceCulture);
+            }
+        }
+        
+        public static string Close {
+            get {
+                return ResourceManager.GetString("Close", resourceCulture);
+            }
+        }
+        
+        public static string Cm {
+            get {
+                return ResourceManager.GetString("Cm", resourceCulture);
+            }
+        }
+        
+        public static string Common {
+            get {
+                return ResourceManager.GetString("Common", resourceCulture);
+            }
+        }
+        
+        public static string Connection {
+            get {
+                return ResourceManager.GetString("Connection", resourceCulture);
+            }
+        }
+        
+        public static string ConnectionError {
+            get {
+                return ResourceManager.GetString("ConnectionError", resourceCulture);
+            }
+        }
+        
+        public static string Czech {
+            get {
+                return ResourceManager.GetString("Czech", resourceCulture);
+            }
+        }
+        
+        public static string DataExport {
+            get {
+                return ResourceManager.GetString("DataExport", resourceCulture);
+            }
+        }
+        
+        public static string DataExporting {
+            get {
+                return ResourceManager.GetString("DataExporting", resourceCulture);
+            }
+        }
+        
+        public static string DataManagement {
+            get {
+                return ResourceManager.GetString("DataManagement", resourceCulture);
+            }
+        }
+        
+        public static string DataSaveFailed {
+            get {
+                return ResourceManager.GetString("DataSaveFailed", resourceCulture);
+            }
+        }
+        
+        public static string Delete {
+            get {
+                return ResourceManager.GetString("Delete", resourceCulture);
+            }
+        }
+        
+        public static string Denmark {
+            get {
+                return ResourceManager.GetString("Denmark", resourceCulture);
+            }
+        }
+        
+        public static string DeviceConnection {
+            get {
+                return ResourceManager.GetString("DeviceConnection", resourceCulture);
+            }
+        }
+        
+        public static string EdemaDescription {
+            get {
+                return ResourceManager.GetString("EdemaDescription", resourceCulture);
+            }
+        }
+        
+        public static string EmailBody {
+            get {
+                return ResourceManager.GetString("EmailBody", resourceCulture);
+            }
+        }
+        
+        public static string EmailClientNotLaunch {
+            get {
+                return ResourceManager.GetString("EmailClientNotLaunch", resourceCulture);
+            }
+        }
+        
+        public static string EmailSubject {
+            get {
+                return ResourceManager.GetString("EmailSubject", resourceCulture);
+            }
+        }
+        
+        public static string English {
+            get {
+                return ResourceManager.GetString("English", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageDataBackupFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageDataBackupFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageDataImportFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageDataImportFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageDataRestoreFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageDataRestoreFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageDuplicateMemberId {
+            get {
+                return ResourceManager.GetString("ErrorMessageDuplicateMemberId", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageEGymFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageEGymFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageErrorSerialNumber {
+            get {
+                return ResourceManager.GetString("ErrorMessageErrorSerialNumber", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageFileUsedFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageFileUsedFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageFileUsing {
+            get {
+                return ResourceManager.GetString("ErrorMessageFileUsing", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageIncorrectAccountIdOrPassword {
+            get {
+                return ResourceManager.GetString("ErrorMessageIncorrectAccountIdOrPassword", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageIncorrectMemberAge {
+            get {
+                return ResourceManager.GetString("ErrorMessageIncorrectMemberAge", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageInvalidDicomAlphabetError {
+            get {
+                return ResourceManager.GetString("ErrorMessageInvalidDicomAlphabetError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageInvalidDicomAlphabetNumberError {
+            get {
+                return ResourceManager.GetString("ErrorMessageInvalidDicomAlphabetNumberError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageInvalidDicomNumberError {
+            get {
+                return ResourceManager.GetString("ErrorMessageInvalidDicomNumberError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageInvalidSerialNumberError {
+            get {
+                return ResourceManager.GetString("ErrorMessageInvalidSerialNumberError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageJapanFoodNotEmptyName {
+            get {
+                return ResourceManager.GetString("ErrorMessageJapanFoodNotEmptyName", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageJapanFoodNumberError {
+            get {
+                return ResourceManager.GetString("ErrorMessageJapanFoodNumberError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageMemberHeightNotDecimal {
+            get {
+                return ResourceManager.GetString("ErrorMessageMemberHeightNotDecimal", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageMemberHeightNotDecimalFt {
+            get {
+                return ResourceManager.GetString("ErrorMessageMemberHeightNotDecimalFt", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageMemberIdInputError {
+            get {
+                return ResourceManager.GetString("ErrorMessageMemberIdInputError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageMemberValidationRange {
+            get {
+                return ResourceManager.GetString("ErrorMessageMemberValidationRange", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageMemberWeightNotDecimal {
+            get {
+                return ResourceManager.GetString("ErrorMessageMemberWeightNotDecimal", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyCenterId {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyCenterId", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyCenterPassword {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyCenterPassword", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyIPNumber {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyIPNumber", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyMemberHeight {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyMemberHeight", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyMemberId {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyMemberId", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptyPhoneNumber {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptyPhoneNumber", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageNotEmptySerialNumber {
+            get {
+                return ResourceManager.GetString("ErrorMessageNotEmptySerialNumber", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageOldResultSheetFailed {
+            get {
+                return ResourceManager.GetString("ErrorMessageOldResultSheetFailed", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessagePasswordNotSame {
+            get {
+                return ResourceManager.GetString("ErrorMessagePasswordNotSame", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessagePasswordNotValid {
+            get {
+                return ResourceManager.GetString("ErrorMessagePasswordNotValid", resourceCulture);
+            }
+        }
+        
+        public static string ErrorMessageSearchFileNotFound {
+            get {
+                return ResourceManager.GetString("ErrorMessageSearchFileNotFound", resourceCulture);
+            }
+        }
+        
+        public static string ExcelExportHeader {
+            get {
+                return ResourceManager.GetString("ExcelExportHeader", resourceCulture);
+            }
+        }
+        
+        public static string ExcelExportHeaderJapan {
+            get {
+                return ResourceManager.GetString("ExcelExportHeaderJapan", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_BottomComment1 {
+            get {
+                return ResourceManager.GetString("EXERCISE_BottomComment1", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_BottomComment2 {
+            get {
+                return ResourceManager.GetString("EXERCISE_BottomComment2", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FemaleLess {
+            get {
+                return ResourceManager.GetString("EXERCISE_FemaleLess", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FemaleOptimal {
+            get {
+                return ResourceManager.GetString("EXERCISE_FemaleOptimal", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FemaleOver {
+            get {
+                return ResourceManager.GetString("EXERCISE_FemaleOver", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FifthDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_FifthDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FirstDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_FirstDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_FourthDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_FourthDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_HelperTitle {
+            get {
+                return ResourceManager.GetString("EXERCISE_HelperTitle", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_MaleLess {
+            get {
+                return ResourceManager.GetString("EXERCISE_MaleLess", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_MaleOptimal {
+            get {
+                return ResourceManager.GetString("EXERCISE_MaleOptimal", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_MaleOver {
+            get {
+                return ResourceManager.GetString("EXERCISE_MaleOver", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_Maximum_Heart {
+            get {
+                return ResourceManager.GetString("EXERCISE_Maximum_Heart", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment1 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment1", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment2 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment2", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment3 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment3", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment4 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment4", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment5 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment5", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_PopupComment6 {
+            get {
+                return ResourceManager.GetString("EXERCISE_PopupComment6", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_Prescription_Calorie {
+            get {
+                return ResourceManager.GetString("EXERCISE_Prescription_Calorie", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_SecondDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_SecondDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_SeventhDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_SeventhDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_SixthDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_SixthDay", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_Target_Heart {
+            get {
+                return ResourceManager.GetString("EXERCISE_Target_Heart", resourceCulture);
+            }
+        }
+        
+        public static string EXERCISE_ThirdDay {
+            get {
+                return ResourceManager.GetString("EXERCISE_ThirdDay", resourceCulture);
+            }
+        }
+        
+        public static string ExtracellularWater {
+            get {
+                return ResourceManager.GetString("ExtracellularWater", resourceCulture);
+            }
+        }
+        
+        public static string ExtraCellularWaterRate {
+            get {
+                return ResourceManager.GetString("ExtraCellularWaterRate", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String1 {
+            get {
+                return ResourceManager.GetString("FatType12String1", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String10 {
+            get {
+                return ResourceManager.GetString("FatType12String10", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String11 {
+            get {
+                return ResourceManager.GetString("FatType12String11", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String12 {
+            get {
+                return ResourceManager.GetString("FatType12String12", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String13 {
+            get {
+                return ResourceManager.GetString("FatType12String13", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String13_Smart {
+            get {
+                return ResourceManager.GetString("FatType12String13_Smart", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String14 {
+            get {
+                return ResourceManager.GetString("FatType12String14", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String15 {
+            get {
+                return ResourceManager.GetString("FatType12String15", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String16 {
+            get {
+                return ResourceManager.GetString("FatType12String16", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String17 {
+            get {
+                return ResourceManager.GetString("FatType12String17", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String18 {
+            get {
+                return ResourceManager.GetString("FatType12String18", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String19 {
+            get {
+                return ResourceManager.GetString("FatType12String19", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String2 {
+            get {
+                return ResourceManager.GetString("FatType12String2", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String20 {
+            get {
+                return ResourceManager.GetString("FatType12String20", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String3 {
+            get {
+                return ResourceManager.GetString("FatType12String3", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String4 {
+            get {
+                return ResourceManager.GetString("FatType12String4", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String5 {
+            get {
+                return ResourceManager.GetString("FatType12String5", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String6 {
+            get {
+                return ResourceManager.GetString("FatType12String6", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String7 {
+            get {
+                return ResourceManager.GetString("FatType12String7", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String8 {
+            get {
+                return ResourceManager.GetString("FatType12String8", resourceCulture);
+            }
+        }
+        
+        public static string FatType12String9 {
+            get {
+                return ResourceManager.GetString("FatType12String9", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String1 {
+            get {
+                return ResourceManager.GetString("FatType2String1", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String2 {
+            get {
+                return ResourceManager.GetString("FatType2String2", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String3 {
+            get {
+                return ResourceManager.GetString("FatType2String3", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String4 {
+            get {
+                return ResourceManager.GetString("FatType2String4", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String5 {
+            get {
+                return ResourceManager.GetString("FatType2String5", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String6 {
+            get {
+                return ResourceManager.GetString("FatType2String6", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String7 {
+            get {
+                return ResourceManager.GetString("FatType2String7", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String8 {
+            get {
+                return ResourceManager.GetString("FatType2String8", resourceCulture);
+            }
+        }
+        
+        public static string FatType2String9 {
+            get {
+                return ResourceManager.GetString("FatType2String9", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String1 {
+            get {
+                return ResourceManager.GetString("FatType3String1", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String10 {
+            get {
+                return ResourceManager.GetString("FatType3String10", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String11 {
+            get {
+                return ResourceManager.GetString("FatType3String11", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String12 {
+            get {
+                return ResourceManager.GetString("FatType3String12", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String13 {
+            get {
+                return ResourceManager.GetString("FatType3String13", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String14 {
+            get {
+                return ResourceManager.GetString("FatType3String14", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String15 {
+            get {
+                return ResourceManager.GetString("FatType3String15", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String16 {
+            get {
+                return ResourceManager.GetString("FatType3String16", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String17 {
+            get {
+                return ResourceManager.GetString("FatType3String17", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String18 {
+            get {
+                return ResourceManager.GetString("FatType3String18", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String19 {
+            get {
+                return ResourceManager.GetString("FatType3String19", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String2 {
+            get {
+                return ResourceManager.GetString("FatType3String2", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String20 {
+            get {
+                return ResourceManager.GetString("FatType3String20", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String3 {
+            get {
+                return ResourceManager.GetString("FatType3String3", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String4 {
+            get {
+                return ResourceManager.GetString("FatType3String4", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String5 {
+            get {
+                return ResourceManager.GetString("FatType3String5", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String6 {
+            get {
+                return ResourceManager.GetString("FatType3String6", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String7 {
+            get {
+                return ResourceManager.GetString("FatType3String7", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String8 {
+            get {
+                return ResourceManager.GetString("FatType3String8", resourceCulture);
+            }
+        }
+        
+        public static string FatType3String9 {
+            get {
+                return ResourceManager.GetString("FatType3String9", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String1 {
+            get {
+                return ResourceManager.GetString("FatType4String1", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String10 {
+            get {
+                return ResourceManager.GetString("FatType4String10", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String2 {
+            get {
+                return ResourceManager.GetString("FatType4String2", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String3 {
+            get {
+                return ResourceManager.GetString("FatType4String3", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String4 {
+            get {
+                return ResourceManager.GetString("FatType4String4", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String5 {
+            get {
+                return ResourceManager.GetString("FatType4String5", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String6 {
+            get {
+                return ResourceManager.GetString("FatType4String6", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String7 {
+            get {
+                return ResourceManager.GetString("FatType4String7", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String8 {
+            get {
+                return ResourceManager.GetString("FatType4String8", resourceCulture);
+            }
+        }
+        
+        public static string FatType4String9 {
+            get {
+                return ResourceManager.GetString("FatType4String9", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment1 {
+            get {
+                return ResourceManager.GetString("FatTypeComment1", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment10 {
+            get {
+                return ResourceManager.GetString("FatTypeComment10", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment11 {
+            get {
+                return ResourceManager.GetString("FatTypeComment11", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment12 {
+            get {
+                return ResourceManager.GetString("FatTypeComment12", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment13 {
+            get {
+                return ResourceManager.GetString("FatTypeComment13", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment14 {
+            get {
+                return ResourceManager.GetString("FatTypeComment14", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment15 {
+            get {
+                return ResourceManager.GetString("FatTypeComment15", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment16 {
+            get {
+                return ResourceManager.GetString("FatTypeComment16", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment17 {
+            get {
+                return ResourceManager.GetString("FatTypeComment17", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment18 {
+            get {
+                return ResourceManager.GetString("FatTypeComment18", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment19 {
+            get {
+                return ResourceManager.GetString("FatTypeComment19", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment2 {
+            get {
+                return ResourceManager.GetString("FatTypeComment2", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment20 {
+            get {
+                return ResourceManager.GetString("FatTypeComment20", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment3 {
+            get {
+                return ResourceManager.GetString("FatTypeComment3", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment4 {
+            get {
+                return ResourceManager.GetString("FatTypeComment4", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment5 {
+            get {
+                return ResourceManager.GetString("FatTypeComment5", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment6 {
+            get {
+                return ResourceManager.GetString("FatTypeComment6", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment7 {
+            get {
+                return ResourceManager.GetString("FatTypeComment7", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment8 {
+            get {
+                return ResourceManager.GetString("FatTypeComment8", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeComment9 {
+            get {
+                return ResourceManager.GetString("FatTypeComment9", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString1 {
+            get {
+                return ResourceManager.GetString("FatTypeString1", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString10 {
+            get {
+                return ResourceManager.GetString("FatTypeString10", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString11 {
+            get {
+                return ResourceManager.GetString("FatTypeString11", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString12 {
+            get {
+                return ResourceManager.GetString("FatTypeString12", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString13 {
+            get {
+                return ResourceManager.GetString("FatTypeString13", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString13_Smart {
+            get {
+                return ResourceManager.GetString("FatTypeString13_Smart", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString14 {
+            get {
+                return ResourceManager.GetString("FatTypeString14", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString15 {
+            get {
+                return ResourceManager.GetString("FatTypeString15", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString16 {
+            get {
+                return ResourceManager.GetString("FatTypeString16", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString17 {
+            get {
+                return ResourceManager.GetString("FatTypeString17", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString18 {
+            get {
+                return ResourceManager.GetString("FatTypeString18", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString19 {
+            get {
+                return ResourceManager.GetString("FatTypeString19", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString2 {
+            get {
+                return ResourceManager.GetString("FatTypeString2", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString20 {
+            get {
+                return ResourceManager.GetString("FatTypeString20", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_01 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_01", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_01Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_01Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_02 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_02", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_02Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_02Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_03 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_03", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_03Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_03Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_04 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_04", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_04Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_04Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_05 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_05", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_05Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_05Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_06 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_06", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_06Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_06Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_07 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_07", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_07Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_07Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_08 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_08", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_08Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_08Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_09 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_09", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_09Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_09Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_10 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_10", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_10Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_10Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_11 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_11", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_11Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_11Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_12 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_12", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_12Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_12Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_13 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_13", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_13Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_13Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_14 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_14", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_14Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_14Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_15 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_15", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_15Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_15Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_16 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_16", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_16Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_16Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_17 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_17", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_17Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_17Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_18 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_18", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_18Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_18Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_19 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_19", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_19Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_19Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_20 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_20", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_20Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_20Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_21 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_21", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_21Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_21Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_22 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_22", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_22Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_22Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_23 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_23", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_23Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_23Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_24 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_24", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_24Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_24Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_25 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_25", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_25Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_25Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_26 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_26", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_26Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_26Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_27 {
+            get {
+                return ResourceManager.GetString("FatTypeString27_27", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString27_27Comment {
+            get {
+                return ResourceManager.GetString("FatTypeString27_27Comment", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString3 {
+            get {
+                return ResourceManager.GetString("FatTypeString3", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString4 {
+            get {
+                return ResourceManager.GetString("FatTypeString4", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString5 {
+            get {
+                return ResourceManager.GetString("FatTypeString5", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString6 {
+            get {
+                return ResourceManager.GetString("FatTypeString6", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString7 {
+            get {
+                return ResourceManager.GetString("FatTypeString7", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString8 {
+            get {
+                return ResourceManager.GetString("FatTypeString8", resourceCulture);
+            }
+        }
+        
+        public static string FatTypeString9 {
+            get {
+                return ResourceManager.GetString("FatTypeString9", resourceCulture);
+            }
+        }
+        
+        public static string Female {
+            get {
+                return ResourceManager.GetString("Female", resourceCulture);
+            }
+        }
+        
+        public static string FemaleForDatabase {
+            get {
+                return ResourceManager.GetString("FemaleForDatabase", resourceCulture);
+            }
+        }
+        
+        public static string Finland {
+            get {
+                return ResourceManager.GetString("Finland", resourceCulture);
+            }
+        }
+        
+        public static string Food_SelectFood {
+            get {
+                return ResourceManager.GetString("Food_SelectFood", resourceCulture);
+            }
+        }
+        
+        public static string French {
+            get {
+                return ResourceManager.GetString("French", resourceCulture);
+            }
+        }
+        
+        public static string Gender {
+            get {
+                return ResourceManager.GetString("Gender", resourceCulture);
+            }
+        }
+        
+        public static string Germany {
+            get {
+                return ResourceManager.GetString("Germany", resourceCulture);
+            }
+        }
+        
+        public static string GoalWeight {
+            get {
+                return ResourceManager.GetString("GoalWeight", resourceCulture);
+            }
+        }
+        
+        public static string GraphEdemaViewComment {
+            get {
+                return ResourceManager.GetString("GraphEdemaViewComment", resourceCulture);
+            }
+        }
+        
+        public static string GraphIcwEcwViewComment {
+            get {
+                return ResourceManager.GetString("GraphIcwEcwViewComment", resourceCulture);
+            }
+        }
+        
+        public static string GraphVfaViewComment {
+            get {
+                return ResourceManager.GetString("GraphVfaViewComment", resourceCulture);
+            }
+        }
+        
+        public static string GraphVfaViewCommentKide {
+            get {
+                return ResourceManager.GetString("GraphVfaViewCommentKide", resourceCulture);
+            }
+        }
+        
+        public static string GroupName {
+            get {
+                return ResourceManager.GetString("GroupName", resourceCulture);
+            }
+        }
+        
+        public static string HeavyImbalance {
+            get {
+                return ResourceManager.GetString("HeavyImbalance", resourceCulture);
+            }
+        }
+        
+        public static string HeavyImbalance_kide {
+            get {
+                return ResourceManager.GetString("HeavyImbalance_kide", resourceCulture);
+            }
+        }
+        
+        public static string Height {
+            get {
+                return ResourceManager.GetString("Height", resourceCulture);
+            }
+        }
+        
+        public static string Home {
+            get {
+                return ResourceManager.GetString("Home", resourceCulture);
+            }
+        }
+        
+        public static string Id {
+            get {
+                return ResourceManager.GetString("Id", resourceCulture);
+            }
+        }
+        
+        public static string Import {
+            get {
+                return ResourceManager.GetString("Import", resourceCulture);
+            }
+        }
+        
+        public static string ImportMessage {
+            get {
+                return ResourceManager.GetString("ImportMessage", resourceCulture);
+            }
+        }
+        
+        public static string InBodyWaterKg {
+            get {
+                return ResourceManager.GetString("InBodyWaterKg", resourceCulture);
+            }
+        }
+        
+        public static string Inch {
+            get {
+                return ResourceManager.GetString("Inch", resourceCulture);
+            }
+        }
+        
+        public static string Info {
+            get {
+                return ResourceManager.GetString("Info", resourceCulture);
+            }
+        }
+        
+        public static string InterfaceFileNameDate {
+            get {
+                return ResourceManager.GetString("InterfaceFileNameDate", resourceCulture);
+            }
+        }
+        
+        public static string InterfaceFileNameNone {
+            get {
+                return ResourceManager.GetString("InterfaceFileNameNone", resourceCulture);
+            }
+        }
+        
+        public static string InterfaceFileNameTime {
+            get {
+                return ResourceManager.GetString("InterfaceFileNameTime", resourceCulture);
+            }
+        }
+        
+        public static string InterfaceJpgFile {
+            get {
+                return ResourceManager.GetString("InterfaceJpgFile", resourceCulture);
+            }
+        }
+        
+        public static string IntracellularWater {
+            get {
+                return ResourceManager.GetString("IntracellularWater", resourceCulture);
+            }
+        }
+        
+        public static string Italian {
+            get {
+                return ResourceManager.GetString("Italian", resourceCulture);
+            }
+        }
+        
+        public static string Japanese {
+            get {
+                return ResourceManager.GetString("Japanese", resourceCulture);
+            }
+        }
+        
+        public static string Join {
+            get {
+                return ResourceManager.GetString("Join", resourceCulture);
+            }
+        }
+        
+        public static string Kg {
+            get {
+                return ResourceManager.GetString("Kg", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType0 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType0", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType1 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType1", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType2 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType2", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType3 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType3", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType4 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType4", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType5 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType5", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType6 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType6", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType7 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType7", resourceCulture);
+            }
+        }
+        
+        public static string Kiko12FatType8 {
+            get {
+                return ResourceManager.GetString("Kiko12FatType8", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType0 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType0", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType1 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType1", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType2 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType2", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType3 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType3", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType4 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType4", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType5 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType5", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType6 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType6", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType7 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType7", resourceCulture);
+            }
+        }
+        
+        public static string Kiko2FatType8 {
+            get {
+                return ResourceManager.GetString("Kiko2FatType8", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType0 {
+            get {
+                return ResourceManager.GetString("KikoFatType0", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType1 {
+            get {
+                return ResourceManager.GetString("KikoFatType1", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType2 {
+            get {
+                return ResourceManager.GetString("KikoFatType2", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType3 {
+            get {
+                return ResourceManager.GetString("KikoFatType3", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType4 {
+            get {
+                return ResourceManager.GetString("KikoFatType4", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType5 {
+            get {
+                return ResourceManager.GetString("KikoFatType5", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType6 {
+            get {
+                return ResourceManager.GetString("KikoFatType6", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType7 {
+            get {
+                return ResourceManager.GetString("KikoFatType7", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatType8 {
+            get {
+                return ResourceManager.GetString("KikoFatType8", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment0 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment0", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment1 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment1", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment2 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment2", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment3 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment3", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment4 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment4", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment5 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment5", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment6 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment6", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment7 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment7", resourceCulture);
+            }
+        }
+        
+        public static string KikoFatTypeComment8 {
+            get {
+                return ResourceManager.GetString("KikoFatTypeComment8", resourceCulture);
+            }
+        }
+        
+        public static string Korean {
+            get {
+                return ResourceManager.GetString("Korean", resourceCulture);
+            }
+        }
+        
+        public static string L {
+            get {
+                return ResourceManager.GetString("L", resourceCulture);
+            }
+        }
+        
+        public static string LanguageAndRegionFormat {
+            get {
+                return ResourceManager.GetString("LanguageAndRegionFormat", resourceCulture);
+            }
+        }
+        
+        public static string LastActivity {
+            get {
+                return ResourceManager.GetString("LastActivity", resourceCulture);
+            }
+        }
+        
+        public static string LatestVersionText {
+            get {
+                return ResourceManager.GetString("LatestVersionText", resourceCulture);
+            }
+        }
+        
+        public static string Lb {
+            get {
+                return ResourceManager.GetString("Lb", resourceCulture);
+            }
+        }
+        
+        public static string LeanBodyMass {
+            get {
+                return ResourceManager.GetString("LeanBodyMass", resourceCulture);
+            }
+        }
+        
+        public static string LeftArm {
+            get {
+                return ResourceManager.GetString("LeftArm", resourceCulture);
+            }
+        }
+        
+        public static string LeftArmKg {
+            get {
+                return ResourceManager.GetString("LeftArmKg", resourceCulture);
+            }
+        }
+        
+        public static string LeftLeg {
+            get {
+                return ResourceManager.GetString("LeftLeg", resourceCulture);
+            }
+        }
+        
+        public static string LeftLegKg {
+            get {
+                return ResourceManager.GetString("LeftLegKg", resourceCulture);
+            }
+        }
+        
+        public static string Male {
+            get {
+                return ResourceManager.GetString("Male", resourceCulture);
+            }
+        }
+        
+        public static string MaleForDatabase {
+            get {
+                return ResourceManager.GetString("MaleForDatabase", resourceCulture);
+            }
+        }
+        
+        public static string ManualInput {
+            get {
+                return ResourceManager.GetString("ManualInput", resourceCulture);
+            }
+        }
+        
+        public static string MeasureCompleted {
+            get {
+                return ResourceManager.GetString("MeasureCompleted", resourceCulture);
+            }
+        }
+        
+        public static string MeasureFail {
+            get {
+                return ResourceManager.GetString("MeasureFail", resourceCulture);
+            }
+        }
+        
+        public static string Measurement {
+            get {
+                return ResourceManager.GetString("Measurement", resourceCulture);
+            }
+        }
+        
+        public static string MeasureProgress {
+            get {
+                return ResourceManager.GetString("MeasureProgress", resourceCulture);
+            }
+        }
+        
+        public static string MeasureReady {
+            get {
+                return ResourceManager.GetString("MeasureReady", resourceCulture);
+            }
+        }
+        
+        public static string MeasureStart {
+            get {
+                return ResourceManager.GetString("MeasureStart", resourceCulture);
+            }
+        }
+        
+        public static string MeasuringCancel {
+            get {
+                return ResourceManager.GetString("MeasuringCancel", resourceCulture);
+            }
+        }
+        
+        public static string MemberAddErrorMessage {
+            get {
+                return ResourceManager.GetString("MemberAddErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string MemberAddition {
+            get {
+                return ResourceManager.GetString("MemberAddition", resourceCulture);
+            }
+        }
+        
+        public static string MemberId {
+            get {
+                return ResourceManager.GetString("MemberId", resourceCulture);
+            }
+        }
+        
+        public static string MemberJoin {
+            get {
+                return ResourceManager.GetString("MemberJoin", resourceCulture);
+            }
+        }
+        
+        public static string MemberMesureResultView {
+            get {
+                return ResourceManager.GetString("MemberMesureResultView", resourceCulture);
+            }
+        }
+        
+        public static string MemberRemove {
+            get {
+                return ResourceManager.GetString("MemberRemove", resourceCulture);
+            }
+        }
+        
+        public static string MemberUpdateErrorMessage {
+            get {
+                return ResourceManager.GetString("MemberUpdateErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string Memo {
+            get {
+                return ResourceManager.GetString("Memo", resourceCulture);
+            }
+        }
+        
+        public static string MemoAddErrorMessage {
+            get {
+                return ResourceManager.GetString("MemoAddErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string MemoDelete {
+            get {
+                return ResourceManager.GetString("MemoDelete", resourceCulture);
+            }
+        }
+        
+        public static string MemoDeleteContent {
+            get {
+                return ResourceManager.GetString("MemoDeleteContent", resourceCulture);
+            }
+        }
+        
+        public static string MemoDeleteErrorMessage {
+            get {
+                return ResourceManager.GetString("MemoDeleteErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string MessageAnalysisEmpty {
+            get {
+                return ResourceManager.GetString("MessageAnalysisEmpty", resourceCulture);
+            }
+        }
+        
+        public static string MessageBcakupComplete {
+            get {
+                return ResourceManager.GetString("MessageBcakupComplete", resourceCulture);
+            }
+        }
+        
+        public static string MessageDataSaveFailed {
+            get {
+                return ResourceManager.GetString("MessageDataSaveFailed", resourceCulture);
+            }
+        }
+        
+        public static string MessageImportCancel {
+            get {
+                return ResourceManager.GetString("MessageImportCancel", resourceCulture);
+            }
+        }
+        
+        public static string MessageImportComplete {
+            get {
+                return ResourceManager.GetString("MessageImportComplete", resourceCulture);
+            }
+        }
+        
+        public static string MessageImportCompleteDuplicate {
+            get {
+                return ResourceManager.GetString("MessageImportCompleteDuplicate", resourceCulture);
+            }
+        }
+        
+        public static string MessageImportCompleteSuccess {
+            get {
+                return ResourceManager.GetString("MessageImportCompleteSuccess", resourceCulture);
+            }
+        }
+        
+        public static string MessageImportNotFound {
+            get {
+                return ResourceManager.GetString("MessageImportNotFound", resourceCulture);
+            }
+        }
+        
+        public static string MessageListSearchMaxScroll {
+            get {
+                return ResourceManager.GetString("MessageListSearchMaxScroll", resourceCulture);
+            }
+        }
+        
+        public static string MessageMaxColumnCount {
+            get {
+                return ResourceManager.GetString("MessageMaxColumnCount", resourceCulture);
+            }
+        }
+        
+        public static string MessageMeasureComplete {
+            get {
+                return ResourceManager.GetString("MessageMeasureComplete", resourceCulture);
+            }
+        }
+        
+        public static string MessageMeasureCompleteNext {
+            get {
+                return ResourceManager.GetString("MessageMeasureCompleteNext", resourceCulture);
+            }
+        }
+        
+        public static string MessageMeasureFail {
+            get {
+                return ResourceManager.GetString("MessageMeasureFail", resourceCulture);
+            }
+        }
+        
+        public static string MessageMeasuringEnd {
+            get {
+                return ResourceManager.GetString("MessageMeasuringEnd", resourceCulture);
+            }
+        }
+        
+        public static string MessageMeasuringReady {
+            get {
+                return ResourceManager.GetString("MessageMeasuringReady", resourceCulture);
+            }
+        }
+        
+        public static string MessageMemberRemove {
+            get {
+                return ResourceManager.GetString("MessageMemberRemove", resourceCulture);
+            }
+        }
+        
+        public static string MessageMultiRemove {
+            get {
+                return ResourceManager.GetString("MessageMultiRemove", resourceCulture);
+            }
+        }
+        
+        public static string MessageNoConnection {
+            get {
+                return ResourceManager.GetString("MessageNoConnection", resourceCulture);
+            }
+        }
+        
+        public static string MessageNoSelectMember {
+            get {
+                return ResourceManager.GetString("MessageNoSelectMember", resourceCulture);
+            }
+        }
+        
+        public static string MessageNotInstalledOutlook {
+            get {
+                return ResourceManager.GetString("MessageNotInstalledOutlook", resourceCulture);
+            }
+        }
+        
+        public static string MessageReceiveDataFailed {
+            get {
+                return ResourceManager.GetString("MessageReceiveDataFailed", resourceCulture);
+            }
+        }
+        
+        public static string MessageRemove {
+            get {
+                return ResourceManager.GetString("MessageRemove", resourceCulture);
+            }
+        }
+        
+        public static string MessageRestoreComplete {
+            get {
+                return ResourceManager.GetString("MessageRestoreComplete", resourceCulture);
+            }
+        }
+        
+        public static string MessageRetryMeasureOnReady {
+            get {
+                return ResourceManager.GetString("MessageRetryMeasureOnReady", resourceCulture);
+            }
+        }
+        
+        public static string MesureResultRemove {
+            get {
+                return ResourceManager.GetString("MesureResultRemove", resourceCulture);
+            }
+        }
+        
+        public static string MetabolicUnit {
+            get {
+                return ResourceManager.GetString("MetabolicUnit", resourceCulture);
+            }
+        }
+        
+        public static string MuscleMass {
+            get {
+                return ResourceManager.GetString("MuscleMass", resourceCulture);
+            }
+        }
+        
+        public static string MuscleMassWeightDescription {
+            get {
+                return ResourceManager.GetString("MuscleMassWeightDescription", resourceCulture);
+            }
+        }
+        
+        public static string Name {
+            get {
+                return ResourceManager.GetString("Name", resourceCulture);
+            }
+        }
+        
+        public static string Netherlands {
+            get {
+                return ResourceManager.GetString("Netherlands", resourceCulture);
+            }
+        }
+        
+        public static string NetworkError {
+            get {
+                return ResourceManager.GetString("NetworkError", resourceCulture);
+            }
+        }
+        
+        public static string NetworkErrorMessage {
+            get {
+                return ResourceManager.GetString("NetworkErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string NextMemberMeasure {
+            get {
+                return ResourceManager.GetString("NextMemberMeasure", resourceCulture);
+            }
+        }
+        
+        public static string No {
+            get {
+                return ResourceManager.GetString("No", resourceCulture);
+            }
+        }
+        
+        public static string NoAnalysisNoMemo {
+            get {
+                return ResourceManager.GetString("NoAnalysisNoMemo", resourceCulture);
+            }
+        }
+        
+        public static string NoConnectPrinterComment {
+            get {
+                return ResourceManager.GetString("NoConnectPrinterComment", resourceCulture);
+            }
+        }
+        
+        public static string NoName {
+            get {
+                return ResourceManager.GetString("NoName", resourceCulture);
+            }
+        }
+        
+        public static string Normal {
+            get {
+                return ResourceManager.GetString("Normal", resourceCulture);
+            }
+        }
+        
+        public static string Normal2 {
+            get {
+                return ResourceManager.GetString("Normal2", resourceCulture);
+            }
+        }
+        
+        public static string Norway {
+            get {
+                return ResourceManager.GetString("Norway", resourceCulture);
+            }
+        }
+        
+        public static string Notification {
+            get {
+                return ResourceManager.GetString("Notification", resourceCulture);
+            }
+        }
+        
+        public static string NotRegisterMember {
+            get {
+                return ResourceManager.GetString("NotRegisterMember", resourceCulture);
+            }
+        }
+        
+        public static string OnFitTransDataQuestion {
+            get {
+                return ResourceManager.GetString("OnFitTransDataQuestion", resourceCulture);
+            }
+        }
+        
+        public static string PartialBodyFatMassMuscle {
+            get {
+                return ResourceManager.GetString("PartialBodyFatMassMuscle", resourceCulture);
+            }
+        }
+        
+        public static string PercentUnit {
+            get {
+                return ResourceManager.GetString("PercentUnit", resourceCulture);
+            }
+        }
+        
+        public static string PhoneNumber {
+            get {
+                return ResourceManager.GetString("PhoneNumber", resourceCulture);
+            }
+        }
+        
+        public static string Polish {
+            get {
+                return ResourceManager.GetString("Polish", resourceCulture);
+            }
+        }
+        
+        public static string Portugal {
+            get {
+                return ResourceManager.GetString("Portugal", resourceCulture);
+            }
+        }
+        
+        public static string ProgramRestartNoti {
+            get {
+                return ResourceManager.GetString("ProgramRestartNoti", resourceCulture);
+            }
+        }
+        
+        public static string ProgramRestartNotiComment {
+            get {
+                return ResourceManager.GetString("ProgramRestartNotiComment", resourceCulture);
+            }
+        }
+        
+        public static string QRCodeAddress {
+            get {
+                return ResourceManager.GetString("QRCodeAddress", resourceCulture);
+            }
+        }
+        
+        public static string ReceiveDataFailed {
+            get {
+                return ResourceManager.GetString("ReceiveDataFailed", resourceCulture);
+            }
+        }
+        
+        public static string Remeasure {
+            get {
+                return ResourceManager.GetString("Remeasure", resourceCulture);
+            }
+        }
+        
+        public static string Remove {
+            get {
+                return ResourceManager.GetString("Remove", resourceCulture);
+            }
+        }
+        
+        public static string ResetPasswordQuestion {
+            get {
+                return ResourceManager.GetString("ResetPasswordQuestion", resourceCulture);
+            }
+        }
+        
+        public static string Restore {
+            get {
+                return ResourceManager.GetString("Restore", resourceCulture);
+            }
+        }
+        
+        public static string RestoreMessage {
+            get {
+                return ResourceManager.GetString("RestoreMessage", resourceCulture);
+            }
+        }
+        
+        public static string RightArm {
+            get {
+                return ResourceManager.GetString("RightArm", resourceCulture);
+            }
+        }
+        
+        public static string RightArmKg {
+            get {
+                return ResourceManager.GetString("RightArmKg", resourceCulture);
+            }
+        }
+        
+        public static string RightLeg {
+            get {
+                return ResourceManager.GetString("RightLeg", resourceCulture);
+            }
+        }
+        
+        public static string RightLegKg {
+            get {
+                return ResourceManager.GetString("RightLegKg", resourceCulture);
+            }
+        }
+        
+        public static string Russian {
+            get {
+                return ResourceManager.GetString("Russian", resourceCulture);
+            }
+        }
+        
+        public static string Save {
+            get {
+                return ResourceManager.GetString("Save", resourceCulture);
+            }
+        }
+        
+        public static string SavetheChangedInfo {
+            get {
+                return ResourceManager.GetString("SavetheChangedInfo", resourceCulture);
+            }
+        }
+        
+        public static string SendDataFailed {
+            get {
+                return ResourceManager.GetString("SendDataFailed", resourceCulture);
+            }
+        }
+        
+        public static string SerialNumberAuthFailed {
+            get {
+                return ResourceManager.GetString("SerialNumberAuthFailed", resourceCulture);
+            }
+        }
+        
+        public static string SerialNumberAuthSuccess {
+            get {
+                return ResourceManager.GetString("SerialNumberAuthSuccess", resourceCulture);
+            }
+        }
+        
+        public static string SerialNumberSendMenberError {
+            get {
+                return ResourceManager.GetString("SerialNumberSendMenberError", resourceCulture);
+            }
+        }
+        
+        public static string SettingsContentDevice {
+            get {
+                return ResourceManager.GetString("SettingsContentDevice", resourceCulture);
+            }
+        }
+        
+        public static string SettingsContentHelp {
+            get {
+                return ResourceManager.GetString("SettingsContentHelp", resourceCulture);
+            }
+        }
+        
+        public static string SettingsContentVersion {
+            get {
+                return ResourceManager.GetString("SettingsContentVersion", resourceCulture);
+            }
+        }
+        
+        public static string sheet_xsd {
+            get {
+                return ResourceManager.GetString("sheet_xsd", resourceCulture);
+            }
+        }
+        
+        public static string SkeletalMuscleBodyFatObesityAnalysisDescription {
+            get {
+                return ResourceManager.GetString("SkeletalMuscleBodyFatObesityAnalysisDescription", resourceCulture);
+            }
+        }
+        
+        public static string SkeletalMuscleMass {
+            get {
+                return ResourceManager.GetString("SkeletalMuscleMass", resourceCulture);
+            }
+        }
+        
+        public static string Spanish {
+            get {
+                return ResourceManager.GetString("Spanish", resourceCulture);
+            }
+        }
+        
+        public static string StandardOver1Line {
+            get {
+                return ResourceManager.GetString("StandardOver1Line", resourceCulture);
+            }
+        }
+        
+        public static string StandardUnder1Line {
+            get {
+                return ResourceManager.GetString("StandardUnder1Line", resourceCulture);
+            }
+        }
+        
+        public static string StandardWeight {
+            get {
+                return ResourceManager.GetString("StandardWeight", resourceCulture);
+            }
+        }
+        
+        public static string StringFormatBodyAge {
+            get {
+                return ResourceManager.GetString("StringFormatBodyAge", resourceCulture);
+            }
+        }
+        
+        public static string Sweden {
+            get {
+                return ResourceManager.GetString("Sweden", resourceCulture);
+            }
+        }
+        
+        public static string Taiwan {
+            get {
+                return ResourceManager.GetString("Taiwan", resourceCulture);
+            }
+        }
+        
+        public static string TargetWeight {
+            get {
+                return ResourceManager.GetString("TargetWeight", resourceCulture);
+            }
+        }
+        
+        public static string TempPasswordMessageInValid {
+            get {
+                return ResourceManager.GetString("TempPasswordMessageInValid", resourceCulture);
+            }
+        }
+        
+        public static string TempPasswordTitle {
+            get {
+                return ResourceManager.GetString("TempPasswordTitle", resourceCulture);
+            }
+        }
+        
+        public static string TermsOfService {
+            get {
+                return ResourceManager.GetString("TermsOfService", resourceCulture);
+            }
+        }
+        
+        public static string Thailand {
+            get {
+                return ResourceManager.GetString("Thailand", resourceCulture);
+            }
+        }
+        
+        public static string TitleNotification {
+            get {
+                return ResourceManager.GetString("TitleNotification", resourceCulture);
+            }
+        }
+        
+        public static string TotalBodyWater {
+            get {
+                return ResourceManager.GetString("TotalBodyWater", resourceCulture);
+            }
+        }
+        
+        public static string Trunk {
+            get {
+                return ResourceManager.GetString("Trunk", resourceCulture);
+            }
+        }
+        
+        public static string TrunkKg {
+            get {
+                return ResourceManager.GetString("TrunkKg", resourceCulture);
+            }
+        }
+        
+        public static string Turkish {
+            get {
+                return ResourceManager.GetString("Turkish", resourceCulture);
+            }
+        }
+        
+        public static string UFC_EcwTbwAccumulate {
+            get {
+                return ResourceManager.GetString("UFC_EcwTbwAccumulate", resourceCulture);
+            }
+        }
+        
+        public static string UFC_ECWTBWUnit {
+            get {
+                return ResourceManager.GetString("UFC_ECWTBWUnit", resourceCulture);
+            }
+        }
+        
+        public static string UFC_ECWUnit {
+            get {
+                return ResourceManager.GetString("UFC_ECWUnit", resourceCulture);
+            }
+        }
+        
+        public static string UFC_ICWUnit {
+            get {
+                return ResourceManager.GetString("UFC_ICWUnit", resourceCulture);
+            }
+        }
+        
+        public static string UFC_TbwAccumulate {
+            get {
+                return ResourceManager.GetString("UFC_TbwAccumulate", resourceCulture);
+            }
+        }
+        
+        public static string UFC_TBWLBMUnit {
+            get {
+                return ResourceManager.GetString("UFC_TBWLBMUnit", resourceCulture);
+            }
+        }
+        
+        public static string UFC_TBWUnit {
+            get {
+                return ResourceManager.GetString("UFC_TBWUnit", resourceCulture);
+            }
+        }
+        
+        public static string Under {
+            get {
+                return ResourceManager.GetString("Under", resourceCulture);
+            }
+        }
+        
+        public static string UnitBlood {
+            get {
+                return ResourceManager.GetString("UnitBlood", resourceCulture);
+            }
+        }
+        
+        public static string UnitChangeNotiComment {
+            get {
+                return ResourceManager.GetString("UnitChangeNotiComment", resourceCulture);
+            }
+        }
+        
+        public static string UnitPulse {
+            get {
+                return ResourceManager.GetString("UnitPulse", resourceCulture);
+            }
+        }
+        
+        public static string ValidationPhoneNumberError {
+            get {
+                return ResourceManager.GetString("ValidationPhoneNumberError", resourceCulture);
+            }
+        }
+        
+        public static string Vietnam {
+            get {
+                return ResourceManager.GetString("Vietnam", resourceCulture);
+            }
+        }
+        
+        public static string ViewResults {
+            get {
+                return ResourceManager.GetString("ViewResults", resourceCulture);
+            }
+        }
+        
+        public static string VisceralFatAreaUnit {
+            get {
+                return ResourceManager.GetString("VisceralFatAreaUnit", resourceCulture);
+            }
+        }
+        
+        public static string VisceralFatDescription1 {
+            get {
+                return ResourceManager.GetString("VisceralFatDescription1", resourceCulture);
+            }
+        }
+        
+        public static string VisceralFatRatioRange {
+            get {
+                return ResourceManager.GetString("VisceralFatRatioRange", resourceCulture);
+            }
+        }
+        
+        public static string WaistHipRatioFemale {
+            get {
+                return ResourceManager.GetString("WaistHipRatioFemale", resourceCulture);
+            }
+        }
+        
+        public static string WaistHipRatioMale {
+            get {
+                return ResourceManager.GetString("WaistHipRatioMale", resourceCulture);
+            }
+        }
+        
+        public static string WaistMeasurement {
+            get {
+                return ResourceManager.GetString("WaistMeasurement", resourceCulture);
+            }
+        }
+        
+        public static string Warning {
+            get {
+                return ResourceManager.GetString("Warning", resourceCulture);
+            }
+        }
+        
+        public static string WarningCenterRemove {
+            get {
+                return ResourceManager.GetString("WarningCenterRemove", resourceCulture);
+            }
+        }
+        
+        public static string WeakImbalance {
+            get {
+                return ResourceManager.GetString("WeakImbalance", resourceCulture);
+            }
+        }
+        
+        public static string WeakImbalance_kide {
+            get {
+                return ResourceManager.GetString("WeakImbalance_kide", resourceCulture);
+            }
+        }
+        
+        public static string Weight {
+            get {
+                return ResourceManager.GetString("Weight", resourceCulture);
+            }
+        }
+        
+        public static string Well {
+            get {
+                return ResourceManager.GetString("Well", resourceCulture);
+            }
+        }
+        
+        public static System.Drawing.Bitmap white_paper {
+            get {
+                object obj = ResourceManager.GetObject("white_paper", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        public static string WindowMaximize {
+            get {
+                return ResourceManager.GetString("WindowMaximize", resourceCulture);
+            }
+        }
+        
+        public static string WindowRestore {
+            get {
+                return ResourceManager.GetString("WindowRestore", resourceCulture);
+            }
+        }
+        
+        public static string WritableWarning {
+            get {
+                return ResourceManager.GetString("WritableWarning", resourceCulture);
+            }
+        }
+        
+        public static string Yes {
+            get {
+                return ResourceManager.GetString("Yes", resourceCulture);
+            }
+        }
     }
 }
