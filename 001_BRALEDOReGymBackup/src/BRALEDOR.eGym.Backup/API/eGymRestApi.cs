@@ -52,7 +52,6 @@ namespace Braledor.eGym
             var request = new RestRequest(sResourceName + '/' + id + "?rfid=" + parameters["rfid"] + "&rfidFormat=" + parameters["rfidFormat"] , Method.POST);
             request.RequestFormat = DataFormat.Json;
 
-            request.Parameters.Clear();
             AddHeaders(request, Totp);
 
             request.JsonSerializer = new JsonNetSerializer();

@@ -43,6 +43,7 @@ namespace Braledor.eGym20
             AccessableAttributes = new[]
             {"rfid", "rfid_format", "grant_type", "serial_number", "machine_type"};
 
+            parameters = new Dictionary<string, object>(parameters); // 호출한 쪽의 사전은 그대로 둔다
             parameters.Add("grant_type", this.grant_type);
             parameters.Add("serial_number", this.serial_number);
             parameters.Add("machine_type", this.machine_type);
