@@ -14,10 +14,10 @@ using FirebirdSql.Data.FirebirdClient;
 
 namespace EntityFramework.Firebird
 {
-    /// <summary>Registers the provider with EF6: put [DbConfigurationType(typeof(FbConfiguration))] on the DbContext.</summary>
-    public class FbConfiguration : DbConfiguration
+    /// <summary>Registers the provider with EF6: put [DbConfigurationType(typeof(FbDbConfiguration))] on the DbContext.</summary>
+    public class FbDbConfiguration : DbConfiguration
     {
-        public FbConfiguration()
+        public FbDbConfiguration()
         {
             SetProviderFactory(FbProviderServices.ProviderInvariantName, FirebirdClientFactory.Instance);
             SetProviderServices(FbProviderServices.ProviderInvariantName, FbProviderServices.Instance);

@@ -59,7 +59,7 @@ namespace EntityFramework.Firebird
             }
             foreach (var p in tree.Parameters)
             {
-                command.Parameters.Add(new FbParameter { ParameterName = "@" + p.Key, DbType = DbTypeOf(p.Value) });
+                command.Parameters.Add(new FbParameter { ParameterName = p.Key, DbType = DbTypeOf(p.Value) });
             }
             if (Environment.GetEnvironmentVariable("FB_EF_TRACE") == "1")
             {
@@ -162,21 +162,12 @@ namespace EntityFramework.Firebird
                 }
 
                 case DbSortExpression _:
-                case DbSkipExpression _:
                 case DbLimitExpression _:
                 {
                     var binding = e.Bind();
                     var (from, sc, head, tail, names) = BindOrdered(binding);
                     Unbind(names);
                     return new Source { Select = "SELECT " + head + ColList(sc) + " FROM " + from + tail, Cols = sc.Cols };
-                }
-
-                case DbDistinctExpression d:
-                {
-                    var s = Rel(d.Argument);
-                    var a = NewAlias();
-                    var sc = new Scope { Alias = a, Cols = s.Cols };
-                    return new Source { Select = "SELECT DISTINCT " + ColList(sc) + " FROM " + s.From + " " + a, Cols = s.Cols };
                 }
 
                 case DbGroupByExpression g:
@@ -206,26 +197,6 @@ namespace EntityFramework.Firebird
                     var src = JoinedColumns(from, new[] { j.Left.VariableName, j.Right.VariableName });
                     Unbind(j.Left.VariableName, j.Right.VariableName);
                     return src;
-                }
-
-                case DbCrossJoinExpression cj:
-                {
-                    var froms = cj.Inputs.Select(i => Bind(i).Item1).ToList();
-                    var names = cj.Inputs.Select(i => i.VariableName).ToArray();
-                    var src = JoinedColumns(string.Join(" CROSS JOIN ", froms), names);
-                    Unbind(names);
-                    return src;
-                }
-
-                case DbUnionAllExpression u:
-                {
-                    var l = Rel(u.Left);
-                    var r = Rel(u.Right);
-                    string a = NewAlias(), b = NewAlias();
-                    var cols = l.Cols.Select((c, i) => Pair(c.Key, "C" + (i + 1))).ToList();
-                    var left = "SELECT " + string.Join(", ", l.Cols.Select((c, i) => a + "." + Q(c.Value) + " AS " + Q(cols[i].Value))) + " FROM " + l.From + " " + a;
-                    var right = "SELECT " + string.Join(", ", l.Cols.Select(c => b + "." + Q(r.Cols.First(x => x.Key == c.Key).Value))) + " FROM " + r.From + " " + b;
-                    return new Source { Select = left + " UNION ALL " + right, Cols = cols };
                 }
 
                 case DbNewInstanceExpression ni when ni.ResultType.EdmType is CollectionType:
@@ -270,23 +241,22 @@ namespace EntityFramework.Firebird
         }
 
         /// <summary>
-        /// Binds an input, taking a limit, skip and/or sort right on top of it into the same SELECT:
-        /// head is "FIRST (n) SKIP (m) ", tail is " ORDER BY ...". All variables on the way name the same rows.
+        /// Binds an input, taking a limit and/or sort right on top of it into the same SELECT:
+        /// head is "FIRST (n) ", tail is " ORDER BY ...". All variables on the way name the same rows.
         /// </summary>
         private (string from, Scope sc, string head, string tail, string[] names) BindOrdered(DbExpressionBinding b)
         {
             var names = new List<string> { b.VariableName };
             var e = b.Expression;
-            DbExpression limit = null, skip = null;
+            DbExpression limit = null;
             IList<DbSortClause> order = null;
             if (e is DbLimitExpression l) { limit = l.Limit; e = l.Argument; }
-            if (e is DbSkipExpression k) { skip = k.Count; order = k.SortOrder; names.Add(k.Input.VariableName); e = k.Input.Expression; }
-            else if (e is DbSortExpression s) { order = s.SortOrder; names.Add(s.Input.VariableName); e = s.Input.Expression; }
+            if (e is DbSortExpression s) { order = s.SortOrder; names.Add(s.Input.VariableName); e = s.Input.Expression; }
 
             var src = Rel(e);
             var sc = new Scope { Alias = NewAlias(), Cols = src.Cols };
             foreach (var n in names) _vars[n] = sc;
-            var head = (limit != null ? "FIRST (" + Val(limit) + ") " : string.Empty) + (skip != null ? "SKIP (" + Val(skip) + ") " : string.Empty);
+            var head = limit != null ? "FIRST (" + Val(limit) + ") " : string.Empty;
             var tail = order == null ? string.Empty
                 : " ORDER BY " + string.Join(", ", order.Select(o => Val(o.Expression) + (o.Ascending ? " ASC" : " DESC")));
             return (src.From + " " + sc.Alias, sc, head, tail, names.ToArray());
@@ -306,8 +276,8 @@ namespace EntityFramework.Firebird
                 ? "*"
                 : (fa.Distinct ? "DISTINCT " : string.Empty) + Val(fa.Arguments[0]);
             var sql = name + "(" + arg + ")";
-            // COUNT and the integer AVG of Firebird do not always give the CLR type EF reads
-            return name == "COUNT" || name == "AVG" ? "CAST(" + sql + " AS " + SqlType(fa.ResultType) + ")" : sql;
+            // Firebird counts in BIGINT where EF reads Count() as INTEGER
+            return name == "COUNT" ? "CAST(" + sql + " AS " + SqlType(fa.ResultType) + ")" : sql;
         }
 
         #endregion
@@ -328,9 +298,7 @@ namespace EntityFramework.Firebird
                 case DbExpressionKind.Or:
                 case DbExpressionKind.Not:
                 case DbExpressionKind.IsNull:
-                case DbExpressionKind.Like:
                 case DbExpressionKind.IsEmpty:
-                case DbExpressionKind.In:
                     return true;
                 default:
                     return false;
@@ -354,12 +322,8 @@ namespace EntityFramework.Firebird
                     return "(NOT " + Pred(n.Argument) + ")";
                 case DbIsNullExpression i:
                     return "(" + Val(i.Argument) + " IS NULL)";
-                case DbLikeExpression l:
-                    return "(" + Val(l.Argument) + " LIKE " + Val(l.Pattern) + (l.Escape is DbNullExpression ? string.Empty : " ESCAPE " + Val(l.Escape)) + ")";
                 case DbIsEmptyExpression ie:
                     return "(NOT EXISTS (" + SubSelect(ie.Argument) + "))";
-                case DbInExpression @in:
-                    return "(" + Val(@in.Item) + " IN (" + string.Join(", ", @in.List.Select(Val)) + "))";
                 case DbConstantExpression k when k.Value is bool b:
                     return b ? "(1 = 1)" : "(1 = 0)";
                 default:
@@ -385,8 +349,6 @@ namespace EntityFramework.Firebird
                     return "CAST(@" + p.ParameterName + " AS " + ParameterSqlType(p.ResultType) + ")";
                 case DbCastExpression c:
                     return "CAST(" + Val(c.Argument) + " AS " + SqlType(c.ResultType) + ")";
-                case DbArithmeticExpression a:
-                    return Arithmetic(a);
                 case DbCaseExpression c:
                 {
                     var sb = new StringBuilder("CASE");
@@ -395,44 +357,8 @@ namespace EntityFramework.Firebird
                     if (!(c.Else is DbNullExpression)) sb.Append(" ELSE ").Append(Val(c.Else));
                     return sb.Append(" END").ToString();
                 }
-                case DbFunctionExpression f:
-                    return Function(f);
-                case DbElementExpression el:
-                    return "(" + SubSelect(el.Argument) + ")";
                 default:
                     throw new NotSupportedException("Firebird stand-in: expression " + e.ExpressionKind);
-            }
-        }
-
-        private string Arithmetic(DbArithmeticExpression a)
-        {
-            var args = a.Arguments.Select(Val).ToList();
-            switch (a.ExpressionKind)
-            {
-                case DbExpressionKind.Plus: return "(" + args[0] + " + " + args[1] + ")";
-                case DbExpressionKind.Minus: return "(" + args[0] + " - " + args[1] + ")";
-                case DbExpressionKind.Multiply: return "(" + args[0] + " * " + args[1] + ")";
-                case DbExpressionKind.Divide: return "(" + args[0] + " / " + args[1] + ")";
-                case DbExpressionKind.Modulo: return "MOD(" + args[0] + ", " + args[1] + ")";
-                case DbExpressionKind.UnaryMinus: return "(-" + args[0] + ")";
-                default: throw new NotSupportedException("Firebird stand-in: arithmetic " + a.ExpressionKind);
-            }
-        }
-
-        private string Function(DbFunctionExpression f)
-        {
-            var args = f.Arguments.Select(Val).ToList();
-            if (f.Function.NamespaceName != "Edm")
-                return f.Function.Name + "(" + string.Join(", ", args) + ")";
-            switch (f.Function.Name)
-            {
-                case "ToUpper": return "UPPER(" + args[0] + ")";
-                case "ToLower": return "LOWER(" + args[0] + ")";
-                case "Trim": return "TRIM(" + args[0] + ")";
-                case "Length": return "CHAR_LENGTH(" + args[0] + ")";
-                case "Concat": return "(" + args[0] + " || " + args[1] + ")";
-                case "Abs": return "ABS(" + args[0] + ")";
-                default: throw new NotSupportedException("Firebird stand-in: function Edm." + f.Function.Name);
             }
         }
 
