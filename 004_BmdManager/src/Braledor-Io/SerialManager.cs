@@ -1,6 +1,4 @@
 using Braledor.Api.Model;
-using Braledor.Api.Utility;
-using Braledor.Printer;
 using Braledor.Util;
 using System;
 using System.Collections.Generic;
@@ -406,8 +404,11 @@ namespace Braledor.Io
                             { }
 
                             _IsKgLb = _command.IsKgLb;
-                            _isPersonOnEquipment = _command.AnalyzeIsPersonOnEquipment(_readBuffer.ToArray());
-                            _hasMeasureResult = _command.AnalyzeHasMeasureResult(_readBuffer.ToArray());
+                            if (_readBuffer[1] == (byte)'A')
+                            {
+                                _isPersonOnEquipment = _command.AnalyzeIsPersonOnEquipment(_readBuffer.ToArray());
+                                _hasMeasureResult = _command.AnalyzeHasMeasureResult(_readBuffer.ToArray());
+                            }
                             _transmitState = _command.AnalyzeTransmitState(_readBuffer.ToArray());
 
                             _IsOpenPopup = _command.IsOpenPopup;
@@ -890,7 +891,7 @@ namespace Braledor.Io
                         var max = 10;
                         for (int i = 0; i < max; i++)
                         {
-                            if (this.ConnectionMode == ConnectionMode.None)
+                            if (this.ConnectionMode == ConnectionMode.DataTransmitReceive)
                             {
                                 this.ConnectionDevice = ConnectionDevice.BluetoothExternal;
                                 break;

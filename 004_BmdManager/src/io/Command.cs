@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Braledor.Api;
-using Braledor.Api.Data;
 using Braledor.Api.Model;
 using Braledor.Api.GLOBAL_VAR;
 
@@ -293,7 +292,7 @@ namespace Braledor.Io
                         isGIR = true;
                         break;
                     case 0x36:
-                        state = (data[6] == 0x31 ? DeviceOnState.StateOnMeasureComplete : DeviceOnState.StateOnMeasureNoResult);
+                        state = (data[6] == 0x31 ? DeviceOnState.StateOnCompleteDisplay : DeviceOnState.StateOnMeasureNoResult);
                         break;
                     case 0x37:
                         state = DeviceOnState.StateOnSetting;
@@ -499,7 +498,7 @@ namespace Braledor.Io
             }
             else if (isStx.Equals(CommandStringMeasureResult(_deviceVersion)))
             {
-                result = (data[3] == 0x03) ? TransmitState.StateTransmitMeasureResultCompleted : TransmitState.StateTransmitMeasureResultToExternal;
+                result = (data[3] == 0x03) ? TransmitState.StateTransmitReceivedMeasureEmptyData : TransmitState.StateTransmitReceivedMeasureData;
             }
             else if (isStx.Equals(CommandStringTimeWrite(_deviceVersion)))
             {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
-using Braledor.Api.RemoteDB.Exceptions;
+using Braledor.Api.Model;
 using RestSharp;
 using FirebirdSql.Data.FirebirdClient;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using RestSharp.Authenticators;
 using System.Data.SqlClient;
 using System.Windows.Documents;
 using log4net;
-using Braledor.core;
 using Braledor.Api.Model;
 using System.Windows;
 using System.IO.Compression;

@@ -1,5 +1,4 @@
 using Braledor.Api.Model;
-using Braledor.core;
 using System;
 using System.Collections.Generic;
 using RestSharp;

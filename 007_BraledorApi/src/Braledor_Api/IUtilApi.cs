@@ -1,4 +1,3 @@
-using Braledor.core;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
@@ -39,7 +38,7 @@ namespace Braledor.Api
 
         int Dump(string dumpPath);
         int Restore(string path, bool IsRemove = true);
-        string[] NeisData(int nPage, int nSchoolType, int nDataRtpe);
+        string[] NeisData(int nPage, int nSchoolType, int nDataRtpe = 0);
 
         string[] MeasureDataListData(int nPage, string sTitle, string sJapanTitle, string separator,
             List<string> lstBodyTypeAdult,

@@ -1068,6 +1068,31 @@ namespace Braledor.Api.RemoteDB
         #endregion
 
         #region [[ Meta List ]]
+        public IRestResponse<Braledor.Api.Model.Meta> Meta(string id, string stdDate)
+        {
+            IRestResponse<List<Meta>> listResponse;
+            Braledor.Api.Model.Meta meta = Meta(id, stdDate, stdDate, out listResponse).FirstOrDefault();
+
+            return new RemoteResponse<Braledor.Api.Model.Meta>
+            {
+                StatusCode = meta == null ? HttpStatusCode.NoContent : HttpStatusCode.OK,
+                Data = meta
+            };
+        }
+
+        public RestRequestAsyncHandle Meta(string id, string stdDate, Action<IRestResponse<Meta>, RestRequestAsyncHandle> callback)
+        {
+            var response = Meta(id, stdDate);
+
+            RestRequestAsyncHandle asyncHandle = new RestRequestAsyncHandle();
+
+            var thread = new Thread(() => callback(response, asyncHandle));
+
+            thread.Start();
+
+            return asyncHandle;
+        }
+
         public List<Braledor.Api.Model.Meta> Meta(string id, string stdDateStr, string endDateStr, out IRestResponse<List<Meta>> response)
         {
             Logger.Instance.WriteLogInfo("=> API", "AnalysisRemoteDbApi Meta");

@@ -20,6 +20,31 @@ namespace Braledor.Api.RemoteDB
 
         private FbConnection _database;
 
+        public IRestResponse<Entity> Find(string entityName, string id, string date, Dictionary<string, object> parameters)
+        {
+            IRestResponse<List<Entity>> listResponse;
+            List<Entity> result = Find(entityName, id, date, date, parameters, out listResponse);
+
+            return new RemoteResponse<Entity>
+            {
+                StatusCode = listResponse.StatusCode,
+                Data = result.Count > 0 ? result[0] : null
+            };
+        }
+
+        public RestRequestAsyncHandle Find(string entityName, string id, string date, Dictionary<string, object> parameters, Action<IRestResponse<Entity>, RestRequestAsyncHandle> callback)
+        {
+            var response = Find(entityName, id, date, parameters);
+            RestRequestAsyncHandle asyncHandle = new RestRequestAsyncHandle();
+
+            new Thread(() =>
+            {
+                callback(response, asyncHandle);
+            }).Start();
+
+            return asyncHandle;
+        }
+
         public List<Entity> Find( string entityName, string id, string stdDateStr, string endDateStr, Dictionary<string, object> parameters, out IRestResponse<List<Entity>> response)
         {
             Logger.Instance.WriteLogInfo("=> API", "EntityRemoteDbApi Find : " + entityName.ToString());

@@ -8,6 +8,7 @@ namespace Braledor.Io
         StateOnMeasuringBodyComposition,
         StateOnPrinting,
         StateOnCompleteDisplay,
+        StateOnMeasureNoResult,
         StateOnSetting,
         StateGravityCalibration, // 중력가속도 ( V1.8 )
         StateOnUnknown

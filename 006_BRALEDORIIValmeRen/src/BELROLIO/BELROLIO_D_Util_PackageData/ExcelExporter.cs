@@ -212,6 +212,10 @@ namespace Braledor.Util
                                     sLine = sLine + isheet.GetRow(rowIndex).GetCell(columnIndex).StringCellValue + cSplit.ToString();
                                 }
                             }
+                            else if (columnIndex < isheet.GetRow(rowIndex).LastCellNum) // 빈 셀도 열 위치를 지킨다
+                            {
+                                sLine = sLine + cSplit.ToString();
+                            }
                         }
                     }
                     sLine = sLine.Trim();

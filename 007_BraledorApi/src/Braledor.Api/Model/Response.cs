@@ -23,6 +23,8 @@ namespace Braledor.Api.Model
         public ResponseStatus ResponseStatus { get; set; }
         public string ErrorMessage { get; set; }
         public Exception ErrorException { get; set; }
+        public bool IsSuccessful => (int)StatusCode >= 200 && (int)StatusCode <= 299;
+        public Version ProtocolVersion { get; set; }
     }
 
     internal class RemoteResponse<T> : IRestResponse<T>
@@ -42,6 +44,8 @@ namespace Braledor.Api.Model
         public ResponseStatus ResponseStatus { get; set; }
         public string ErrorMessage { get; set; }
         public Exception ErrorException { get; set; }
+        public bool IsSuccessful => (int)StatusCode >= 200 && (int)StatusCode <= 299;
+        public Version ProtocolVersion { get; set; }
         public T Data { get; set; }
     }
 }

@@ -488,6 +488,49 @@ namespace Braledor.Api.RemoteDB
             return this.WriteAllDatas(jsonText, IsRemove);
         }
 
+        /// <summary>
+        /// Dump 파일 하나({"Members"|"Memoes"|"Analysises": [...]})를 DB 에 쓴다.
+        /// IsRemove 이면 기존 데이터를 먼저 지운다. 0 성공, 1 중지, -1 실패
+        /// </summary>
+        private int WriteAllDatas(string jsonText, bool IsRemove)
+        {
+            _IsStop = false;
+            try
+            {
+                var dump = Newtonsoft.Json.Linq.JObject.Parse(jsonText);
+                UpdateHandler?.Invoke(10);
+                if (IsRemove)
+                {
+                    DropAllCollections();
+                }
+                UpdateHandler?.Invoke(20);
+
+                foreach (RemoteDbMember member in dump["Members"]?.ToObject<List<RemoteDbMember>>() ?? new List<RemoteDbMember>())
+                {
+                    RemoteDbMember.Add(member);
+                }
+                foreach (RemoteDbMemo memo in dump["Memoes"]?.ToObject<List<RemoteDbMemo>>() ?? new List<RemoteDbMemo>())
+                {
+                    RemoteMemo.Add(memo);
+                }
+                foreach (Analysis analysis in dump["Analysises"]?.ToObject<List<Analysis>>() ?? new List<Analysis>())
+                {
+                    Analysis.Add(analysis);
+                }
+                if (_IsStop) { return 1; }
+
+                UpdateHandler?.Invoke(50);
+                SaveChanges();
+                UpdateHandler?.Invoke(100);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLogInfo("WriteAllDatas", ex.ToString());
+                return -1;
+            }
+        }
+
         public void DropAllCollections()
         {
             try

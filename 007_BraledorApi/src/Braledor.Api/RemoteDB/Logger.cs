@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace Braledor.Api.RemoteDB
 {
-    public sealed class Logger
+    internal sealed class Logger
     {
         private static ILog logger;
 

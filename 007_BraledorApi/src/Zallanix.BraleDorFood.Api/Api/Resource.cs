@@ -89,6 +89,17 @@ namespace Braledor.Api
         }
 
         /// <summary>
+        /// Find(Deserialize the response)
+        /// </summary>
+        /// <typeparam name="T">Return objcet type</typeparam>
+        /// <param name="id">Resource id</param>
+        /// <returns></returns>
+        protected virtual IRestResponse<T> Find<T>(string id) where T : new()
+        {
+            return Find<T>(id, null);
+        }
+
+        /// <summary>
         /// Find(Asynchronous)
         /// </summary>
         /// <typeparam name="T">Return objcet type</typeparam>

@@ -9,7 +9,6 @@ using Braledor.Api.Model;
 using Braledor.Api.Properties;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TRL.GroupMember.Common;
 using System.Collections;
 using FirebirdSql.Data.FirebirdClient;
 

@@ -21,6 +21,7 @@ namespace Braledor.Api
         IRestResponse SignOut();
         RestRequestAsyncHandle SignOut(Action<IRestResponse, RestRequestAsyncHandle> callback);
 
+        IRestResponse<Center> Find(string id);
         IRestResponse<Center> Find(string id, Dictionary<string, object> parameters);
         RestRequestAsyncHandle Find(string id, Dictionary<string, object> parameters, Action<IRestResponse<Center>, RestRequestAsyncHandle> callback);
 

@@ -6,7 +6,7 @@ using Braledor.Api.Model;
 namespace Braledor.Api
 {
     ///<summary>Member Rest Api Interface</summary>
-    public interface IMemberApi
+    public partial interface IMemberApi
     {
         IRestResponse<Member> Find(string id);
         IRestResponse<Member> Find(string centerId, string id);  //소프트웨어 상황에 리스폰스 객체를 사용함. 

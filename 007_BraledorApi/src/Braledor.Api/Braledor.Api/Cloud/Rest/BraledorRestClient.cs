@@ -11,7 +11,7 @@ namespace Braledor.Api.Cloud
     /// <summary>Rest Client Class</summary>
     public class BraledorRestClient : BraledorApi
     {
-        private const string BaseUrl = "https://api.braledor.example";//live center
+        internal const string BaseUrl = "https://api.braledor.example";//live center
 
         public BraledorRestClient()
         {

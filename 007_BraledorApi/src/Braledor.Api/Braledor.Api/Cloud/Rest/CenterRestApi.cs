@@ -50,6 +50,11 @@ namespace Braledor.Api.Cloud
             return ExecuteAsync(request, callback);
         }
 
+        public IRestResponse<Center> Find(string id)
+        {
+            return Find<Center>(id);
+        }
+
         public IRestResponse<Center> Find(string id, Dictionary<string, object> parameters)
         {
             return Find<Center>(id, parameters);

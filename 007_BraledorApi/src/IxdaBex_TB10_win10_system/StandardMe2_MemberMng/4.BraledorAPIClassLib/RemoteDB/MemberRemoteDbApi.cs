@@ -1015,6 +1015,68 @@ namespace Braledor.Api.RemoteDB
         }
 
         /// <summary>
+        /// 대상을 찾는다.
+        /// </summary>
+        /// <param name="centerId">센터.</param>
+        /// <param name="id">회원번호.</param>
+        /// <param name="callback">콜백</param>
+        public RestSharp.RestRequestAsyncHandle Find(string centerId, string id, Action<IRestResponse<Model.Member>, RestSharp.RestRequestAsyncHandle> callback)
+        {
+            IRestResponse<Model.Member> response = Find(centerId, id);
+
+            RestSharp.RestRequestAsyncHandle asyncHandle = new RestSharp.RestRequestAsyncHandle();
+
+            Thread t = new Thread(() =>
+            {
+                callback(response, asyncHandle);
+            });
+            t.Start();
+            return asyncHandle;
+        }
+
+        /// <summary>
+        /// 회원 목록 (단위별, 삭제되지 않은 회원).
+        /// </summary>
+        public List<Model.Member> List(string centerId, Dictionary<string, object> prameters)
+        {
+            Logger.Instance.WriteLogInfo("=> API", "MemberRemoteDbApi List");
+
+            List<string> memberIds = new List<string>();
+            string strQuery = " SELECT rmem.\"MemberId\" FROM rmem WHERE rmem.\"IsDel\" = 0 AND rmem.\"IsKgLb\" = @IsKgLb ";
+            using (FirebirdSql.Data.FirebirdClient.FbCommand CMD = new FirebirdSql.Data.FirebirdClient.FbCommand(strQuery, this._database))
+            {
+                CMD.Parameters.AddWithValue("@IsKgLb", IsKgLb ?? string.Empty);
+                using (FbDataReader reader = CMD.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        memberIds.Add(reader[0].ToString());
+                    }
+                }
+            }
+
+            return memberIds.Select(x => Find(x).Data).Where(x => x != null).ToList();
+        }
+
+        public RestSharp.RestRequestAsyncHandle List(string centerId, Action<IRestResponse<List<Model.Member>>, RestSharp.RestRequestAsyncHandle> callback)
+        {
+            IRestResponse<List<Model.Member>> response = new RemoteResponse<List<Model.Member>>
+            {
+                StatusCode = HttpStatusCode.OK,
+                Data = List(centerId, (Dictionary<string, object>)null)
+            };
+
+            RestSharp.RestRequestAsyncHandle asyncHandle = new RestSharp.RestRequestAsyncHandle();
+
+            Thread t = new Thread(() =>
+            {
+                callback(response, asyncHandle);
+            });
+            t.Start();
+            return asyncHandle;
+        }
+
+        /// <summary>
         /// 원격 DB 접속하여 정상 접속되었는지 확인한다.
         /// </summary>
         /// <returns></returns>

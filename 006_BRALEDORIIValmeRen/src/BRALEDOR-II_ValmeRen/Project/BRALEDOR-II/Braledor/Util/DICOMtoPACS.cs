@@ -5,6 +5,7 @@ using Dicom;
 using Dicom.Network;
 using System.Windows;
 using Braledor.Api;
+using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Braledor.Util

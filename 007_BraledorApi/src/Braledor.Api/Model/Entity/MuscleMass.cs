@@ -1,0 +1,164 @@
+namespace Braledor.Api.Model
+{
+    using System.ComponentModel.DataAnnotations.Schema;
+    using System.Data.Entity.ModelConfiguration;
+
+    //
+    // 근육량 (부위별)
+    //
+    public class MuscleMass : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public decimal ControlValue { get; set; }
+        public int Grade { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+        public decimal ArmLeftValue { get; set; }
+        public decimal ArmRightValue { get; set; }
+        public decimal ArmBoundaryMin { get; set; }
+        public decimal ArmBoundaryMax { get; set; }
+        public decimal ArmBoundaryLow { get; set; }
+        public decimal ArmBoundaryTop { get; set; }
+        public decimal ArmBoundaryStandard { get; set; }
+        public decimal LegLeftValue { get; set; }
+        public decimal LegRightValue { get; set; }
+        public decimal LegBoundaryMin { get; set; }
+        public decimal LegBoundaryMax { get; set; }
+        public decimal LegBoundaryLow { get; set; }
+        public decimal LegBoundaryTop { get; set; }
+        public decimal LegBoundaryStandard { get; set; }
+        public decimal TrunkValue { get; set; }
+        public decimal TrunkBoundaryMin { get; set; }
+        public decimal TrunkBoundaryMax { get; set; }
+        public decimal TrunkBoundaryLow { get; set; }
+        public decimal TrunkBoundaryTop { get; set; }
+        public decimal TrunkBoundaryStandard { get; set; }
+    }
+
+    public class MuscleMassTypeConfiguration : EntityTypeConfiguration<MuscleMass>
+    {
+        public MuscleMassTypeConfiguration()
+        {
+            ToTable("ASLM");
+
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.Value).HasColumnName("Value").HasPrecision(4, 3);
+            Property(e => e.ControlValue).HasColumnName("ControlValue").HasPrecision(4, 3);
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.ArmLeftValue).HasColumnName("ArmLeftValue").HasPrecision(4, 3);
+            Property(e => e.ArmRightValue).HasColumnName("ArmRightValue").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryMin).HasColumnName("ArmBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryMax).HasColumnName("ArmBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryLow).HasColumnName("ArmBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryTop).HasColumnName("ArmBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryStandard).HasColumnName("ArmBoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.LegLeftValue).HasColumnName("LegLeftValue").HasPrecision(4, 3);
+            Property(e => e.LegRightValue).HasColumnName("LegRightValue").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryMin).HasColumnName("LegBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryMax).HasColumnName("LegBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryLow).HasColumnName("LegBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryTop).HasColumnName("LegBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryStandard).HasColumnName("LegBoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.TrunkValue).HasColumnName("TrunkValue").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryMin).HasColumnName("TrunkBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryMax).HasColumnName("TrunkBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryLow).HasColumnName("TrunkBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryTop).HasColumnName("TrunkBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryStandard).HasColumnName("TrunkBoundaryStandard").HasPrecision(4, 3);
+        }
+    }
+
+    //
+    // 근육량 (현재체중 기준 부위별 범위)
+    //
+    public class MuscleMassCurrWT : Entity
+    {
+        public long Id { get; set; }
+        public decimal BoundaryMin { get; set; }
+        public decimal BoundaryMax { get; set; }
+        public decimal BoundaryLow { get; set; }
+        public decimal BoundaryTop { get; set; }
+        public decimal BoundaryStandard { get; set; }
+        public decimal ArmLeftValue { get; set; }
+        public decimal ArmRightValue { get; set; }
+        public decimal ArmBoundaryMin { get; set; }
+        public decimal ArmBoundaryMax { get; set; }
+        public decimal ArmBoundaryLow { get; set; }
+        public decimal ArmBoundaryTop { get; set; }
+        public decimal ArmBoundaryStandard { get; set; }
+        public decimal LegLeftValue { get; set; }
+        public decimal LegRightValue { get; set; }
+        public decimal LegBoundaryMin { get; set; }
+        public decimal LegBoundaryMax { get; set; }
+        public decimal LegBoundaryLow { get; set; }
+        public decimal LegBoundaryTop { get; set; }
+        public decimal LegBoundaryStandard { get; set; }
+        public decimal TrunkValue { get; set; }
+        public decimal TrunkBoundaryMin { get; set; }
+        public decimal TrunkBoundaryMax { get; set; }
+        public decimal TrunkBoundaryLow { get; set; }
+        public decimal TrunkBoundaryTop { get; set; }
+        public decimal TrunkBoundaryStandard { get; set; }
+    }
+
+    public class MuscleMassCurrWTTypeConfiguration : EntityTypeConfiguration<MuscleMassCurrWT>
+    {
+        public MuscleMassCurrWTTypeConfiguration()
+        {
+            ToTable("ASLMW");
+
+            HasKey(e => e.Id);
+            Property(e => e.Id).HasColumnName("Id").HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
+            Property(e => e.BoundaryMin).HasColumnName("BoundaryMin").HasPrecision(4, 3);
+            Property(e => e.BoundaryMax).HasColumnName("BoundaryMax").HasPrecision(4, 3);
+            Property(e => e.BoundaryLow).HasColumnName("BoundaryLow").HasPrecision(4, 3);
+            Property(e => e.BoundaryTop).HasColumnName("BoundaryTop").HasPrecision(4, 3);
+            Property(e => e.BoundaryStandard).HasColumnName("BoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.ArmLeftValue).HasColumnName("ArmLeftValue").HasPrecision(4, 3);
+            Property(e => e.ArmRightValue).HasColumnName("ArmRightValue").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryMin).HasColumnName("ArmBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryMax).HasColumnName("ArmBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryLow).HasColumnName("ArmBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryTop).HasColumnName("ArmBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.ArmBoundaryStandard).HasColumnName("ArmBoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.LegLeftValue).HasColumnName("LegLeftValue").HasPrecision(4, 3);
+            Property(e => e.LegRightValue).HasColumnName("LegRightValue").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryMin).HasColumnName("LegBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryMax).HasColumnName("LegBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryLow).HasColumnName("LegBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryTop).HasColumnName("LegBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.LegBoundaryStandard).HasColumnName("LegBoundaryStandard").HasPrecision(4, 3);
+            Property(e => e.TrunkValue).HasColumnName("TrunkValue").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryMin).HasColumnName("TrunkBoundaryMin").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryMax).HasColumnName("TrunkBoundaryMax").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryLow).HasColumnName("TrunkBoundaryLow").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryTop).HasColumnName("TrunkBoundaryTop").HasPrecision(4, 3);
+            Property(e => e.TrunkBoundaryStandard).HasColumnName("TrunkBoundaryStandard").HasPrecision(4, 3);
+        }
+    }
+
+    //
+    // 근육량 퍼센트
+    //
+    public class MuscleMassPercent : Entity
+    {
+        public long Id { get; set; }
+        public decimal Value { get; set; }
+        public int ControlValue { get; set; }
+        public int Grade { get; set; }
+        public decimal ArmLeftValue { get; set; }
+        public decimal ArmRightValue { get; set; }
+        public decimal LegLeftValue { get; set; }
+        public decimal LegRightValue { get; set; }
+        public decimal TrunkValue { get; set; }
+    }
+}
