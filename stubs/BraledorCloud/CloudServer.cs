@@ -2,7 +2,7 @@
 // HttpListener on 127.0.0.1; keeps centres, members, analyses and memos in memory as JSON objects holding the
 // form fields as posted, and answers from them. POST center/login (centerId, centerPassword) sets a session
 // cookie; any other call without it is refused with 401, except joining a new centre (POST center and its
-// e-mail check GET center/email, which answers 200 while the address is free).
+// e-mail check GET center/email, which answers 200 while the address is free) and the software version check.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,6 +102,8 @@ namespace BraledorCloud
                     status = JoinCenter(form, out answer);
                 else if (s[0] == "center" && method == "GET" && s.Length == 2 && s[1] == "email")
                     status = _centers.Values.Any(c => (string)c["centerEmail"] == (string)form["centerEmail"]) ? 409 : 200; // 가입 전 이메일 중복 확인
+                else if (s[0] == "software")
+                    status = Software(s, out answer); // 업데이트 확인은 로그인 전에 한다 (RemoteDbApi.Software has no session)
                 else if (session == null || !_sessions.TryGetValue(session, out var centerId))
                     status = 401;
                 else if (s[0] == "center" && s.Length == 2 && s[1] == "logout")
@@ -113,8 +115,7 @@ namespace BraledorCloud
                         "member" => Member(method, s, form, centerId, out answer),
                         "analysis" => Analysis(method, s, form, out answer),
                         "entity" => Entity(s, out answer),
-                        "memo" => Memo(method, s, form, out answer),
-                        _ => Software(s, out answer)
+                        _ => Memo(method, s, form, out answer)
                     };
             }
             ctx.Response.StatusCode = status;
@@ -322,8 +323,7 @@ namespace BraledorCloud
                 string std = (string)form["stdDate"];
                 if (string.IsNullOrEmpty(std)) return 400;
                 if (FindMember(null, s[1]) == null) return 404;
-                form["memberId"] = form["MEMBERID"] = s[1];
-                form["STDDATE"] = std;
+                form["memberId"] = s[1]; // Analysis.MEMBERID/STDDATE are read case-insensitively: one key each
                 form["id"] = _nextId++;
                 _analyses[s[1] + "/" + std] = form;
                 answer = form;

@@ -13,9 +13,9 @@ namespace Braledor.Api.Cloud
     {
         internal const string BaseUrl = "https://api.braledor.example";//live center
 
-        public BraledorRestClient()
+        public BraledorRestClient(string baseUrl = BaseUrl)
         {
-            var client = new RestSharp.RestClient(BaseUrl)
+            var client = new RestSharp.RestClient(baseUrl)
             {
                 CookieContainer = new System.Net.CookieContainer()
             };
@@ -24,6 +24,7 @@ namespace Braledor.Api.Cloud
             Entity = new EntityRestApi(client);
             Analysis = new AnalysisRestApi(client);
             Memo = new MemoRestApi(client);
+            Software = new SoftwareRestApi(client);
 
         }
 
