@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Xml;
 
 namespace AnalyzerDevice
 {
@@ -180,9 +181,19 @@ namespace AnalyzerDevice
             catch (Exception) { return ((char)Nak).ToString(); }
         }
 
-        // The result packet: comma separated, [0] machine code, [1] board + protocol + algorithm version ("AP0100"),
-        // [2] yyMMddHHmm, [3] ID, [4] sex, [5] age, [6] height x10, [7] weight x10, then the values in the order
-        // that RemoteAnalyzeProtocol.QrCodeBcaData writes them; [380] a 6-character flag field, [410] unit, [477] birth date.
+        // The result packet: comma separated fields in the order config.xml (007's protocol field maps, embedded here) gives
+        // for the BC series (REV2, REV3, REV3_x and REV4_BC721 share it): [0] machine code, [1] board + protocol + algorithm
+        // version ("AP0100"), [2] yyMMddHHmm, [3] ID, [4] sex, [5] age, [6] height, [7] weight, ...; each value is written
+        // times 10^point of its field; fields not measured here are "0".
+        static readonly XmlElement Layout = LoadLayout();
+
+        static XmlElement LoadLayout()
+        {
+            var doc = new XmlDocument();
+            doc.Load(typeof(Program).Assembly.GetManifestResourceStream("config.xml"));
+            return (XmlElement)doc.SelectSingleNode("/config/protocol[@path='REV3']");
+        }
+
         static string Result(Member p, DateTime at)
         {
             bool male = p.Sex == '1';
@@ -202,46 +213,57 @@ namespace AnalyzerDevice
             int bmiClass = bmi < 18.5 ? 0 : bmi < 25 ? 1 : 2, pbfClass = pbf < pbfBounds[1] ? 0 : pbf <= pbfBounds[2] ? 1 : 2;
             int Grade(double v, double std) => v < std * 0.9 ? 1 : v <= std * 1.1 ? 2 : 3;
 
-            var f = new List<string> { _machineCode, VersionCode(), at.ToString("yyMMddHHmm", CultureInfo.InvariantCulture), p.Id, p.Sex.ToString() };
-            void Add(int point, params double[] values) { foreach (var v in values) f.Add(Math.Round(v * Math.Pow(10, point)).ToString(CultureInfo.InvariantCulture)); }
-            Add(0, age); Add(1, h, w);
-            Add(1, stdW * 0.8, stdW * 0.9, stdW, stdW * 1.1, stdW * 1.2, stdW);                   // Weight min/low/std/top/max, recommend
-            Add(1, ffm, stdFfm * 0.9, stdFfm * 1.1);                                                // LeanBodyMass value/low/top
-            Add(1, slm, stdSlm * 0.8, stdSlm * 0.9, stdSlm, stdSlm * 1.1, stdSlm * 1.2);           // MuscleMass
-            Add(1, tbw, stdTbw * 0.8, stdTbw * 0.9, stdTbw * 1.1, stdTbw * 1.2);                   // TotBodyWater
-            Add(1, protein, 0.202 * stdFfm * 0.9, 0.202 * stdFfm * 1.1);                           // Protein
-            Add(1, mineral, 0.068 * stdFfm * 0.9, 0.068 * stdFfm * 1.1);                           // Mineral
-            Add(1, bfm, stdBfm * 0.5, stdBfm * 0.8, stdBfm, stdBfm * 1.6, stdBfm * 2);             // BodyFatMass
-            Add(1, smm, stdSmm * 0.8, stdSmm * 0.9, stdSmm * 1.1, stdSmm * 1.2);                   // SkelMusMass
-            Add(1, bmi, 16, 18.5, 25, 30, 35);                                                      // BodyMassIdx
-            Add(1, pbf); Add(1, pbfBounds);                                                         // BodyFatRate
-            Add(2, whr); Add(2, whrBounds);                                                         // WaistHipRatio
-            Add(3, 0.3 + 0.004 * age + (male ? 0.1 : 0), 0.2, 0.3, 0.4, 0.5);                     // VisFatRatio
-            Add(0, whr > whrBounds[2] ? 2 : 1, Math.Clamp((int)((whr - whrBounds[1]) / 0.05), 0, 9)); // WHR type, level
-            Add(0, vfa, 0, 50, 100, 150);                                                           // VisFatArea
-            Add(1, vfa / 10);                                                                       // VisceralFat level
-            Add(1, bfm * 0.85, stdBfm * 1.6 * 0.85);                                                // SubcuFatMass value/top
-            Add(1, icw, ecw);                                                                       // IntCellWater, ExtCellWater
-            Add(3, edema, 0.360, 0.370, 0.390, 0.400);                                              // Edema
-            Add(0, bmiClass * 3 + pbfClass + 1, bmiClass * 10 + pbfClass);                          // FatType, FatXY
-            Add(0, Math.Clamp(Math.Round(age + (pbf - stdPbf) / 2), 10, 99), bmr, bmr * 1.5, pbfClass); // BodyAge, BMR, Calory, BFM ControlStep
-            Add(1, icw + protein);                                                                  // BodyCell
-            Add(1, stdW - w, Math.Max(0, stdSlm - slm), stdBfm - bfm, Math.Max(0, stdFfm - ffm), stdW - w); // control values, TargetToControl
-            Add(0, stdW < w ? 1 : 2, Math.Round(Math.Abs(bfm - stdBfm) * 7700 / 3500));            // ControlGuideForMe, WeekTimeForCalory
-            Add(1, bfm - stdBfm, stdBfm * 0.8 - stdBfm, stdBfm * 1.6 - stdBfm, whr * 0.55 * h);     // Fat, FatLow, FatTop, WaistMeasurement
-            Add(0, 15);                                                                             // ImpedanceQuantity
-            foreach (var k in new[] { 1.12, 1.0, 0.88 })                                            // 5k, 50k, 250k: LH RH LF RF TR
-                Add(0, 0.45 * z * k, 0.44 * z * k, 0.48 * z * k, 0.47 * z * k, 0.07 * z * k);
-            Add(1, 20 * m * m);                                                                     // BeautyWeight
-            Add(0, Math.Clamp(80 + (slm - stdSlm) - (bfm - stdBfm), 0, 100));                      // TotalScore
-            Add(1, (male ? 7.0 : 6.2) - 0.03 * age);                                                // PhaseangleQuantity
-            Add(0, smm / (m * m), 2);                                                               // MuscleMassP, Machine.Mode
-            Add(0, Grade(protein, 0.202 * stdFfm), Grade(mineral, 0.068 * stdFfm), edema < 0.37 ? 1 : edema <= 0.39 ? 2 : 3);
-            Add(0, new double[14]);                                                                 // MM/BFM grade, kids (4), blood pressure (8): not measured
-            Add(0, 1, 1, 1);                                                                        // BcaMainSet, DexMode, BmrMode
-            while (f.Count < 478) f.Add(f.Count == 380 ? "000000" : "0");                             // [410] "0": kg
-            f[477] = p.Birth;
-            return string.Join(",", f);
+            var v = new Dictionary<string, object>
+            {
+                ["machine_code"] = _machineCode, ["ap_version"] = VersionCode(), ["received_date"] = at.ToString("yyMMddHHmm", CultureInfo.InvariantCulture),
+                ["id_number"] = p.Id, ["sex"] = p.Sex.ToString(), ["machine_mode"] = "000000", ["member_birthday"] = p.Birth,   // unit 0: kg
+            };
+            void Set(string names, params double[] values) { foreach (var (name, x) in names.Split(' ').Zip(values)) v[name] = x; }
+            Set("age height weight_value", age, h, w);
+            Set("weight_boundary_min weight_boundary_low weight_boundary_standard weight_boundary_top weight_boundary_max weight_weight_recommend",
+                stdW * 0.8, stdW * 0.9, stdW, stdW * 1.1, stdW * 1.2, stdW);
+            Set("lean_body_mass_value lean_body_mass_boundary_low lean_body_mass_boundary_top", ffm, stdFfm * 0.9, stdFfm * 1.1);
+            Set("muscle_mass_value muscle_mass_arm_boundary_min muscle_mass_arm_boundary_low muscle_mass_arm_boundary_standard muscle_mass_arm_boundary_top muscle_mass_arm_boundary_max",
+                slm, stdSlm * 0.8, stdSlm * 0.9, stdSlm, stdSlm * 1.1, stdSlm * 1.2);
+            Set("tot_body_water_value tot_body_water_arm_boundary_min tot_body_water_arm_boundary_low tot_body_water_arm_boundary_top tot_body_water_arm_boundary_max",
+                tbw, stdTbw * 0.8, stdTbw * 0.9, stdTbw * 1.1, stdTbw * 1.2);
+            Set("protein_value protein_boundary_low protein_boundary_top", protein, 0.202 * stdFfm * 0.9, 0.202 * stdFfm * 1.1);
+            Set("mineral_value mineral_boundary_low mineral_boundary_top", mineral, 0.068 * stdFfm * 0.9, 0.068 * stdFfm * 1.1);
+            Set("body_fat_mass_value body_fat_mass_boundary_min body_fat_mass_boundary_low body_fat_mass_boundary_standard body_fat_mass_boundary_top body_fat_mass_boundary_max",
+                bfm, stdBfm * 0.5, stdBfm * 0.8, stdBfm, stdBfm * 1.6, stdBfm * 2);
+            Set("skel_mus_mass_value skel_mus_mass_boundary_min skel_mus_mass_boundary_low skel_mus_mass_boundary_top skel_mus_mass_boundary_max",
+                smm, stdSmm * 0.8, stdSmm * 0.9, stdSmm * 1.1, stdSmm * 1.2);
+            Set("body_mass_idx_value body_mass_idx_boundary_min body_mass_idx_boundary_low body_mass_idx_boundary_top body_mass_idx_topmax_limit body_mass_idx_boundary_max",
+                bmi, 16, 18.5, 25, 30, 35);
+            Set("body_fat_rate_value body_fat_rate_boundary_min body_fat_rate_boundary_low body_fat_rate_boundary_top body_fat_rate_boundary_top_2 body_fat_rate_boundary_max",
+                new[] { pbf }.Concat(pbfBounds).ToArray());
+            Set("waist_hip_ratio_value waist_hip_ratio_boundary_min waist_hip_ratio_boundary_low waist_hip_ratio_boundary_top waist_hip_ratio_boundary_max",
+                new[] { whr }.Concat(whrBounds).ToArray());
+            Set("waist_hip_ratio_level", Math.Clamp((int)((whr - whrBounds[1]) / 0.05), 0, 9));
+            Set("vis_fat_ratio_value vis_fat_ratio_boundary_min vis_fat_ratio_boundary_low vis_fat_ratio_boundary_top vis_fat_ratio_boundary_max",
+                0.3 + 0.004 * age + (male ? 0.1 : 0), 0.2, 0.3, 0.4, 0.5);
+            Set("vis_fat_area_value vis_fat_area_boundary_min vis_fat_area_boundary_low vis_fat_area_boundary_top vis_fat_area_boundary_max", Math.Round(vfa), 0, 50, 100, 150);
+            Set("visceral_fat_value subcu_fat_mass_value subcu_fat_mass_boundary_top", vfa / 10, bfm * 0.85, stdBfm * 1.6 * 0.85);
+            Set("int_cell_water_value ext_cell_water_value", icw, ecw);
+            Set("edema_value edema_boundary_min edema_boundary_low edema_boundary_top edema_boundary_max", edema, 0.360, 0.370, 0.390, 0.400);
+            Set("fat_type body_age basal_metabolic_rate calory body_cell_value",
+                bmiClass * 3 + pbfClass + 1, Math.Clamp(Math.Round(age + (pbf - stdPbf) / 2), 10, 99), Math.Round(bmr), Math.Round(bmr * 1.5), icw + protein);
+            Set("weight_control_value muscle_mass_control_value body_fat_mass_control_value lean_body_mass_control_value target_to_control",
+                stdW - w, Math.Max(0, stdSlm - slm), stdBfm - bfm, Math.Max(0, stdFfm - ffm), stdW - w);
+            Set("control_guide_for_me week_time_for_calory", stdW < w ? 1 : 2, Math.Round(Math.Abs(bfm - stdBfm) * 7700 / 3500));
+            Set("fat fat_low fat_top waist_measurement", bfm - stdBfm, stdBfm * 0.8 - stdBfm, stdBfm * 1.6 - stdBfm, whr * 0.55 * h);
+            Set("impedance_quantity", 15);
+            foreach (var (hz, k) in new[] { ("5k", 1.12), ("50k", 1.0), ("250k", 0.88) })
+                Set($"impedance_left_hand{hz} impedance_right_hand{hz} impedance_left_foot{hz} impedance_right_foot{hz} impedance_trunk{hz}",
+                    Math.Round(0.45 * z * k), Math.Round(0.44 * z * k), Math.Round(0.48 * z * k), Math.Round(0.47 * z * k), Math.Round(0.07 * z * k));
+            Set("beauty_weight total_score phaseangle_quantity smi", 20 * m * m, Math.Round(Math.Clamp(80 + (slm - stdSlm) - (bfm - stdBfm), 0, 100)),
+                (male ? 7.0 : 6.2) - 0.03 * age, smm / (m * m));
+            Set("protein_grade mineral_grade edema_grade machine_bca_main_set",
+                Grade(protein, 0.202 * stdFfm), Grade(mineral, 0.068 * stdFfm), edema < 0.37 ? 1 : edema <= 0.39 ? 2 : 3, 1);
+
+            return string.Join(",", Layout.ChildNodes.OfType<XmlElement>().Select(f => !v.TryGetValue(f.Name, out var x) ? "0"
+                : x is double d ? Math.Round(d * Math.Pow(10, f.HasAttribute("point") ? int.Parse(f.GetAttribute("point")) : 0)).ToString(CultureInfo.InvariantCulture)
+                : (string)x));
         }
 
         // "BC380&AP&1.0&K&1" -> "AP0100": the board and the protocol/algorithm versions that AnalysisRemoteDbApi.Create reads from field [1]

@@ -1099,7 +1099,7 @@ namespace Braledor.Api.RemoteDB
 
             List<Braledor.Api.Model.Meta> remoteAnalysisData = new List<Meta>();
 
-            using (FbCommand command = new FbCommand(
+            using (FbCommand command = new FbCommand((
                 " SELECT                          " +
                 "   aany.\"MEMBERID\" as \"MEMBERID\",    " +
                 "   aany.\"STDDATE\"as \"STDDATE\",       " +
@@ -1142,7 +1142,7 @@ namespace Braledor.Api.RemoteDB
                 " WHERE aany.\"IsDel\" = 0    " +
                 "       and aany.\"MEMBERID\" like '#MEMBERID#'   " +
                 "       and aany.\"STDDATE\" like '#STDDATE#'   " +
-                " ORDER BY aany.\"IdNumber\" #ORDERBY#, aany.\"AnalysisDate\" #ORDERBY# ".Replace("#MEMBERID#", EscapeSqlLiteral(id)).Replace("#STDDATE#", "%").Replace("#ORDERBY#", "ASC"),
+                " ORDER BY aany.\"IdNumber\" #ORDERBY#, aany.\"AnalysisDate\" #ORDERBY# ").Replace("#MEMBERID#", EscapeSqlLiteral(id)).Replace("#STDDATE#", "%").Replace("#ORDERBY#", "ASC"),
                 _database))
             {
                 FbDataReader reader = command.ExecuteReader();
@@ -1316,7 +1316,7 @@ namespace Braledor.Api.RemoteDB
             try
             {
                 int ret = 0;
-                using (FbCommand command = new FbCommand(
+                using (FbCommand command = new FbCommand((
                     " UPDATE aany  " +
                     "SET aany.\"USERONEWEEKCONTROL\" = #USERONEWEEKCONTROL#, " +
                     "     aany.\"USEREXERCISECALORY\" = #USEREXERCISECALORY#, " +
@@ -1327,7 +1327,7 @@ namespace Braledor.Api.RemoteDB
                     "    where aany.\"IsDel\" = 0  " +
                     "    AND aany.\"MEMBERID\" like '#MEMBERID#'  " +
                     "    AND aany.\"STDDATE\" like '#STDDATE#'  " +
-                    ") "
+                    ") ")
                     .Replace("#MEMBERID#", EscapeSqlLiteral(id))
                     .Replace("#STDDATE#", EscapeSqlLiteral(stdDate))
                     .Replace("#USERONEWEEKCONTROL#", UserOneWeekControl.ToString())
@@ -1440,7 +1440,7 @@ namespace Braledor.Api.RemoteDB
 
             try
             {
-                using (FbCommand command = new FbCommand(
+                using (FbCommand command = new FbCommand((
                     " SELECT  " +
                     "  \"aany_temp\".\"AnalysisDate\" as \"AnalysisDate\",  " +
                     "  \"aany_temp\".\"IdNumber\" as \"IdNumber\",  " +
@@ -1472,7 +1472,7 @@ namespace Braledor.Api.RemoteDB
                     "inner join aslm on \"aany_temp\".\"MuscleMass_Id\" = aslm.\"Id\") " +
                     "inner join albm on \"aany_temp\".\"LeanBodyMass_Id\" = albm.\"Id\") " +
                     "inner join atbw on \"aany_temp\".\"TotBodyWater_Id\" = atbw.\"Id\") " +
-                    "inner join awgt on \"aany_temp\".\"Weight_Id\" = awgt.\"Id\") "
+                    "inner join awgt on \"aany_temp\".\"Weight_Id\" = awgt.\"Id\") ")
                     .Replace("#MEMBERID#", EscapeSqlLiteral(id)), _database))
                 {
                     try

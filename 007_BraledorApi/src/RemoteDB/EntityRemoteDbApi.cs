@@ -110,6 +110,7 @@ namespace Braledor.Api.RemoteDB
             FbDataReader dataReader = null;
 
             FbConnection conn = new FbConnection(connectionString);
+            conn.Open();
 
             while (true)
             {

@@ -115,7 +115,8 @@ namespace Braledor.Api.RemoteDB
                 }));
                 memberThread.Start();
                 memberThread.Join();
-                UpdateHandler?.Invoke(GetPercent(nProgressCount, ++nFileIndex));
+                nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
+                UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
             }
 
@@ -162,7 +163,8 @@ namespace Braledor.Api.RemoteDB
                 }));
                 memoThread.Start();
                 memoThread.Join();
-                UpdateHandler?.Invoke(GetPercent(nProgressCount, ++nFileIndex));
+                nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
+                UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
             }
             #region comment
@@ -201,7 +203,8 @@ namespace Braledor.Api.RemoteDB
                 }));
                 analysisThread.Start();
                 analysisThread.Join();
-                UpdateHandler?.Invoke(GetPercent(nProgressCount, ++nFileIndex));
+                nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
+                UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
             }
             #endregion

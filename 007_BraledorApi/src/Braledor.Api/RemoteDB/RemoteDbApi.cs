@@ -5,6 +5,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Braledor.Api.Cloud;
 using FirebirdSql.Data.FirebirdClient;
+using FirebirdSql.Data.Isql;
 using RestSharp;
 
 namespace Braledor.Api.RemoteDB
@@ -63,7 +64,15 @@ namespace Braledor.Api.RemoteDB
             {
                 if (_database.State != ConnectionState.Open)
                 {
-                    _database.Open();
+                    try
+                    {
+                        _database.Open();
+                    }
+                    catch (FbException ex) when (ex.ErrorCode == 335544344) // I/O error : DB 파일이 없으면 스키마 스크립트로 새로 만든다.
+                    {
+                        CreateDatabase(_database.ConnectionString);
+                        _database.Open();
+                    }
                 }
                 return Member.DatabaseConnectTry();
             }
@@ -71,6 +80,23 @@ namespace Braledor.Api.RemoteDB
             {
                 Logger.Instance.WriteLogInfo("ConnectTryDatabase", ex.ToString());
                 return false;
+            }
+        }
+
+        /// <summary>DB 파일을 만들고 BRALEDORDB.sql (임베디드 리소스) 로 테이블을 만든다.</summary>
+        private static void CreateDatabase(string connectionString)
+        {
+            Logger.Instance.WriteLogInfo("CreateDatabase", new FbConnectionStringBuilder(connectionString).Database);
+            FbConnection.CreateDatabase(connectionString, 16384, true, false);
+            using (var reader = new StreamReader(typeof(RemoteDbApi).Assembly.GetManifestResourceStream("BRALEDORDB.sql")))
+            using (var connection = new FbConnection(connectionString))
+            {
+                var script = new FbScript(reader.ReadToEnd());
+                script.Parse();
+                connection.Open();
+                var batch = new FbBatchExecution(connection);
+                batch.AppendSqlStatements(script);
+                batch.Execute();
             }
         }
 

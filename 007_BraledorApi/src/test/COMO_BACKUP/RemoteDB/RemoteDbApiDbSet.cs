@@ -11,6 +11,7 @@ using System.Collections.Generic;
 
 namespace Braledor.Api.RemoteDB
 {
+    [DbConfigurationType(typeof(EntityFramework.Firebird.FbDbConfiguration))]
     public class RemoteDbApiDbSet : DbContext
     {
         private String _IsKgLb;
