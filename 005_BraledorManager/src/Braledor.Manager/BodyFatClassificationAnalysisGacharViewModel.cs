@@ -7,6 +7,7 @@ using Braledor.Util;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     internal class SkeletalMuscleBodyFatObesityAnalysisUFCViewModel : ViewModelBase
     {
         private Analysis _analysis;

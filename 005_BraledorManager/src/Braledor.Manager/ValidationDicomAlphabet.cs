@@ -7,6 +7,7 @@ using System.Windows.Controls;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationDicomAlphabet : ValidationRule    
     {
         private readonly RegexStringValidator _ValueText;

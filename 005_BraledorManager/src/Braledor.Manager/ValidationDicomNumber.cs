@@ -7,6 +7,7 @@ using System.Windows.Controls;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationDicomNumber : ValidationRule    
     {
         private readonly RegexStringValidator _ValueText;

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationRuleFoodNameData : ValidationRule
     {
         public string FoodNameText { get; set; }

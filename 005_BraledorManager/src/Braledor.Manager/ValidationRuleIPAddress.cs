@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationRuleIPAddress : System.Windows.Controls.ValidationRule    
     {
         public string IPNumberText { get; set; }

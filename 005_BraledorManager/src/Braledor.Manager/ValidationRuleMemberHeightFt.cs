@@ -2,9 +2,11 @@ using System.Configuration;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using Braledor.Manager.Properties;
+using Braledor.Util;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationRuleMemberHeightFt : ValidationRule
     {
         public string MemberHeightTextFt;

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public class ValidationRuleNumberData : ValidationRule
     {
         public string ValueText { get; set; }

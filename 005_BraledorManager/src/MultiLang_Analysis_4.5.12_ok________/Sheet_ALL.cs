@@ -7,13 +7,12 @@ using System.Windows.Media;
 using System.Drawing;
 using System.Windows.Controls;
 using Braledor.Api.Model;
-using Braledor.Manager.Views.AnalyzePage.Equipment.GraphicEquipment;
 using Braledor.Api;
 using Braledor.Util;
-using Braledor.Manager.Views.AnalyzePage.Equipment;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+    using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
     //비만종합진단 양식 06 ~ 10 (B15 ~ B19)
     public partial class Sheet_ALL
     {

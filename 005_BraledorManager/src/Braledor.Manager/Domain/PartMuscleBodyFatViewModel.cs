@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
-using Braledor.SpiderChart;
 using Braledor.Api.Model;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Ioc;
 using Braledor.Manager.Properties;
-using Braledor.Manager.Util;
 using Braledor.Util;
 using System.Windows.Media;
 using System.Windows;
@@ -16,6 +13,7 @@ using System.Windows.Controls;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     class PartMuscleBodyFatViewModel : ViewModelBase
     {
         public PartMuscleBodyFatViewModel()
@@ -300,7 +298,7 @@ namespace Braledor.Manager.Domain
         {
             get
             {
-                if (Settings.Default.Unit == (int)eUnit.lb)
+                if (Settings.Default.Unit == (int)Unit.Lb)
                     return Braledor.Manager.Properties.Resources.Lb;
                 else
                     return Braledor.Manager.Properties.Resources.Kg;

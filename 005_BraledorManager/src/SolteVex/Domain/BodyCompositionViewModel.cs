@@ -3,11 +3,11 @@ using Braledor.Api.Model;
 using Braledor.Manager.Properties;
 using Braledor.Util;
 using GalaSoft.MvvmLight;
-using MahApps.Metro.IconPacks;
 using System.Windows;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     class BodyCompositionViewModel : ViewModelBase
     {
         #region private member

@@ -5,7 +5,6 @@ using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Home;
 using MahApps.Metro;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -3,15 +3,10 @@ using System.CodeDom;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LiveCharts.Configurations;
 using LiveCharts.Defaults;
-using LiveCharts.Helpers;
 using LiveCharts.Wpf;
 using MaterialDesignThemes.Wpf;
 using Braledor.Manager.Domain;
-using Braledor.Manager.Sql;
-using Braledor.Manager.Views.Logout;
-using Braledor.Manager.Views.CommonPopup;
 using Braledor.Util;
 using Braledor.Manager.Views.Home;
 

@@ -5,12 +5,12 @@ using System.Linq;
 using System.Xml;
 using Braledor.Util;
 using System.Collections.Generic;
-using Braledor.Manager.Util;
 using Braledor.Manager.Properties;
 using FontStyle = System.Drawing.FontStyle;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class SheetJP
     {
         private void ParseNodeGraphGrowth(XmlNode graphGrowthNode)

@@ -1,14 +1,10 @@
 using MaterialDesignThemes.Wpf;
 using System;
 using Braledor.Manager.Domain;
-using Braledor.Manager.Views.AnalyzePage.Charts.PartMuscleBodyFat;
-using Braledor.Manager.Views.AnalyzePage.Charts.VerticalBar;
-using Braledor.Manager.Views.Charts.HorizontalBar;
 using Braledor.Manager.Views.Home;
 using Braledor.Io;
 using Dragablz;
 using System.Linq;
-using Braledor.Api.Domain;
 using System.Windows.Controls;
 using System.Windows.Input;
 

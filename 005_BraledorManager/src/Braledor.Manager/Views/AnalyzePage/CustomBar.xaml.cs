@@ -1,8 +1,5 @@
 using MaterialDesignThemes.Wpf;
 using Braledor.Manager.Domain;
-using Braledor.Manager.Views.AnalyzePage.Charts.PartMuscleBodyFat;
-using Braledor.Manager.Views.AnalyzePage.Charts.VerticalBar;
-using Braledor.Manager.Views.Charts.HorizontalBar;
 using Braledor.Manager.Views.Home;
 using Braledor.Manager.Properties;
 using System.Windows;

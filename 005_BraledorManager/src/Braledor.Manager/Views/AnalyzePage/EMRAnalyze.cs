@@ -2,7 +2,6 @@ namespace Braledor.Manager.Views.AnalyzePage
 {
     using Braledor.Api;
     using Braledor.Manager.Properties;
-    using Braledor.Util.PrgReader;
     using System.Drawing;
     using System.Windows;
     using Braledor.Api.Model;

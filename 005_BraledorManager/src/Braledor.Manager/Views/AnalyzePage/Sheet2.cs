@@ -5,12 +5,12 @@ using System.Collections.Generic;
 using Braledor.Api.Model;
 using Braledor.Api;
 using Braledor.Util;
-using Braledor.Manager.Controls;
 using Braledor.Manager.Properties;
 using Gv = Braledor.Api.GLOBAL_VAR.gGLOBAL_VAR;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class Sheet2
     {
         private void ParseNodeTextDxaMode(XmlNode textNode)

@@ -12,15 +12,10 @@ using Braledor.Io;
 using Braledor.Manager.Properties;
 using Braledor.Resources;
 using Braledor.Util;
-using GalaSoft.MvvmLight.Messaging;
 using ZXing;
 using ZXing.QrCode;
-using System.Management.Instrumentation;
 using System.Resources;
 using System.Security.Cryptography;
-using Braledor.Api.Model.Attribute;
-using Braledor.Manager.Ui.TranslucentControl;
-using Braledor.Manager.Views.ResultSheet;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {

@@ -10,6 +10,7 @@ using System.Xml;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+	using Resources = Braledor.Manager.Properties.Resources;
 	public partial class Sheet_ALL
 	{
 		private void DrawStringArab(string sDescription, Font font, SolidBrush brush, float marginLeft, float marginTop, string textAlignment)

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Braledor.Api.Model;
-using Braledor.Manager.Models;
 using Braledor.Util;
 using System.Windows.Controls;
 using Braledor.Manager.Properties;

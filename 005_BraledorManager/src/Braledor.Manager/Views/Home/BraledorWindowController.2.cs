@@ -1,12 +1,9 @@
 using Braledor.Api;
 using Braledor.Api.Model;
 using Braledor.Manager.Properties;
-using Braledor.Manager.View;
-using Braledor.Manager.Views.Widgets;
 using Braledor.Util;
 using GemCard;
 using MaterialDesignThemes.Wpf;
-using Milon;
 using Newtonsoft.Json;
 using RestSharp;
 using System.Drawing.Printing;
@@ -19,10 +16,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Resources;
 using System.Windows.Threading;
-using WMPLib;
-using zxing.common;
 namespace Braledor.Manager.Views.Home
 {
+    using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
     public partial class BraledorWindowController
     {
         private string GetInterfaceResultDicomCsvFile(Analysis analysis, bool bInterfaceMeasuredFileOkChart, string sSpec)

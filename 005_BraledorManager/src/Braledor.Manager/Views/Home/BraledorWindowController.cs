@@ -24,6 +24,7 @@ using System.Text.RegularExpressions;
 
 namespace Braledor.Manager.Views.Home
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class BraledorWindowController
     {
 #region eGym RFID

@@ -15,9 +15,7 @@ using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Home;
 using Braledor.Manager.Views.Popup.Alert;
 using Braledor.Manager.Views.Popup.ProgressBar;
-using Braledor.Mediator;
 using Braledor.Util;
-using Braledor.Util.Manager;
 using MaterialDesignThemes.Wpf;
 using RestSharp;
 // ReSharper disable InconsistentNaming

@@ -42,6 +42,8 @@ namespace Braledor.Manager.Views.AnalyzePage
     /// </summary>
     public partial class AnalyzePage
     {
+        // Resources.X 는 UserControl.Resources 가 아니라 문자열 리소스(Properties.Resources)를 가리킨다.
+        private class Resources : Properties.Resources { }
 
         private Analysis _analysis;
 

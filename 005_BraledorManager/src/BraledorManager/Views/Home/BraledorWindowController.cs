@@ -18,6 +18,7 @@ using RestSharp;
 
 namespace Braledor.Manager.Views.Home
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class BraledorWindowController
     {
         #region Function

@@ -1,13 +1,10 @@
 using System;
 using System.Text;
-using Braledor.Io.Api.Pmd;
-using Braledor.Io.Util;
 using Braledor.Api.Model;
 using Braledor.Api.GLOBAL_VAR;
 using System.Windows.Media.Media3D;
 using System.Windows.Media.Effects;
 using System.Windows;
-using PosNeg = Braledor.Util.PosNeg;
 using System.Drawing;
 using System.Drawing.Text;
 using Braledor.Util;

@@ -7,11 +7,11 @@ using System.Drawing;
 using Braledor.Api.Model;
 using Braledor.Api;
 using System.Globalization;
-using Braledor.SpiderChart;
 using Braledor.Util;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+    using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
     public partial class Sheet2
     {
         #region 이그림(Bar타입) 처리함수

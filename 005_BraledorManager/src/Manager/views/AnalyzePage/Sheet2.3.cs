@@ -7,10 +7,8 @@ using System.Xml.Linq;
 using System.Drawing;
 using Braledor.Api.Model;
 using Braledor.Api.GLOBAL_VAR;
-using Braledor.Api.Util;
 using Braledor.Util;
 using Braledor.Manager.Properties;
-using Braledor.Manager.Globalization;
 using Braledor.Resources;
 using Braledor.Api;
 

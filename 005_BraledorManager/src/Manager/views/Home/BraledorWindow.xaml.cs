@@ -10,7 +10,6 @@ using Braledor.Manager.Properties;
 using Braledor.Manager.Views.AnalyzePage;
 using Braledor.Manager.Views.Controls;
 using Braledor.Manager.Views.Center;
-using Braledor.Manager.Views.FormView;
 using Braledor.Manager.Views.MainPage;
 using Braledor.Manager.Views.Popup.Alert;
 using Braledor.Manager.Views.Popup.AddMember;
@@ -45,6 +44,7 @@ using System.Xml.Linq;
 using Application = System.Windows.Application;
 using RestSharp;
 using RestSharp.Deserializers;
+using JsonDeserializer = RestSharp.Serialization.Json.JsonDeserializer;
 using System.Threading;
 using GalaSoft.MvvmLight.Threading;
 using Path = System.IO.Path;
@@ -151,7 +151,7 @@ namespace Braledor.Manager.Views.Home
 
         public eGym20Api eGym20Client { get; set; }
 
-        public MilonApi MilonClient { get; set; }
+        public DalrarelApi MilonClient { get; set; }
         public string MilonRfidID { get; set; }
         public string MilonApiKey { get; set; }
         public string MilonRfidType = "MIFARE";

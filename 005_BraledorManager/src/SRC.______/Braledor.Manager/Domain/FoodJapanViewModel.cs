@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Braledor.Manager.Properties;
 using System.Windows.Media.Imaging;
-using GalaSoft.MvvmLight.Messaging;
 
 namespace Braledor.Manager.Domain
 {

@@ -7,7 +7,6 @@ using WpfAnimatedGif;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using GalaSoft.MvvmLight.Messaging;
 using MaterialDesignThemes.Wpf;
 using Braledor.Manager;
 

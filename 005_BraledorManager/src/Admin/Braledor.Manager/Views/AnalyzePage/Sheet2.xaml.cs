@@ -4,23 +4,8 @@ namespace Braledor.Manager.Views.AnalyzePage
 {
     public partial class Sheet2
     {
-        private class GraphBoundary
+        private partial class GraphBoundary
         {
-            #region GraphBoundary Property
-            public decimal Min { get; set; }
-            public decimal Max { get; set; }
-            public decimal Low { get; set; }
-            public decimal Top { get; set; }
-            public decimal Standard { get; set; }
-            public decimal Value { get; set; }
-            public int StartPosition { get; set; }
-            public int MinPosition { get; set; }
-            public int MaxPosition { get; set; }
-            public int LowPosition { get; set; }
-            public int TopPosition { get; set; }
-            public int StandardPosition { get; set; }
-            public string sGraphType { get; set; }
-            #endregion
 
             /// <summary>
             /// graph width 계산 함수

@@ -1,10 +1,7 @@
-using Braledor.Api.Enums;
-using Braledor.Api.Framework.Database;
 using Braledor.Api.GLOBAL_VAR;
 using Braledor.Api.Model;
 using Braledor.Manager.Properties;
 using Braledor.Io;
-using Braledor.Resources.Strings;
 using Braledor.Util;
 using System;
 using System.Collections.Generic;

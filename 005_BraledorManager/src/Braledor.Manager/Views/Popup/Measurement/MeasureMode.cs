@@ -9,5 +9,6 @@ namespace Braledor.Manager.Views.Popup.Measurement
         Measuring,
         MeasureFail,
         MeasureCompleted,
+        None,
     }
 }

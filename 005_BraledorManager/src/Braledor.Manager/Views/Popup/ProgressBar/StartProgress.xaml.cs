@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Braledor.Io;
-using Braledor.Mediator;
 using MahApps.Metro.Controls;
 using MaterialDesignThemes.Wpf;
 using Braledor.Api;

@@ -29,6 +29,7 @@ using Braledor.Util;
 using Braledor.Util.Converter;
 using RestSharp;
 using RestSharp.Deserializers;
+using JsonDeserializer = RestSharp.Serialization.Json.JsonDeserializer;
 using MahApps.Metro.Controls;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
@@ -43,6 +44,7 @@ using MenuItem = System.Windows.Controls.MenuItem;
 using Process = System.Diagnostics.Process;
 using TextBlock = System.Windows.Controls.TextBlock;
 using MessageBox = System.Windows.MessageBox;
+using Settings = Braledor.Manager.Properties.Settings;
 
 // ReSharper disable PossibleInvalidCastException
 

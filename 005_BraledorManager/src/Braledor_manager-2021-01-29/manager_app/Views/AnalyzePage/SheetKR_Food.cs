@@ -14,18 +14,16 @@ using Newtonsoft.Json.Linq;
 using System.Text;
 using System.Drawing.Printing;
 using Braledor.Api;
-using Braledor.Types.Nutrition.Meals;
 using System.IO.Compression;
 using System.Globalization;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
-using Manager;
 using Settings = Braledor.Manager.Properties.Settings;
 using System.Windows.Controls.Primitives;
-using Braledor.Api.Model.Resource;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+	using Resources = Braledor.Manager.Properties.Resources;
 	public class SheetKR_Food
     {
         private readonly List<Analysis> _recordAnalysis;

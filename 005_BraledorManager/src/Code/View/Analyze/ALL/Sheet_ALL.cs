@@ -1,7 +1,5 @@
 using Braledor.Api;
-using Braledor.Api.Data;
 using Braledor.Api.GLOBAL_VAR;
-using Braledor.Api.Library;
 using Braledor.Api.Model;
 using Braledor.Manager.Properties;
 using Braledor.Util;
@@ -11,7 +9,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Printing;
 using System.Reflection;
-using Braledor.Util.ReportUtil;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {

@@ -11,7 +11,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Braledor.Api.Model;
 using Braledor.Io;
-using Braledor.Manager.Enums;
 using Braledor.Manager.Properties;
 using Braledor.Resources;
 using Braledor.Util;

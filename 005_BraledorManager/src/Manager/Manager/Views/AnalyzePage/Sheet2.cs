@@ -8,7 +8,6 @@ using Braledor.Api.GLOBAL_VAR;
 using Braledor.Api.Model;
 using Braledor.Io;
 using Braledor.Resources;
-using Braledor.SpiderChart;
 using Braledor.Util;
 using Braledor.Manager.Properties;
 using Braledor.Dalrarel;

@@ -1,8 +1,6 @@
 using Braledor.Api.GLOBAL_VAR;
 using Braledor.Api.Model;
-using Braledor.Io.SetRule;
 using Braledor.Manager.Properties;
-using Braledor.Util.BodyComparison;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -4,6 +4,7 @@ using System;
 
 namespace Braledor.Manager.Views.Home
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class BraledorWindowController
 	{
 	    private string GetInterfaceResultTextFile(Analysis analysis, bool bInterfaceMeasuredFileOkChart, string sSpec)

@@ -10,8 +10,6 @@ using Braledor.Io;
 using RestSharp;
 using System.Linq;
 using System.Net;
-using Braledor.Manager.Views.Common;
-using Braledor.Manager.Views.CommonControls;
 using System.IO;
 using Braledor.Api;
 using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
@@ -24,14 +22,11 @@ using System.Windows.Ink;
 using System.Printing;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
-using Braledor.Manager.Views.Setting;
 using System.Text;
 using Braledor.Dalrarel;
-using Braledor.Dalrarel.Message;
 using Microsoft.Win32;
 using System.Globalization;
 using Braledor.Util;
-using Braledor.Api.Util;
 
 namespace Braledor.Manager.Views.Home
 {

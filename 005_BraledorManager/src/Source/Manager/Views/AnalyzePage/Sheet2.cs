@@ -11,6 +11,8 @@ using Braledor.Util;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
+    using GLOBAL_VAR = Braledor.Api.GLOBAL_VAR;
+    using Resources = Braledor.Manager.Properties.Resources;
     public partial class Sheet2
     {
         private void ParseNodeBloodPressure(XmlNode bloddPressure)

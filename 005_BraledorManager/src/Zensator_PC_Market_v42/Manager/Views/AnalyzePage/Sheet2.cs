@@ -12,8 +12,6 @@ using Braledor.Util;
 using Newtonsoft.Json;
 using Braledor.Manager.Properties;
 using Braledor.Io;
-using Braledor.Api.RestModel;
-using Braledor.Manager.Repository;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {

@@ -8,10 +8,10 @@ using System.Windows.Media;
 using Braledor.Api.Model;
 using System.Windows;
 using System.Windows.Controls;
-using Braledor.SpiderChart;
 
 namespace Braledor.Manager.Domain
 {
+    using Resources = Braledor.Manager.Properties.Resources;
     internal class BodyWaterViewModel : ViewModelBase
     {
         #region [필드]

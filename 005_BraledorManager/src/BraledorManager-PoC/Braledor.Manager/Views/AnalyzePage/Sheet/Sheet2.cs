@@ -1,5 +1,4 @@
 using Braledor.Api;
-using Braledor.Api.Framework;
 using Braledor.Api.Model;
 using System;
 using System.Drawing;

@@ -4,7 +4,6 @@ using MaterialDesignThemes.Wpf;
 using System.Windows.Input;
 using System.Windows;
 using Braledor.Io;
-using Braledor.Resources.User;
 using Braledor.Manager.Domain;
 using Braledor.Manager.Views.Popup.Alert;
 using Braledor.Api.Model;

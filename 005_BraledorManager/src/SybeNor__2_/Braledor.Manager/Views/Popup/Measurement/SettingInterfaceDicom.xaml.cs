@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Braledor.Manager.Domain;
 using Braledor.Manager.Views.Popup.Alert;
 using Braledor.Util;
-using Braledor.Manager.Util;
 using Braledor.Io;
 using MaterialDesignThemes.Wpf;
 using Braledor.Manager.Properties;

@@ -1,7 +1,6 @@
 using Braledor.Manager.Domain;
 using Braledor.Manager.Views.AnalyzePage;
 using Braledor.Manager.Views.Popup.Alert;
-using Braledor.Manager.Enums;
 using Braledor.Api;
 using Braledor.Api.Model;
 using MaterialDesignThemes.Wpf;
@@ -12,13 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using RestSharp;
 using System.Net;
-using Braledor.Manager.Common;
 using Braledor.Util;
-using MahApps.Metro.Controls.Dialogs;
-using Braledor.Manager.Resources;
-using Braledor.Manager.Domain.ServicePage;
-using Braledor.Manager.Views.ServicePage;
-using Braledor.Manager.Views.Popup.KioskPrint;
 using GalaSoft.MvvmLight.Ioc;
 
 namespace Braledor.Manager.Views.AnalyzePage

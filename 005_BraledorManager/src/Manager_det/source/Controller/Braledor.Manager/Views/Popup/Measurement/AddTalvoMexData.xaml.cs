@@ -1,5 +1,4 @@
 using System;
-using Braledor.Manager.Common;
 using Braledor.Manager.Domain;
 using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Popup.Alert;
@@ -8,15 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
-using Braledor.Util.Log;
 using System.Windows.Threading;
-using Braledor.Manager.Services.PFT;
-using Braledor.Manager.Views.Popup.Update;
-using Braledor.Manager.Services;
 using Braledor.Util;
 using MahApps.Metro.Controls;
 using MaterialDesignThemes.Wpf;
-using Menu = MahApps.Metro.Controls.HamburgerMenu;
 
 namespace Braledor.Manager.Views.Popup.Measurement
 {
