@@ -463,6 +463,7 @@ namespace Braledor.Manager.Views.Popup.AddMember
                 }
             }
 
+            MemberViewDialogHost.IsOpen = false; // 저장 확인 창이 아직 열려 있다
             DialogHost.Show(new CircularProgressBar(), "MemberViewHost");
 
             m.IsKgLb = Settings.Default.Unit.ToString();

@@ -7,5 +7,20 @@ namespace Braledor.Manager.Domain
     /// </summary>
     public class BraledorWindowViewModel : ViewModelBase
     {
+        private string _centerName;
+        private string _centerLogoImg;
+
+        public string CenterName
+        {
+            get { return _centerName; }
+            set { _centerName = value; RaisePropertyChanged(nameof(CenterName)); }
+        }
+
+        /// <summary>로고 그림 파일 경로</summary>
+        public string CenterLogoImg
+        {
+            get { return _centerLogoImg; }
+            set { _centerLogoImg = value; RaisePropertyChanged(nameof(CenterLogoImg)); }
+        }
     }
 }

@@ -5,5 +5,8 @@ namespace Braledor.Manager.Domain
     /// </summary>
     public class SearchControlViewModel : MemberListViewModelMonitorBase
     {
+        public SearchControlViewModel(DataHandler dataHandler) : base(dataHandler)
+        {
+        }
     }
 }

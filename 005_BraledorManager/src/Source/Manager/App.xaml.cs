@@ -467,7 +467,7 @@ namespace Braledor.Manager
                                 Logger.Instance.WriteLogInfo("TRACE-DB", "trace-15");
                                 if (dtBackupRecentDate.Date.AddDays(BackupDuration) <= dtNow.Date)
                                 {
-                                    File.Copy(Settings.Default.LocalAppDataPath + "\\ACCUNIQDB.FDB", Settings.Default.BackupPath + "\\ACCUNIQDB_" + dtNow.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
+                                    File.Copy(Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", Settings.Default.BackupPath + "\\BRALEDORDB_" + dtNow.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
                                     m_blnBackupAutoConf = true;
                                 }
 
@@ -501,7 +501,7 @@ namespace Braledor.Manager
 
         private void Start(Action action)
         {
-            action.BeginInvoke(null, null);
+            Task.Run(action);
         }
 
         private void fuSleep(int mSec)

@@ -8,6 +8,7 @@ using MaterialDesignThemes.Wpf;
 using Braledor.Manager.Views.Home;
 using Forms = System.Windows.Forms;
 using Braledor.Util;
+using Braledor.Api;
 using System.Diagnostics;
 
 namespace Braledor.Manager.Views.SettingPage

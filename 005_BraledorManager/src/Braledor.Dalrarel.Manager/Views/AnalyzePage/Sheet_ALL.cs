@@ -353,7 +353,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             }
             else if(valueAttribute == "WaistMeasurement")
             {
-                if(_analysis.Gender.IsMale())
+                if(IoCommon.IsMale(_analysis.Gender))
                 {
                     boundaryLow = 50;
                     boundaryTop = 85;

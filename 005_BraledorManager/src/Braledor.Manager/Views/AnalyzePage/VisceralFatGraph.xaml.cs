@@ -126,7 +126,7 @@ namespace Braledor.Manager.Views.AnalyzePage
         #region StandardRange properties
 
         public static readonly DependencyProperty StandardValueProperty =
-            DependencyProperty.Register("StandardValue", typeof(double), typeof(VisceralFatGraph), new PropertyMetadata(null));
+            DependencyProperty.Register("StandardValue", typeof(double), typeof(VisceralFatGraph), new PropertyMetadata(0.0));
 
         /// <summary>
         /// StandardValueプロパティ
@@ -264,21 +264,21 @@ namespace Braledor.Manager.Views.AnalyzePage
                     customBar.Bar.Height = 0; 
 
                 }
-                else if (barValue < Boundary.Min)
+                else if (barValue < (double)Boundary.Min)
                 {
-                    customBar.Bar.Height = barValue*_rowHeight/Boundary.Min - 1;
+                    customBar.Bar.Height = barValue*_rowHeight/(double)Boundary.Min - 1;
                 }
-                else if (barValue < Boundary.Low)
+                else if (barValue < (double)Boundary.Low)
                 {
-                    customBar.Bar.Height = _rowHeight + ((barValue - (Boundary.Min - 1))*_rowHeight)/(Boundary.Low - Boundary.Min);
+                    customBar.Bar.Height = _rowHeight + ((barValue - ((double)Boundary.Min - 1))*_rowHeight)/((double)Boundary.Low - (double)Boundary.Min);
                 }
-                else if (barValue < Boundary.Top)
+                else if (barValue < (double)Boundary.Top)
                 {
-                    customBar.Bar.Height = _rowHeight*2 + ((barValue - (Boundary.Low - 1))*_rowHeight)/(Boundary.Top - Boundary.Low);
+                    customBar.Bar.Height = _rowHeight*2 + ((barValue - ((double)Boundary.Low - 1))*_rowHeight)/((double)Boundary.Top - (double)Boundary.Low);
                 }
                 else if (barValue < 150)
                 {
-                    customBar.Bar.Height = _rowHeight*3 + ((barValue - (Boundary.Top - 1))*_rowHeight)/(150 - Boundary.Top);
+                    customBar.Bar.Height = _rowHeight*3 + ((barValue - ((double)Boundary.Top - 1))*_rowHeight)/(150 - (double)Boundary.Top);
                 }
                 else if (barValue < 200)
                 {

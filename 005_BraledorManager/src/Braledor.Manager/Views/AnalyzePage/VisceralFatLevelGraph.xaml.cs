@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
         // Using a DependencyProperty as the backing store for StandardValue.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty StandardValueProperty = DependencyProperty.Register("StandardValue", typeof(double),
-            typeof(VisceralFatLevelGraph), new PropertyMetadata(null));
+            typeof(VisceralFatLevelGraph), new PropertyMetadata(0.0));
 
         // Using a DependencyProperty as the backing store for IsShowStandardRange.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty IsShowStandardRangeProperty = DependencyProperty.Register("IsShowStandardRange", typeof(bool),

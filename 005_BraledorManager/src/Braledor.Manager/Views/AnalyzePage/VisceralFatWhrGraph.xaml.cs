@@ -162,7 +162,7 @@ namespace Braledor.Manager.Views.AnalyzePage
         #region StandardRange properties
 
         public static readonly DependencyProperty StandardValueProperty =
-            DependencyProperty.Register("StandardValue", typeof(double), typeof(VisceralFatWhrGraph), new PropertyMetadata(null));
+            DependencyProperty.Register("StandardValue", typeof(double), typeof(VisceralFatWhrGraph), new PropertyMetadata(0.0));
 
         /// <summary>
         /// StandardValueプロパティ
@@ -309,25 +309,25 @@ namespace Braledor.Manager.Views.AnalyzePage
                     customBar.Bar.Height = 0; 
 
                 }
-                else if (barValue < Boundary.Min)
+                else if (barValue < (double)Boundary.Min)
                 {
-                    customBar.Bar.Height = barValue*_rowHeight/Boundary.Min - tempValue;
+                    customBar.Bar.Height = barValue*_rowHeight/(double)Boundary.Min - tempValue;
                 }
-                else if (barValue < Boundary.Low)
+                else if (barValue < (double)Boundary.Low)
                 {
-                    customBar.Bar.Height = _rowHeight + ((barValue - (Boundary.Min - tempValue))*_rowHeight)/(Boundary.Low - Boundary.Min);
+                    customBar.Bar.Height = _rowHeight + ((barValue - ((double)Boundary.Min - tempValue))*_rowHeight)/((double)Boundary.Low - (double)Boundary.Min);
                 }
-                else if (barValue < Boundary.Top)
+                else if (barValue < (double)Boundary.Top)
                 {
-                    customBar.Bar.Height = _rowHeight*2 + ((barValue - (Boundary.Low - tempValue))*_rowHeight)/(Boundary.Top - Boundary.Low);
+                    customBar.Bar.Height = _rowHeight*2 + ((barValue - ((double)Boundary.Low - tempValue))*_rowHeight)/((double)Boundary.Top - (double)Boundary.Low);
                 }
-                else if (barValue < Boundary.Max)
+                else if (barValue < (double)Boundary.Max)
                 {
-                    customBar.Bar.Height = _rowHeight*3 + ((barValue - (Boundary.Top - tempValue))*_rowHeight)/(Boundary.Max - Boundary.Top);
+                    customBar.Bar.Height = _rowHeight*3 + ((barValue - ((double)Boundary.Top - tempValue))*_rowHeight)/((double)Boundary.Max - (double)Boundary.Top);
                 }
                 else
                 {
-                    customBar.Bar.Height = _rowHeight*4 + ((barValue - (Boundary.Max - tempValue))* ChartView.RowDefinitions[0].ActualHeight / 5);
+                    customBar.Bar.Height = _rowHeight*4 + ((barValue - ((double)Boundary.Max - tempValue))* ChartView.RowDefinitions[0].ActualHeight / 5);
                 }
 
                 // 棒の高さが範囲を超えた場合はバー全体の高さがオーバーする場合

@@ -249,8 +249,8 @@ namespace Braledor.Manager.Views.Home
                         int nLimitCheckCount = 20;
 
                         // 20171025
-                        if (((_serialManager.DeviceState  == DeviceOnState.ResultNonMemberExistMeasureCloseTimeover) ||
-                             (_serialManager.DeviceState  == DeviceOnState.ResultMemberExistInbodyMeasureScanningData)) &&
+                        if (((_serialManager.DeviceState  == DeviceOnState.StateOnMeasureNoResult) ||
+                             (_serialManager.DeviceState  == DeviceOnState.StateOnCompleteDisplay)) &&
                             _measureView != null && _measureView.MeasureMode == MeasureMode.Measuring && !_isReceivedMeasureData)
                         {
                             if (nRequestCheck > MAX_REQUEST_CHECK)
@@ -279,13 +279,13 @@ namespace Braledor.Manager.Views.Home
                                 case "REV3":
                                 case "REV3_2":
                                 case "REV3_3":
-                                    if ((this._serialManager.DeviceState != DeviceOnState.ResultMemberExistInbodyMeasureNormalComplete))
+                                    if ((this._serialManager.DeviceState != DeviceOnState.StateOnCompleteDisplay))
                                         this.nReceivedCheckCount += 1;
                                     break;
                                 case "REV4":
                                 case "REV4_BC721":
                                 case "REV4_CN0113":
-                                    if ((this._serialManager.DeviceState != DeviceOnState.ResultMemberExistInbodyMeasureNormalComplete))
+                                    if ((this._serialManager.DeviceState != DeviceOnState.StateOnCompleteDisplay))
                                         this.nReceivedCheckCount += 1;
                                     break;
                                 default:
@@ -613,7 +613,7 @@ namespace Braledor.Manager.Views.Home
         {
             try
             {
-                if (_serialManager.Error == SerialErrorType.InvalidCheckSum)
+                if (_serialManager.Error == SerialErrorType.ErrorReceiveDataBcc)
                 {
                     if (_serialManager.IsConnected == true)
                     {
@@ -690,6 +690,20 @@ namespace Braledor.Manager.Views.Home
 
                 if (isConnected)
                 {
+                    // 측정 결과 저장(Analysis.Create)이 장비 버전으로 프로토콜, AP 보드 여부를 정한다
+                    RemoteDbApi.DeviceVersion = _serialManager.DeviceVersion.ToString();
+
+                    // 외부 연동 모드: 장비 모델로 eGym / eGym 2.0 / Milon 클라이언트를 만든다 (RFID 체크인)
+                    DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                    {
+                        if (Settings.Default.IsExternalEgymMode == 1)
+                            window.CreateEGym();
+                        else if (Settings.Default.IsExternalEgym20Mode == 1)
+                            window.CreateEGym20();
+                        else if (Settings.Default.IsExternalMilonMode == 1)
+                            window.CreateMilon();
+                    });
+
                     if (((App)App.Current).IsBraledorManagerPlus == 0)
                     {
                         // Check Device Version
@@ -864,8 +878,8 @@ namespace Braledor.Manager.Views.Home
                 return;
             }
             // Device status check
-            if (_serialManager.DeviceState != DeviceOnState.ReadyMasterDevice &&
-                _serialManager.DeviceState != DeviceOnState.ResultNonMemberExistMeasureCloseTimeover)
+            if (_serialManager.DeviceState != DeviceOnState.StateOnReady &&
+                _serialManager.DeviceState != DeviceOnState.StateOnMeasureNoResult)
             {
                 var alert = new Alert(Resources.Measurement, Resources.MessageRetryMeasureOnReady);
                 alert.ButtonOkEnable(true);

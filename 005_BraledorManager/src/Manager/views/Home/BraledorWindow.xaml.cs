@@ -694,7 +694,7 @@ namespace Braledor.Manager.Views.Home
         private void MetroWindow_Closed(object sender, EventArgs e)
         {
             var controller = ((App)Application.Current).BraledorWindowController;
-            ((App)Application.Current).SerialManager?.Disconnect();
+            ((App)Application.Current).SerialManager?.Disconnect(true);
 
             if (Settings.Default.IsExternalEgymMode == 1 || Settings.Default.IsExternalEgym20Mode == 1 || Settings.Default.IsExternalMilonMode == 1)
             {
@@ -771,7 +771,7 @@ namespace Braledor.Manager.Views.Home
                 if (controller.IsForceReboot == true)
                 {
                     await DialogHost.Show(new Alert(Properties.Resources.ProgramRestartNoti, Properties.Resources.ProgramRestartNotiComment), "RootDialog");
-                    Process.Start(Application.ResourceAssembly.Location, "reload");
+                    Process.Start(Environment.ProcessPath, "reload");
                     Application.Current.Shutdown();
                     return;
                 }
@@ -1751,7 +1751,7 @@ namespace Braledor.Manager.Views.Home
                     try
                     {
                         DateTime msg = DateTime.Now;
-                        File.Copy(@Settings.Default.LocalAppDataPath + "\\ACCUNIQDB.FDB", @Settings.Default.BackupPath + "\\ACCUNIQDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
+                        File.Copy(@Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", @Settings.Default.BackupPath + "\\BRALEDORDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
                     }
                     catch (Exception exBackup)
                     {
@@ -2679,7 +2679,7 @@ namespace Braledor.Manager.Views.Home
             string sTempRfidID = string.Empty;
 
                 if (CardNameIndex > -1 && reader.Equals(RFID_READER_NAME) && 
-                    ((eGymClient != null && eGymClient.eGymRestApi != null) || (eGym20Client != null && eGym20Client.eGymRestApi != null) || (MilonClient != null && MilonClient.MilonRestApi != null)))
+                    ((eGymClient != null && eGymClient.eGymRestApi != null) || (eGym20Client != null && eGym20Client.eGymRestApi != null) || (MilonClient != null && MilonClient.DalrarelRestApi != null)))
                 {
                     GemCard.APDUParam param = new GemCard.APDUParam();
 
@@ -3403,7 +3403,7 @@ namespace Braledor.Manager.Views.Home
 
             if (vendorGymIdentifier != string.Empty && model != DeviceVersion.BC721M)
             {
-                MilonClient = new MilonApi(restBaseUrl, resrApiBasePath, vendorGymIdentifier, model.ToString());
+                MilonClient = new DalrarelApi(restBaseUrl, resrApiBasePath, vendorGymIdentifier, model.ToString());
             }
         }
 
@@ -3439,8 +3439,8 @@ namespace Braledor.Manager.Views.Home
         {
             string connectString = Settings.Default.CenterEgymURL + "vitalapi/t/" + sRfidCardId + "/user";
             string UserCid = callWebClientMilon(connectString, Settings.Default.CenterBasicAuth);
-            MilonClient.MilonRestApi.Find(sRfidCardId, MilonApiKey);
-            if ((MilonClient == null || MilonClient.MilonRestApi == null) || (UserCid.Equals("")))
+            MilonClient.DalrarelRestApi.Find(sRfidCardId, MilonApiKey);
+            if ((MilonClient == null || MilonClient.DalrarelRestApi == null) || (UserCid.Equals("")))
             {
                 try
                 {
@@ -3669,7 +3669,7 @@ namespace Braledor.Manager.Views.Home
             try
             {
                 DateTime msg = DateTime.Now;
-                File.Copy(@Properties.Settings.Default.LocalAppDataPath + "\\ACCUNIQDB.FDB", @Properties.Settings.Default.BackupPath + "\\ACCUNIQDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
+                File.Copy(@Properties.Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", @Properties.Settings.Default.BackupPath + "\\BRALEDORDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
             }
             catch(Exception exBackup)
             {

@@ -23,13 +23,13 @@ using System.Windows.Controls;
 namespace Braledor.Manager.Views.Home {
     public partial class BraledorWindowController {
         private async void FirstButton_Click(object sender, RoutedEventArgs e) {
-            if (_serialManager.DeviceState == Io.DeviceOnState.BW_Measuring) {
+            if (_serialManager.DeviceState == Io.DeviceOnState.StateOnMeasuringWeight) {
                 Alert popup = new Alert(Properties.Resources.Measurement, Properties.Resources.MessageRetryMeasureOnReady);
                 popup.ButtonOkEnable(true);
                 await DialogHost.Show(popup, "MeasurementDialog");
 
                 return;
-            } else if ((_serialManager.DeviceState != Io.DeviceOnState.BW_Ready && _serialManager.DeviceState != Io.DeviceOnState.BW_Empty)) {
+            } else if ((_serialManager.DeviceState != Io.DeviceOnState.StateOnReady && _serialManager.DeviceState != Io.DeviceOnState.StateOnMeasureNoResult)) {
                 Alert popup = new Alert(Properties.Resources.Measurement, Properties.Resources.MessageRetryMeasureOnReady);
                 popup.ButtonOkEnable(true);
                 await DialogHost.Show(popup, "MeasurementDialog");
@@ -93,7 +93,7 @@ namespace Braledor.Manager.Views.Home {
             }
 
             if (_measureView.MeasureMode == MeasureMode.MeasureFail) {
-                if (_serialManager.DeviceState != Io.DeviceOnState.BW_Ready) {
+                if (_serialManager.DeviceState != Io.DeviceOnState.StateOnReady) {
                     Alert popup = new Alert(Properties.Resources.Measurement, Properties.Resources.MessageRetryMeasureOnReady);
                     popup.ButtonOkEnable(true);
                     await DialogHost.Show(popup, "MeasurementDialog");

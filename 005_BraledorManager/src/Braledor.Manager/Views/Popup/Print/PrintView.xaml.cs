@@ -160,7 +160,7 @@ namespace Braledor.Manager.Views.Popup.Print
                     ApVersionRegion = _analysis.Machine.ApVersion.Substring(0, 2);
                 }
 
-                if (!((ApVersionRegion.Equals("JP") && GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode() <= 2) || (_analysis.Machine.ApVersion.Equals("JP0301") && _analysis.KikoKidsState.Equals(3))))
+                if (!((ApVersionRegion.Equals("JP") && Api.GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode() <= 2) || (_analysis.Machine.ApVersion.Equals("JP0301") && _analysis.KikoKidsState.Equals(3))))
                 {
                     AnalyzePage.Sheet2 sheet = GetSheet();
                     this.Dispatcher.Invoke(() =>
@@ -872,7 +872,7 @@ namespace Braledor.Manager.Views.Popup.Print
         /// <summary>
         /// For the main thread and the main QRCode conversion
         /// </summary>
-        private System.Drawing.Image QRCode(Api.Model.Analysis analysis)
+        internal static System.Drawing.Image QRCode(Api.Model.Analysis analysis)
         {
             if (analysis.Machine.IsQrcode != 0)
             {

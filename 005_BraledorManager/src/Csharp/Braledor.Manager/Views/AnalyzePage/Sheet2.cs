@@ -9,6 +9,7 @@ using System.Text;
 using System.Windows;
 using System.Xml;
 using System.Xml.Linq;
+using System.Xml.Schema;
 using Braledor.Api.Model;
 using Braledor.Io;
 using Braledor.Manager.Properties;

@@ -781,7 +781,7 @@ namespace Braledor.Manager.Views.SettingPage
                 {
                     try
                     {
-                        File.Copy(Settings.Default.LocalAppDataPath + "\\ACCUNIQDB.FDB", _context.SeletedPath + "\\ACCUNIQDB_" + dateTime.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
+                        File.Copy(Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", _context.SeletedPath + "\\BRALEDORDB_" + dateTime.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
                     }
                     catch (Exception e)
                     {

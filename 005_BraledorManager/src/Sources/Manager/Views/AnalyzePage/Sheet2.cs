@@ -299,22 +299,22 @@ namespace Braledor.Manager.Views.AnalyzePage {
             else if ("bmi" == attributes["type"].Value) {
                 if (_analysis.BMIFORKIKO > 0) {
                     Logger.Instance.WriteLogInfo("@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@ child growth chart ==========================", "BMI");
-                    fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), bmi_moveX, 18, bmi_ye, 1, bmi, 3, age, gender, (float)_analysis.BodyMassIdx);
+                    fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), bmi_moveX, 18, bmi_ye, 1, bmi, 3, age, gender, (float)_analysis.BodyMassIdx.Value);
                 }
             }
             else {
                 Logger.Instance.WriteLogInfo("@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@ child growth chart ==========================", "Weight");
                 if (_analysis.Machine.IsKgLb == 1 || _analysis.Machine.IsKgLb == 3) {
                     if (GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode().Equals(3) || (GLOBAL_VAR.gGLOBAL_VAR.Get_ChildMonthCode().Equals(1) && GLOBAL_VAR.gGLOBAL_VAR.Get_ChildLmsCode().Equals(1))) {
-                        fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight);
+                        fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight.Value);
                     } else {
-                        fuDrawKikoBackgroundCurve_US(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight);
+                        fuDrawKikoBackgroundCurve_US(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight.Value);
                     }
                 } else {
                     if (GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode().Equals(3) || (GLOBAL_VAR.gGLOBAL_VAR.Get_ChildMonthCode().Equals(1) && GLOBAL_VAR.gGLOBAL_VAR.Get_ChildLmsCode().Equals(1))) {
-                        fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight);
+                        fuDrawKikoBackgroundCurveMonth(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight.Value);
                     } else {
-                        fuDrawKikoBackgroundCurve(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight);
+                        fuDrawKikoBackgroundCurve(_drawGraphics, 6, new PointF(marginLeft + 35, marginTop + 293), new SizeF(245, 260), new Font(fuGetFontName(), 5), wtMoveX, 18, offY, 5, wt, 2, age, gender, (float)_analysis.Weight.Value);
                     }
                 }
             }

@@ -100,7 +100,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                     }
                     else if (value.Equals("{{MAN_SUB_AGE}}"))
                     {
-                        if ("0.7.45.60035".Equals(currentVersion) && ManagerCommon.IsKid(_analysis) || (Api.GLOBAL_VAR.gGLOBAL_VAR).Get_PrgZoneCode() == 3)
+                        if ("0.7.45.60035".Equals(currentVersion) && ManagerCommon.IsKid(_analysis) || Api.GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode() == 3)
                         {
                             strValue = string.Empty;
                         }
@@ -381,7 +381,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                     }
                     else if (value.Equals("{{MAN_SUB_AGE}}"))
                     {
-                        if ("0.7.45.60035".Equals(currentVersion) || (Api.GLOBAL_VAR.gGLOBAL_VAR).Get_PrgZoneCode() == 3)
+                        if ("0.7.45.60035".Equals(currentVersion) || Api.GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode() == 3)
                         {
                             strValue = Braledor.Util.Common.GetRealAge(_analysis.Member.Birthday, _analysis.AnalysisDate).ToString();
                         }
@@ -435,7 +435,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
             SolidBrush br = new SolidBrush(Color.Black);
             int sngTextMaxSpace = 476;
-            if ("0.7.45.60035".Equals(currentVersion) || (Api.GLOBAL_VAR.gGLOBAL_VAR).Get_PrgZoneCode() == 3)
+            if ("0.7.45.60035".Equals(currentVersion) || Api.GLOBAL_VAR.gGLOBAL_VAR.Get_PrgZoneCode() == 3)
             {
                 sngTextMaxSpace = 466;
             }
