@@ -78,7 +78,14 @@ namespace Braledor.Manager.Domain
         public bool WeightCheckBox
         {
             get { return _weightCheckBox; }
-            set { _weightCheckBox = value; RaisePropertyChanged(nameof(WeightCheckBox)); UpdateSeries(); }
+            set
+            {
+                _weightCheckBox = value;
+                RaisePropertyChanged(nameof(WeightCheckBox));
+                // 다시 켜면 (GetReloadWeightGraph: 회원 정보가 바뀐 뒤) 이력을 다시 읽는다
+                if (value && _analysis != null) LoadActivities();
+                UpdateSeries();
+            }
         }
 
         public bool TbwLbmCheckBox

@@ -12,12 +12,9 @@ using Braledor.Manager.Domain;
 using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Home;
 using Newtonsoft.Json.Linq;
-using RestSharp;
 
 namespace Braledor.Manager.Views.MainPage
 {
-    using Resources = Braledor.Manager.Properties.Resources;
-
     /// <summary>
     /// 홈 화면: 회원 목록.
     /// </summary>
@@ -106,7 +103,7 @@ namespace Braledor.Manager.Views.MainPage
             }
 
             string sort = Settings.Default.MemberListSort.Equals("age") ? "birthday" : Settings.Default.MemberListSort;
-            IRestResponse<Center> response = client.Center.Find(parentWindow.Account.CenterId + "/members/search", new Dictionary<string, object>
+            var response = client.Center.Find(parentWindow.Account.CenterId + "/members/search", new Dictionary<string, object>
             {
                 { "q", string.Empty },
                 { "size", Settings.Default.MemberListSelectCount },
@@ -153,7 +150,7 @@ namespace Braledor.Manager.Views.MainPage
             {
                 MemberId = recentActivity.MemberId,
                 StdDate = recentActivity.StdDate,
-                ShortMemo = string.IsNullOrEmpty(recentActivity.ShortMemo) ? Resources.AddMemo : recentActivity.ShortMemo.Replace("\r\n", " "),
+                ShortMemo = string.IsNullOrEmpty(recentActivity.ShortMemo) ? Properties.Resources.AddMemo : recentActivity.ShortMemo.Replace("\r\n", " "),
                 SkeletalMuscleMass = recentActivity.SkeletalMuscleMass,
                 MuscleMass = recentActivity.MuscleMass,
                 LeanBodyMass = recentActivity.LeanBodyMass,

@@ -921,7 +921,7 @@ namespace Braledor.Manager.Views.Popup.Print
                         analysisArray.Add(data);
                     }
                 }
-                var qrCode = this.QRCode(_analysis);
+                var qrCode = QRCode(_analysis);
 
                 //Determine if kid(15 or 17yar old rule) 
                 bool isKid = ManagerCommon.IsKid(_analysis);
@@ -960,7 +960,7 @@ namespace Braledor.Manager.Views.Popup.Print
                         analysisArray.Add(data);
                     }
                 }
-                var qrCode = this.QRCode(_analysis);
+                var qrCode = QRCode(_analysis);
 
                 //Determine if kid(15 or 17yar old rule) 
                 bool isKid = ManagerCommon.IsKid(_analysis);
@@ -999,7 +999,7 @@ namespace Braledor.Manager.Views.Popup.Print
                         analysisArray.Add(data);
                     }
                 }
-                var qrCode = this.QRCode(_analysis);
+                var qrCode = QRCode(_analysis);
 
                 //Determine if kid(15 or 17 yar old rule) 
                 bool isKid = ManagerCommon.IsKid(_analysis);
@@ -1171,7 +1171,7 @@ namespace Braledor.Manager.Views.Popup.Print
                 _printDocument.PrintPage += this.PrintPageEventHandler;
                 if (_printThread != null)
                 {
-                    if (_printThread.IsAlive) _printThread.Abort();
+                    if (_printThread.IsAlive) _printThread.Interrupt();   // .NET 10 에는 Thread.Abort 가 없다 (PlatformNotSupportedException)
                 }
 
                 if (this.DedicatedPaperPrintType.IsChecked.Value)
@@ -1994,7 +1994,7 @@ namespace Braledor.Manager.Views.Popup.Print
         {
             if (this._printThread != null)
             {
-                if (this._printThread.IsAlive) _printThread.Abort();
+                if (this._printThread.IsAlive) _printThread.Interrupt();   // .NET 10 에는 Thread.Abort 가 없다 (PlatformNotSupportedException)
             }
         }
 

@@ -33,6 +33,8 @@ namespace Braledor.Manager.Views.Popup.QRCode
 
             client.Analysis.Find(analysis.MEMBERID + "/" + analysis.STDDATE + "/qrcode", null, delegate (IRestResponse<Analysis> response, RestRequestAsyncHandle handle)
             {
+                // 콜백은 다른 스레드에서 온다: 화면 요소는 UI 스레드에서 바꾼다
+                Dispatcher.Invoke(() => {
                 switch(response.StatusCode)
                 {                    
                     case System.Net.HttpStatusCode.OK:
@@ -79,6 +81,7 @@ namespace Braledor.Manager.Views.Popup.QRCode
                     default:
                         break;
                 }
+                });
             });
         }
     }
