@@ -77,7 +77,7 @@ namespace Braledor.Manager.Views.SettingPage {
 
             SerialManager sm = ((App)Application.Current).SerialManager;
 
-            if (connectionDevice == ConnectionDevice.Serial) {
+            if (connectionDevice == ConnectionDevice.USBSerial) {
                 SerialDeviceList.Clear();
                 if (isConnected == true) {                    
                     SerialDeviceList.Add(new SerialDeviceListViewModel {Content = sm.DeviceVersion.ToString()});                    
