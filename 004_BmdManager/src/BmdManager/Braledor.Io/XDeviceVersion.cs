@@ -13,6 +13,7 @@ namespace Braledor.Io
         BC720_AP_2_4,
         BC720_AP_1_4,
         BC721_AP_1_4,
+        BC721M,
         BC380_AP_1_6,
         BC730_AP_3_2,
         BC720C_AP_1_3,

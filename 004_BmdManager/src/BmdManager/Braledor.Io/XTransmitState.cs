@@ -15,6 +15,7 @@ namespace Braledor.Io
         StateTransmitSerialNumberWriteCompleted,
         StateTransmitSerialNumberWriteFailed,
         StateTransmitMemberPersonOnEquipmentFailed,
-        StateTransmitUnknown
+        StateTransmitUnknown,
+        DataReceiveFailed
     }
 }

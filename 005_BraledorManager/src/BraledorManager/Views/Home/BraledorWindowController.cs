@@ -757,7 +757,7 @@ namespace Braledor.Manager.Views.Home
 
                         if (_printThread != null && _printThread.IsAlive)
                         {
-                            _printThread.Abort();
+                            _printThread.Interrupt();
                         }
 
                         if (Settings.Default.PrintExclusivePaper == 1)

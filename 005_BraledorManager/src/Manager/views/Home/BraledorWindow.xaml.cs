@@ -743,7 +743,7 @@ namespace Braledor.Manager.Views.Home
             }
 
             var resultSheet = _titleResult.Content as AnalyzePage.AnalyzePage;
-            if (resultSheet?.ResultSheetDrawThread != null) resultSheet.ResultSheetDrawThread.Abort();
+            if (resultSheet?.ResultSheetDrawThread != null) resultSheet.ResultSheetDrawThread.Interrupt();
         }
 
 		private async void MetroWindow_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
@@ -2450,7 +2450,7 @@ namespace Braledor.Manager.Views.Home
             var analyzePage = _titleResult.Content as AnalyzePage.AnalyzePage;
             if (analyzePage?.ResultSheetDrawThread != null)
             {
-                analyzePage.ResultSheetDrawThread.Abort();
+                analyzePage.ResultSheetDrawThread.Interrupt();
                 LogoButton.IsEnabled = true;
                 LeftNavigationList.IsEnabled = true;
                 LoadingPanel.Visibility = Visibility.Hidden;
