@@ -18,7 +18,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 {
     public partial class Sheet_ALL
     {
-        private void ParseNodePhaseAngle_BC560M(XmlNode reactanceNode)
+        internal void ParseNodePhaseAngle_BC560M(XmlNode reactanceNode)
         {
             var attributeCollection = reactanceNode.Attributes;
             if (attributeCollection == null)
@@ -163,7 +163,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             _drawGraphics.DrawLine(new Pen (Color.Black),marginLeft+58,marginTop,marginLeft+58,drawLineHeight+25);
         }
 
-        private void ParseNodeFatGrade(XmlNode fatGradeNode)
+        internal void ParseNodeFatGrade(XmlNode fatGradeNode)
         {
             var attributeCollection = fatGradeNode.Attributes;
             if (attributeCollection == null)
@@ -203,7 +203,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             _drawGraphics.DrawString(text, valueFont, new SolidBrush(Color.Black), pointF);
         }
 
-        private void ParseNodeBodyBalance(XmlNode bodyBalanceNode)
+        internal void ParseNodeBodyBalance(XmlNode bodyBalanceNode)
         {
             var attributeCollection = bodyBalanceNode.Attributes;
             if (attributeCollection == null)
@@ -236,7 +236,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             _drawGraphics.DrawString(text, valueFont, new SolidBrush(Color.Black), pointF);
         }
 
-        private void ParseNodeBodyBalanceType2(XmlNode bodyBalanceNode)
+        internal void ParseNodeBodyBalanceType2(XmlNode bodyBalanceNode)
         {
             var attributeCollection = bodyBalanceNode.Attributes;
             if (attributeCollection == null)
@@ -269,7 +269,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             _drawGraphics.DrawString(text, valueFont, new SolidBrush(Color.Black), pointF);
         }
 
-        private void ParseNodeBodyBalanceTypeEdema(XmlNode bodyBalanceNode)
+        internal void ParseNodeBodyBalanceTypeEdema(XmlNode bodyBalanceNode)
         {
             var attributeCollection = bodyBalanceNode.Attributes;
             if (attributeCollection == null)
@@ -309,7 +309,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             _drawGraphics.DrawString(value, valueFont, new SolidBrush(Color.Black), pointF);
         }
 
-        private void ParseNodeGraphBalance(XmlNode bodyBalanceNode)
+        internal void ParseNodeGraphBalance(XmlNode bodyBalanceNode)
         {
             var attributeCollection = bodyBalanceNode.Attributes;
             if (attributeCollection == null)

@@ -5,73 +5,25 @@ namespace Braledor.Manager.Views.AnalyzePage
 {
     public partial class Sheet2
     {
-        #region "Impedance / Reactance / Prediction"
+        #region "Sheet_ALL 의 파서"
 
-        // impedance: 부위별·주파수별 임피던스(Ω) 표
-        private void ParseNodeImpedance(XmlNode impedanceNode)
-        {
-            XmlAttributeCollection attributes = impedanceNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SheetTable.Draw(_drawGraphics, attributes, font, _analysis.Impedance, SheetTable.Segments, value => value.ToString());
-        }
+        // Sheet_ALL 에 있는 파서는 이 결과지의 측정값과 그리는 면으로 그것을 쓴다 (Sheet_ALL.Parser)
+        private void ParseNodeImpedance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeImpedance(node);
+        private void ParseNodeReactance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeReactance(node);
+        private void ParseNodeReactance_BC560M(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeReactance_BC560M(node);
+        private void ParseNodeReactance_BC560C(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeReactance_BC560C(node);
+        private void ParseNodePrediction(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodePrediction(node);
+        private void ParseNodeSpiderSLMType(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeSpiderSLMType(node);
+        private void ParseNodeSpiderSLMTypeDetail(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeSpiderSLMTypeDetail(node);
+        private void ParseNodeAdominalFatType(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeAdominalFatType(node);
+        private void ParseNodePhaseAngle_BC560M(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodePhaseAngle_BC560M(node);
+        private void ParseNodeFatGrade(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeFatGrade(node);
+        private void ParseNodeBodyBalance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeBodyBalance(node);
+        private void ParseNodeBodyBalanceType2(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeBodyBalanceType2(node);
 
-        // reactance: 부위별·주파수별 리액턴스(Ω) 표
-        private void ParseNodeReactance(XmlNode reactanceNode)
-        {
-            XmlAttributeCollection attributes = reactanceNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SheetTable.Draw(_drawGraphics, attributes, font, _analysis.Reactance, SheetTable.Segments, value => value.ToString());
-        }
+        #endregion
 
-        // BC560M(Mc): 몸통 없이 팔다리 리액턴스 표
-        private void ParseNodeReactance_BC560M(XmlNode reactanceNode)
-        {
-            XmlAttributeCollection attributes = reactanceNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SheetTable.Draw(_drawGraphics, attributes, font, _analysis.Reactance, SheetTable.Limbs, value => value.ToString());
-        }
-
-        // BC560(Md)은 BC560M 과 같은 레이아웃 (ManagerCommon.GetSheetResource: 둘 다 BC510 UI)
-        private void ParseNodeReactance_BC560C(XmlNode reactanceNode)
-        {
-            ParseNodeReactance_BC560M(reactanceNode);
-        }
-
-        // prediction: value 가 "Vfa" 면 Vfa05Year, Vfa10Year, Vfa15Year, Vfa20Year (5·10·15·20년 뒤 예측값)를 gap 간격으로 가로로 쓴다
-        private void ParseNodePrediction(XmlNode predictionNode)
-        {
-            XmlAttributeCollection attributes = predictionNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            int marginLeft = int.Parse(attributes["marginLeft"].Value);
-            int marginTop = int.Parse(attributes["marginTop"].Value);
-            int gap = int.Parse(attributes["gap"].Value);
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SolidBrush brush = new SolidBrush(Color.Black);
-
-            foreach (string years in new[] { "05", "10", "15", "20" })
-            {
-                string text = ValueToString("{{" + attributes["value"].Value + years + "Year}}");
-                PointF pointer = MeasureString(marginLeft, marginTop, text, attributes["textAlignment"].Value, font);
-                _drawGraphics.DrawString(text, font, brush, pointer);
-                marginLeft += gap;
-            }
-        }
-
+        #region "Phase angle / Judge"
 
         // BC560(Md)은 BC560M 과 같은 레이아웃 (ManagerCommon.GetSheetResource: 둘 다 BC510 UI)
         private void ParseNodePhaseAngle_BC560C(XmlNode phaseAngleNode)

@@ -5,54 +5,22 @@ namespace Braledor.Manager.Views.AnalyzePage
 {
     public partial class SheetJP
     {
-        #region "Impedance / Reactance / Prediction"
+        #region "Sheet_ALL 의 파서"
 
-        // impedance: 부위별·주파수별 임피던스(Ω) 표
-        private void ParseNodeImpedance(XmlNode impedanceNode)
-        {
-            XmlAttributeCollection attributes = impedanceNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SheetTable.Draw(_drawGraphics, attributes, font, _analysis.Impedance, SheetTable.Segments, value => value.ToString());
-        }
+        // Sheet_ALL 에 있는 파서는 이 결과지의 측정값과 그리는 면으로 그것을 쓴다 (Sheet_ALL.Parser)
+        private void ParseNodeImpedance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeImpedance(node);
+        private void ParseNodeReactance_BC560M(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeReactance_BC560M(node);
+        private void ParseNodePrediction(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodePrediction(node);
+        private void ParseNodePhaseAngle_BC560M(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodePhaseAngle_BC560M(node);
+        private void ParseNodeFatGrade(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeFatGrade(node);
+        private void ParseNodeBodyBalance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeBodyBalance(node);
+        private void ParseNodeBodyBalanceType2(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeBodyBalanceType2(node);
+        private void ParseNodeBodyBalanceTypeEdema(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeBodyBalanceTypeEdema(node);
+        private void ParseNodeGraphBalance(XmlNode node) => Sheet_ALL.Parser(_analysis, _drawGraphics).ParseNodeGraphBalance(node);
 
-        // BC560M(Mc): 몸통 없이 팔다리 리액턴스 표
-        private void ParseNodeReactance_BC560M(XmlNode reactanceNode)
-        {
-            XmlAttributeCollection attributes = reactanceNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SheetTable.Draw(_drawGraphics, attributes, font, _analysis.Reactance, SheetTable.Limbs, value => value.ToString());
-        }
+        #endregion
 
-        // prediction: value 가 "Vfa" 면 Vfa05Year, Vfa10Year, Vfa15Year, Vfa20Year (5·10·15·20년 뒤 예측값)를 gap 간격으로 가로로 쓴다
-        private void ParseNodePrediction(XmlNode predictionNode)
-        {
-            XmlAttributeCollection attributes = predictionNode.Attributes;
-            if (attributes == null)
-            {
-                return;
-            }
-            int marginLeft = int.Parse(attributes["marginLeft"].Value);
-            int marginTop = int.Parse(attributes["marginTop"].Value);
-            int gap = int.Parse(attributes["gap"].Value);
-            Font font = CreateFont(attributes["font"].Value, attributes["textSize"].Value, attributes["textStyle"].Value);
-            SolidBrush brush = new SolidBrush(Color.Black);
-
-            foreach (string years in new[] { "05", "10", "15", "20" })
-            {
-                string text = ValueToString("{{" + attributes["value"].Value + years + "Year}}");
-                PointF pointer = MeasureString(marginLeft, marginTop, text, attributes["textAlignment"].Value, font);
-                _drawGraphics.DrawString(text, font, brush, pointer);
-                marginLeft += gap;
-            }
-        }
+        #region "Edema / Nutritional assessment"
 
         // graph_balance_edema: 부종(세포외수분비) 판정 표에 표시(text)를 쓴다. value(Edema.*)가 Edema.GradeLow 미만이면 optimal,
         // GradeTop 이하면 boundary, 그보다 크면 over 열 (GradeLow/GradeTop 은 1000 배 값). 재지 않은 값(0)은 쓰지 않는다.

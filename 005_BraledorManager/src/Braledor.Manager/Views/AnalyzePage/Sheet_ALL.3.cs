@@ -12,7 +12,7 @@ namespace Braledor.Manager.Views.AnalyzePage
     public partial class Sheet_ALL
     {
         //spider chart type별 파서
-        private void ParseNodeSpiderSLMType(XmlNode SpiderTypeNode)
+        internal void ParseNodeSpiderSLMType(XmlNode SpiderTypeNode)
         { 
             XmlAttributeCollection attributies = SpiderTypeNode.Attributes;
             if (attributies == null)
@@ -392,7 +392,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             }
         }
 
-        private void ParseNodeSpiderSLMTypeDetail(XmlNode SpiderTypeNode)
+        internal void ParseNodeSpiderSLMTypeDetail(XmlNode SpiderTypeNode)
         {
             XmlAttributeCollection attributies = SpiderTypeNode.Attributes;
             if (attributies == null)
@@ -694,7 +694,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
 
         #region "Abdominal"
-        private void ParseNodeAdominalFatType(XmlNode adominalFatNode)
+        internal void ParseNodeAdominalFatType(XmlNode adominalFatNode)
         {
             XmlAttributeCollection attributies = adominalFatNode.Attributes;
 

@@ -1,14 +1,28 @@
 using System.Drawing;
 using System.Xml;
+using Braledor.Api.Model;
 
 namespace Braledor.Manager.Views.AnalyzePage
 {
     public partial class Sheet_ALL
     {
+        private Sheet_ALL()
+        {
+        }
+
+        /// <summary>
+        /// Sheet2·SheetJP 가 Sheet_ALL 의 파서로 그리도록, 그 결과지의 측정값과 그리는 면만 가진 Sheet_ALL.
+        /// (CreateFont, ValueToString, MeasureString 은 세 결과지가 같다)
+        /// </summary>
+        internal static Sheet_ALL Parser(Analysis analysis, Graphics drawGraphics)
+        {
+            return new Sheet_ALL { _analysis = analysis, _drawGraphics = drawGraphics };
+        }
+
         #region "Impedance / Reactance / Prediction"
 
         // impedance: 부위별·주파수별 임피던스(Ω) 표
-        private void ParseNodeImpedance(XmlNode impedanceNode)
+        internal void ParseNodeImpedance(XmlNode impedanceNode)
         {
             XmlAttributeCollection attributes = impedanceNode.Attributes;
             if (attributes == null)
@@ -20,7 +34,7 @@ namespace Braledor.Manager.Views.AnalyzePage
         }
 
         // reactance: 부위별·주파수별 리액턴스(Ω) 표
-        private void ParseNodeReactance(XmlNode reactanceNode)
+        internal void ParseNodeReactance(XmlNode reactanceNode)
         {
             XmlAttributeCollection attributes = reactanceNode.Attributes;
             if (attributes == null)
@@ -32,7 +46,7 @@ namespace Braledor.Manager.Views.AnalyzePage
         }
 
         // BC560M(Mc): 몸통 없이 팔다리 리액턴스 표
-        private void ParseNodeReactance_BC560M(XmlNode reactanceNode)
+        internal void ParseNodeReactance_BC560M(XmlNode reactanceNode)
         {
             XmlAttributeCollection attributes = reactanceNode.Attributes;
             if (attributes == null)
@@ -44,13 +58,13 @@ namespace Braledor.Manager.Views.AnalyzePage
         }
 
         // BC560(Md)은 BC560M 과 같은 레이아웃 (ManagerCommon.GetSheetResource: 둘 다 BC510 UI)
-        private void ParseNodeReactance_BC560C(XmlNode reactanceNode)
+        internal void ParseNodeReactance_BC560C(XmlNode reactanceNode)
         {
             ParseNodeReactance_BC560M(reactanceNode);
         }
 
         // prediction: value 가 "Vfa" 면 Vfa05Year, Vfa10Year, Vfa15Year, Vfa20Year (5·10·15·20년 뒤 예측값)를 gap 간격으로 가로로 쓴다
-        private void ParseNodePrediction(XmlNode predictionNode)
+        internal void ParseNodePrediction(XmlNode predictionNode)
         {
             XmlAttributeCollection attributes = predictionNode.Attributes;
             if (attributes == null)
