@@ -26,7 +26,7 @@ namespace Braledor.Tests
         }
 
         /// <summary>A result packet in the field order the protocol's config names; unnamed fields are "0".</summary>
-        private static string Packet(string protocol, Dictionary<string, string> values)
+        internal static string Packet(string protocol, Dictionary<string, string> values)
         {
             XmlNode node = Config.ChildNodes.Cast<XmlNode>().Single(n => n.Attributes["path"].Value == protocol);
             return string.Join(",", node.ChildNodes.Cast<XmlNode>().Select(n => values.TryGetValue(n.Name, out var v) ? v : "0"));

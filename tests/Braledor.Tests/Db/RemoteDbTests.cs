@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Resources;
 using System.Threading.Tasks;
-using System.Xml;
 using Braledor.Api.Model;
 using Braledor.Api.RemoteDB;
 using Newtonsoft.Json.Linq;
@@ -49,23 +47,13 @@ namespace Braledor.Tests
 
         public RemoteDbTests(DbFixture db) => _db = db;
 
-        private static readonly XmlElement Config = LoadConfig();
-
-        private static XmlElement LoadConfig()
-        {
-            var doc = new XmlDocument();
-            doc.LoadXml(new ResourceManager("Braledor.Api.Properties.Resources", typeof(RemoteDbApi).Assembly).GetString("config"));
-            return doc.DocumentElement;
-        }
-
-        /// <summary>A REV3 result packet in config.xml's field order; unnamed fields are "0" (as in the Api protocol tests).</summary>
+        /// <summary>A REV3 result packet in config.xml's field order; unnamed fields are "0" (RemoteAnalyzeProtocolTests.Packet).</summary>
         private static string Packet(string date, string weight) =>
-            string.Join(",", Config.ChildNodes.Cast<XmlNode>().Single(n => n.Attributes["path"].Value == "REV3").ChildNodes.Cast<XmlNode>()
-                .Select(n => new Dictionary<string, string>
+            RemoteAnalyzeProtocolTests.Packet("REV3", new Dictionary<string, string>
                 {
                     ["machine_code"] = "Mg", ["ap_version"] = "KR0102", ["received_date"] = date.Substring(2), ["sex"] = "2", ["age"] = "35",
                     ["height"] = "1625", ["weight_value"] = weight, ["machine_mode"] = "000010",
-                }.TryGetValue(n.Name, out var v) ? v : "0"));
+                });
 
         private string NewMember(string idNumber, string name = "김하나")
         {

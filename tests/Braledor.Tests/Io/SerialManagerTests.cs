@@ -28,6 +28,19 @@ namespace Braledor.Tests
             Assert.True(SpinWait.SpinUntil(() => File.Exists(Host) && File.Exists(Device), 5000), "socat made no pty pair");
         }
 
+        /// <summary>Starts the analyser stand-in on the device end and waits for its first line.</summary>
+        public Process StartDevice()
+        {
+            var started = new ManualResetEventSlim();
+            var dll = Path.Combine(AppContext.BaseDirectory, "AnalyzerDevice.dll");
+            var device = new Process { StartInfo = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", $"\"{dll}\" {Device}") { UseShellExecute = false, RedirectStandardOutput = true } };
+            device.OutputDataReceived += (s, e) => started.Set();
+            device.Start();
+            device.BeginOutputReadLine();
+            Assert.True(started.Wait(10000), "the analyser stand-in did not start");
+            return device;
+        }
+
         public void Dispose()
         {
             _socat.Kill();
@@ -46,13 +59,7 @@ namespace Braledor.Tests
 
         public SerialManagerTests()
         {
-            var started = new ManualResetEventSlim();
-            var dll = Path.Combine(AppContext.BaseDirectory, "AnalyzerDevice.dll");
-            _device = new Process { StartInfo = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", $"\"{dll}\" {_pair.Device}") { UseShellExecute = false, RedirectStandardOutput = true } };
-            _device.OutputDataReceived += (s, e) => started.Set();
-            _device.Start();
-            _device.BeginOutputReadLine();
-            Assert.True(started.Wait(10000), "the analyser stand-in did not start");
+            _device = _pair.StartDevice();
         }
 
         public void Dispose()

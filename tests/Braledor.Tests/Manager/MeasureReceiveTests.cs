@@ -29,13 +29,7 @@ namespace Braledor.Tests
         public MeasureReceiveTests(DbFixture db)
         {
             _db = db;
-            var started = new ManualResetEventSlim();
-            var dll = Path.Combine(AppContext.BaseDirectory, "AnalyzerDevice.dll");
-            _device = new Process { StartInfo = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", $"\"{dll}\" {_pair.Device}") { UseShellExecute = false, RedirectStandardOutput = true } };
-            _device.OutputDataReceived += (s, e) => started.Set();
-            _device.Start();
-            _device.BeginOutputReadLine();
-            Assert.True(started.Wait(10000), "the analyser stand-in did not start");
+            _device = _pair.StartDevice();
         }
 
         public void Dispose()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Resources;
-using System.Xml;
 using Braledor.Api.RemoteDB;
 using FirebirdSql.Data.FirebirdClient;
 using Xunit;
@@ -72,22 +70,12 @@ namespace Braledor.Tests
             Assert.Null(list[2]);
         }
 
-        private static readonly XmlElement Config = LoadConfig();
-
-        private static XmlElement LoadConfig()
-        {
-            var doc = new XmlDocument();
-            doc.LoadXml(new ResourceManager("Braledor.Api.Properties.Resources", typeof(RemoteDbApi).Assembly).GetString("config"));
-            return doc.DocumentElement;
-        }
-
-        /// <summary>A REV3 result packet in config.xml's field order; unnamed fields are "0" (as in RemoteDbTests).</summary>
+        /// <summary>A REV3 result packet in config.xml's field order; unnamed fields are "0" (RemoteAnalyzeProtocolTests.Packet).</summary>
         private static string Packet(string date, string weight) =>
-            string.Join(",", Config.ChildNodes.Cast<XmlNode>().Single(n => n.Attributes["path"].Value == "REV3").ChildNodes.Cast<XmlNode>()
-                .Select(n => new Dictionary<string, string>
+            RemoteAnalyzeProtocolTests.Packet("REV3", new Dictionary<string, string>
                 {
                     ["machine_code"] = "Mg", ["ap_version"] = "KR0102", ["received_date"] = date.Substring(2), ["sex"] = "2", ["age"] = "9",
                     ["height"] = "1400", ["weight_value"] = weight, ["machine_mode"] = "000010",
-                }.TryGetValue(n.Name, out var v) ? v : "0"));
+                });
     }
 }
