@@ -18,7 +18,7 @@ namespace AnalyzerDevice
         const byte Stx = 0x02, Etx = 0x03, Ack = 0x06, Nak = 0x15;
         static readonly TimeSpan Phase = TimeSpan.FromSeconds(1);   // weighing, then measuring, one phase each
 
-        static string _serial = "BC380A000001", _machineCode = "Mg", _version = "BC380&AP&1.0&K&1";
+        static string _serial = "BC000001-20240115", _machineCode = "Mg", _version = "BC380&AP&1.0&K&1";
         static TimeSpan _clockOffset = TimeSpan.Zero;                 // set by 'T'
         static Member _member;                                       // from the last accepted 'B'
         static DateTime _memberAt;
@@ -258,6 +258,8 @@ namespace AnalyzerDevice
                     Math.Round(0.45 * z * k), Math.Round(0.44 * z * k), Math.Round(0.48 * z * k), Math.Round(0.47 * z * k), Math.Round(0.07 * z * k));
             Set("beauty_weight total_score phaseangle_quantity smi", 20 * m * m, Math.Round(Math.Clamp(80 + (slm - stdSlm) - (bfm - stdBfm), 0, 100)),
                 (male ? 7.0 : 6.2) - 0.03 * age, smm / (m * m));
+            double pa = (male ? 7.0 : 6.2) - 0.03 * age;                                           // whole-body phase angle at 50 kHz, degrees
+            Set("phase_angle reactance rohrer", pa * 10, 0.89 * z * Math.Sin(pa * Math.PI / 180), w / (h * h * h) * 1e7);   // tenths of a degree, arm-to-arm ohms
             Set("protein_grade mineral_grade edema_grade machine_bca_main_set",
                 Grade(protein, 0.202 * stdFfm), Grade(mineral, 0.068 * stdFfm), edema < 0.37 ? 1 : edema <= 0.39 ? 2 : 3, 1);
 

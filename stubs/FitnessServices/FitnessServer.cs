@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace FitnessServices
@@ -85,6 +86,7 @@ namespace FitnessServices
             int status;
             JToken answer;
             lock (_lock)
+            try
             {
                 if (apiKey != null)
                     status = Dalrarel(apiKey, req.HttpMethod, seg, body, out answer);
@@ -96,6 +98,10 @@ namespace FitnessServices
                     status = Token(HttpUtility.ParseQueryString(body), out answer);
                 else
                     status = EGym(req.HttpMethod, seg, req.QueryString["rfid"], body, out answer);
+            }
+            catch (JsonReaderException ex)
+            {
+                status = Answer(400, new JObject { ["error"] = "invalid JSON: " + ex.Message }, out answer);
             }
             ctx.Response.StatusCode = status;
             if (answer != null)
@@ -134,9 +140,7 @@ namespace FitnessServices
             if (string.IsNullOrEmpty(rfid)) return Answer(400, new JObject { ["error"] = "rfid missing" }, out answer);
             if (method == "POST")
             {
-                var member = JObject.Parse(body);
-                if (_members.TryGetValue(rfid, out var known)) known.Merge(member);
-                else _members[rfid] = member;
+                _members[rfid] = JObject.Parse(body);   // the posted member replaces the stored one
                 return Answer(200, _members[rfid], out answer);
             }
             return _members.TryGetValue(rfid, out var found) ? Answer(200, found, out answer) : Answer(404, null, out answer);

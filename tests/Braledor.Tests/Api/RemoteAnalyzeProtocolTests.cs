@@ -41,6 +41,7 @@ namespace Braledor.Tests
             ["basal_metabolic_rate"] = "1250", ["protein_value"] = "0081", ["tot_body_water_value"] = "0305",
             ["ext_cell_water_value"] = "0116", ["int_cell_water_value"] = "0189", ["phaseangle_quantity"] = "056",
             ["machine_mode"] = "000010", ["kiko_fat_xy"] = "012", ["machine_regioncode"] = "KR",
+            ["phase_angle"] = "58", ["reactance"] = "62", ["rohrer"] = "1358",
         };
 
         // as AnalysisRemoteDbApi.Create: header -> protocol type -> JSON -> Analysis
@@ -74,6 +75,9 @@ namespace Braledor.Tests
             Assert.Equal(0.38m, analysis.Edema.Value);
             Assert.Equal(0.85m, analysis.WaistHipRatio.Value);
             Assert.Equal(1250, analysis.BasalMetabolicRate);
+            Assert.Equal(58, analysis.PhaseAngle.RightHandLeftHand50K);
+            Assert.Equal(62, analysis.Reactance.LeftHand50k);
+            Assert.Equal(135.8m, analysis.Rohrer.Value);
             // each part is stored in its own table and read back by an inner join
             Assert.DoesNotContain(typeof(Analysis).GetProperties().Where(p => p.PropertyType.Namespace == "Braledor.Api.Model" && p.Name != "Member"),
                 p => p.GetValue(analysis) == null);

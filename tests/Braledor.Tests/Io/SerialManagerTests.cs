@@ -102,7 +102,7 @@ namespace Braledor.Tests
 
             manager.RequestAuthenticationKey();
             Until(() => !string.IsNullOrEmpty(manager.SerialNumber), "no serial number");
-            Assert.Equal("BC380A000001", manager.SerialNumber);
+            Assert.Equal("BC000001-20240115", manager.SerialNumber);
 
             manager.TransmitCurrentTime();
             Until(() => manager.TransmitState == TransmitState.StateTransmitTimeWriteCompleted, "time write not acknowledged");

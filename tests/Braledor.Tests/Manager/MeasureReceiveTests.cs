@@ -7,6 +7,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Braledor.Api.GLOBAL_VAR;
 using Braledor.Api.Model;
 using Braledor.Api.RemoteDB;
 using Braledor.Io;
@@ -36,6 +37,7 @@ namespace Braledor.Tests
         {
             _manager.Disconnect(false);
             RemoteDbApi.DeviceVersion = string.Empty;
+            gGLOBAL_VAR.Set_DeviceSerialNo(string.Empty);
             _device.Kill();
             _device.WaitForExit();
             _pair.Dispose();
@@ -63,6 +65,8 @@ namespace Braledor.Tests
             _manager.ConnectAsyncAll(ConnectionDevice.USBSerial, _pair.Host, string.Empty, (isConnected, device) => connected.TrySetResult(isConnected));
             Assert.True(connected.Task.Wait(10000) && connected.Task.Result, "not connected");
             RemoteDbApi.DeviceVersion = _manager.DeviceVersion.ToString();
+            _manager.TransmitDeviceSerialNoRead();   // as ConnectedChangedEvent asks for the serial
+            Until(() => !string.IsNullOrEmpty(_manager.SerialNumber), "no serial number");
 
             // TransmitCurrentMember, then the accumulation on the member's ack; poll until the device shows its result
             _manager.TransmitMemberInfomation(member, null, "AgeFull");
@@ -73,6 +77,7 @@ namespace Braledor.Tests
             byte[] frame;
             do Assert.True(frames.TryTake(out frame, 5000), "no result frame"); while (frame[1] != (byte)'M');
 
+            gGLOBAL_VAR.Set_DeviceSerialNo(_manager.SerialNumber);   // as MeasureCompleted hands it on
             Dictionary<string, object> parameters = BraledorWindowController.GetAnalysisParameters(
                 Encoding.ASCII.GetString(_manager.ExtractPureMesureResultData(frame)), _manager.PrintFormat);
             Assert.Equal(HttpStatusCode.OK, api.Analysis.Create(memberId, parameters).StatusCode);
@@ -81,6 +86,10 @@ namespace Braledor.Tests
             Assert.Equal("M10-0001", analysis.IdNumber);
             Assert.Equal(175.5m, analysis.Height);
             Assert.Equal(72.4m, analysis.Weight.Value);
+            Assert.Equal("BC000001-20240115", analysis.DEVICE_SERIAL_NO);
+            Assert.Equal(new DateTime(2024, 1, 15), DateTime.ParseExact(analysis.DEVICE_SERIAL_NO.Split('-')[1], "yyyyMMdd", null));   // as InterfaceDataSave reads it
+            Assert.InRange(analysis.PhaseAngle.RightHandLeftHand50K, 40, 80);
+            Assert.InRange(analysis.Rohrer.Value, 100m, 160m);
             Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), analysis.AnalysisDate.Substring(0, 8));
         }
     }

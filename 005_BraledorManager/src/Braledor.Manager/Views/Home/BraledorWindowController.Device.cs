@@ -1,14 +1,18 @@
 using Braledor.Api;
+using Braledor.Api.GLOBAL_VAR;
 using Braledor.Api.Model;
+using Braledor.Dalrarel.Model;
+using Braledor.eGym.Model;
+using Braledor.eGym20.Model;
 using Braledor.Io;
 using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Popup.Measurement;
 using GalaSoft.MvvmLight.Threading;
-using Newtonsoft.Json.Linq;
 using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
+using System.Globalization;
 using System.IO.Ports;
 using System.Net;
 using System.Text;
@@ -19,8 +23,6 @@ using System.Windows.Threading;
 
 namespace Braledor.Manager.Views.Home
 {
-    using Resources = Braledor.Manager.Properties.Resources;
-
     /// <summary>
     /// 장비(SerialManager) 연결, 수신, 측정 결과 저장
     /// </summary>
@@ -40,6 +42,7 @@ namespace Braledor.Manager.Views.Home
         private MeasureView _measureView;
         private Accumulate _accumulateData;
         private bool _isReceivedMeasureData;
+        private bool _isForceReceive;
         private string _prevMemberId = string.Empty;
 
         private int nRequestCheck;
@@ -94,7 +97,6 @@ namespace Braledor.Manager.Views.Home
             Logger.Instance.WriteLogInfo("ConnectWithDeviceAll", connectionDevice.ToString());
 
             _checkDeviceSearchtimer.Start();
-            OpenMilonRfidPort();
 
             _serialManager.ConnectAsyncAll(connectionDevice, _serialManager.PortName ?? string.Empty, Settings.Default.BluetoothAddress ?? string.Empty, (isConnected, device) =>
             {
@@ -118,11 +120,11 @@ namespace Braledor.Manager.Views.Home
         }
 
         /// <summary>
-        /// Milon 모드: RFID 시리얼 리더 포트를 연다 (milonRfidReceiveDataEvent)
+        /// Milon 모드: Milon 클라이언트가 만들어진 뒤 RFID 시리얼 리더 포트를 연다 (milonRfidReceiveDataEvent)
         /// </summary>
         private void OpenMilonRfidPort()
         {
-            if (Settings.Default.IsExternalMilonMode != 1 || _serialeGymRfidPort != null)
+            if (Settings.Default.IsExternalMilonMode != 1 || _serialeGymRfidPort != null || window?.MilonClient?.DalrarelRestApi == null)
                 return;
 
             try
@@ -230,7 +232,7 @@ namespace Braledor.Manager.Views.Home
                     break;
 
                 case TransmitState.StateTransmitReceivedMeasureData:
-                    if (_measureView != null && !_isReceivedMeasureData)
+                    if ((_measureView != null || _isForceReceive) && !_isReceivedMeasureData)
                     {
                         _isReceivedMeasureData = true;
                         DispatcherHelper.CheckBeginInvokeOnUI(() => MeasureCompleted(receivedData, true));
@@ -248,6 +250,17 @@ namespace Braledor.Manager.Views.Home
         }
 
         /// <summary>
+        /// 관리자 모드: 장비의 측정 결과를 다시 요청해 선택한 회원의 측정으로 저장 (MainPage.btnForceReceivedData)
+        /// </summary>
+        public void ForceReceiveMeasureData(Member member)
+        {
+            _currentMember = member;
+            _isForceReceive = true;
+            _isReceivedMeasureData = false;
+            _serialManager.RequestMeasureResult();
+        }
+
+        /// <summary>
         /// 측정 결과 저장: 결과 프레임(STX + 결과 + ETX + BCC)을 현재 회원의 측정으로 저장하고,
         /// 장비 측정이면 완료 화면, 자동 인쇄, 인터페이스 파일 출력
         /// </summary>
@@ -255,36 +268,152 @@ namespace Braledor.Manager.Views.Home
         /// <param name="isDeviceMeasure">장비에서 받은 결과 (false: 파일에서 가져온 결과)</param>
         public void MeasureCompleted(byte[] receivedData, bool isDeviceMeasure)
         {
-            _isReceivedMeasureData = true;
-            nRequestCheck = 0;
-
-            if (_currentMember == null)
-                return;
-
-            string analysisData = Encoding.ASCII.GetString(_serialManager.ExtractPureMesureResultData(receivedData));
-            Dictionary<string, object> parameters = GetAnalysisParameters(analysisData, isDeviceMeasure ? _serialManager.PrintFormat : null);
-            string stdDate = (string)parameters["stdDate"];
-
-            BraledorApi client = ((App)Application.Current).BraledorRestClient;
-            IRestResponse<object> response = client.Analysis.Create(_currentMember.MemberId, parameters);
-            Logger.Instance.WriteLogInfo("MeasureCompleted", _currentMember.IdNumber + " " + stdDate + " : " + response.StatusCode);
-
-            if (!isDeviceMeasure)
-                return;
-
-            if (response.StatusCode != HttpStatusCode.OK)
+            try
             {
-                MeasureFailed();
-                return;
+                _isReceivedMeasureData = true;
+                _isForceReceive = false;
+                nRequestCheck = 0;
+
+                if (_currentMember == null)
+                    return;
+
+                // 장비에서 읽은 시리얼 번호를 측정 결과(DEVICE_SERIAL_NO)에 저장
+                if (isDeviceMeasure)
+                    gGLOBAL_VAR.Set_DeviceSerialNo(_serialManager.SerialNumber);
+
+                string analysisData = Encoding.ASCII.GetString(_serialManager.ExtractPureMesureResultData(receivedData));
+                Dictionary<string, object> parameters = GetAnalysisParameters(analysisData, isDeviceMeasure ? _serialManager.PrintFormat : null);
+                string stdDate = (string)parameters["stdDate"];
+
+                BraledorApi client = ((App)Application.Current).BraledorRestClient;
+                IRestResponse<object> response = client.Analysis.Create(_currentMember.MemberId, parameters);
+                Logger.Instance.WriteLogInfo("MeasureCompleted", _currentMember.IdNumber + " " + stdDate + " : " + response.StatusCode);
+
+                if (!isDeviceMeasure)
+                    return;
+
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    MeasureFailed();
+                    return;
+                }
+
+                if (_measureView != null)
+                    ShowMeasureCompelteDialog();
+
+                if (Settings.Default.AutoPrint == 1)
+                    AutoPrint(_currentMember.MemberId, stdDate);
+
+                InterfaceDataSave(_currentMember.MemberId, stdDate);
+
+                UploadExternalAnalysis(_currentMember.MemberId, stdDate);
             }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLogInfo("MeasureCompleted", ex.ToString());
 
-            if (_measureView != null)
-                ShowMeasureCompelteDialog();
+                // 가져오기(파일)는 호출한 쪽이 오류를 센다
+                if (!isDeviceMeasure)
+                    throw;
+            }
+        }
 
-            if (Settings.Default.AutoPrint == 1)
-                AutoPrint(_currentMember.MemberId, stdDate);
+        /// <summary>
+        /// 외부 연동 모드: 체크인한 회원(RFID)의 측정 결과를 eGym / eGym 2.0 / Milon 에 올린다
+        /// </summary>
+        private void UploadExternalAnalysis(string memberId, string stdDate)
+        {
+            bool isEgym = Settings.Default.IsExternalEgymMode == 1 && window.eGymClient?.eGymRestApi != null && !string.IsNullOrEmpty(window.eGymRfidID);
+            bool isEgym20 = Settings.Default.IsExternalEgym20Mode == 1 && window.eGym20Client?.eGymRestApi != null && !string.IsNullOrEmpty(window.eGymRfidID);
+            bool isMilon = Settings.Default.IsExternalMilonMode == 1 && window.MilonClient?.DalrarelRestApi != null && !string.IsNullOrEmpty(window.MilonRfidID);
+            if (!isEgym && !isEgym20 && !isMilon)
+                return;
 
-            InterfaceDataSave(_currentMember.MemberId, stdDate);
+            Analysis a = ((App)Application.Current).BraledorRestClient.Analysis.Find(memberId, stdDate).Data;
+            if (a == null)
+                return;
+
+            long timestamp = new DateTimeOffset(DateTime.ParseExact(a.AnalysisDate, "yyyyMMddHHmm", CultureInfo.InvariantCulture)).ToUnixTimeSeconds();
+            string device = _serialManager.DeviceVersion.ToString();
+            string phaseAngle = (a.PhaseAngle.RightHandLeftHand50K / 10m).ToString(CultureInfo.InvariantCulture);
+            IRestResponse response;
+
+            if (isEgym)
+            {
+                response = window.eGymClient.eGymRestApi.UpdateAnalysis("user", string.Empty, new Dictionary<string, object> { { "userid", window.eGymRfidID } }, new eGymModelAnalysis
+                {
+                    workoutTimestamp = timestamp, productName = device,
+                    totalBodyWater = a.TotBodyWater.Value, totalBodyProtein = a.Protein.Value, totalBodyMinerals = a.Mineral.Value,
+                    totalBodyFatMass = a.BodyFatMass.Value, bodyWeight = a.Weight.Value, fatFreeMass = a.LeanBodyMass.Value,
+                    softLeanMass = a.MuscleMass.Value, skeletalMuscleMass = a.SkelMusMass.Value,
+                    segmentalLeanAnalysisRightArm = a.MuscleMass.ArmRightValue.ToString(CultureInfo.InvariantCulture),
+                    segmentalLeanAnalysisLeftArm = a.MuscleMass.ArmLeftValue.ToString(CultureInfo.InvariantCulture),
+                    segmentalLeanAnalysisTrunk = a.MuscleMass.TrunkValue.ToString(CultureInfo.InvariantCulture),
+                    segmentalLeanAnalysisRightLeg = a.MuscleMass.LegRightValue.ToString(CultureInfo.InvariantCulture),
+                    segmentalLeanAnalysisLeftLeg = a.MuscleMass.LegLeftValue.ToString(CultureInfo.InvariantCulture),
+                    ecwRatio = a.Edema.Value, visceralFatArea = a.VisFatArea.Value,
+                    segmentalFatRightArm = a.BodyFatMass.ArmRightValue, segmentalFatLeftArm = a.BodyFatMass.ArmLeftValue, segmentalFatTrunk = a.BodyFatMass.TrunkValue,
+                    segmentalFatRightLeg = a.BodyFatMass.LegRightValue, segmentalFatLeftLeg = a.BodyFatMass.LegLeftValue,
+                    wholeBodyPhaseAngle = phaseAngle, intraCellularWater = a.IntCellWater.Value, extraCellularWater = a.ExtCellWater.Value,
+                    bodyWeightMin = a.Weight.BoundaryMin, bodyWeightLow = a.Weight.BoundaryLow, bodyWeightTop = a.Weight.BoundaryTop, bodyWeightMax = a.Weight.BoundaryMax,
+                    totalBodyFatMassMin = a.BodyFatMass.BoundaryMin, totalBodyFatMassLow = a.BodyFatMass.BoundaryLow,
+                    totalBodyFatMassTop = a.BodyFatMass.BoundaryTop, totalBodyFatMassMax = a.BodyFatMass.BoundaryMax,
+                    softLeanMassMin = a.MuscleMass.BoundaryMin, softLeanMassLow = a.MuscleMass.BoundaryLow, softLeanMassTop = a.MuscleMass.BoundaryTop, softLeanMassMax = a.MuscleMass.BoundaryMax,
+                    skeletalMuscleMassMin = a.SkelMusMass.BoundaryMin, skeletalMuscleMassLow = a.SkelMusMass.BoundaryLow,
+                    skeletalMuscleMassTop = a.SkelMusMass.BoundaryTop, skeletalMuscleMassMax = a.SkelMusMass.BoundaryMax
+                });
+                Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym", window.eGymRfidID + " : " + response.StatusCode);
+            }
+            else if (isEgym20)
+            {
+                IRestResponse<eGym20ModelToken> token = window.eGym20Client.eGymRestApi.TokenFind("oauth/token",
+                    new Dictionary<string, object> { { "rfid", window.eGymRfidID }, { "rfid_format", window.eGymRfidType } });
+                response = token.Data == null ? token : window.eGym20Client.eGymRestApi.UpdateAnalysis("bodyscan", token.Data.access_token, new eGym20ModelAnalysis
+                {
+                    timestamp = timestamp, uniqueMeasurementId = memberId + "-" + stdDate,
+                    data = new eGym20ModelAnalysisData
+                    {
+                        height = a.Height, body_muscle_percents = a.Weight.Value == 0 ? 0 : Math.Round(a.MuscleMass.Value * 100 / a.Weight.Value, 1),
+                        body_fat_percents = a.BodyFatRate.Value,
+                        body_water_low = a.TotBodyWater.BoundaryLow, body_water_mid = a.TotBodyWater.BoundaryStandard, body_water_top = a.TotBodyWater.BoundaryTop,
+                        bodyweight = a.Weight.Value, skeletalMuscleMass = a.SkelMusMass.Value, totalBodyWater = a.TotBodyWater.Value,
+                        totalBodyProtein = a.Protein.Value, totalBodyMinerals = a.Mineral.Value, totalBodyFatMass = a.BodyFatMass.Value,
+                        fatFreeMass = a.LeanBodyMass.Value, softLeanMass = a.MuscleMass.Value,
+                        segmentalLeanAnalysisRightArm = a.MuscleMass.ArmRightValue.ToString(CultureInfo.InvariantCulture),
+                        segmentalLeanAnalysisLeftArm = a.MuscleMass.ArmLeftValue.ToString(CultureInfo.InvariantCulture),
+                        segmentalLeanAnalysisTrunk = a.MuscleMass.TrunkValue.ToString(CultureInfo.InvariantCulture),
+                        segmentalLeanAnalysisRightLeg = a.MuscleMass.LegRightValue.ToString(CultureInfo.InvariantCulture),
+                        segmentalLeanAnalysisLeftLeg = a.MuscleMass.LegLeftValue.ToString(CultureInfo.InvariantCulture),
+                        ecwRatio = a.Edema.Value, visceralFatArea = a.VisFatArea.Value,
+                        segmentalFatRightArm = a.BodyFatMass.ArmRightValue, segmentalFatLeftArm = a.BodyFatMass.ArmLeftValue, segmentalFatTrunk = a.BodyFatMass.TrunkValue,
+                        segmentalFatRightLeg = a.BodyFatMass.LegRightValue, segmentalFatLeftLeg = a.BodyFatMass.LegLeftValue,
+                        wholeBodyPhaseAngle = phaseAngle, intraCellularWater = a.IntCellWater.Value, extraCellularWater = a.ExtCellWater.Value,
+                        bodyWeightMin = a.Weight.BoundaryMin, bodyWeightLow = a.Weight.BoundaryLow, bodyWeightTop = a.Weight.BoundaryTop, bodyWeightMax = a.Weight.BoundaryMax,
+                        softLeanMassLow = a.MuscleMass.BoundaryLow, softLeanMassTop = a.MuscleMass.BoundaryTop,
+                        skeletalMuscleMassMin = a.SkelMusMass.BoundaryMin, skeletalMuscleMassLow = a.SkelMusMass.BoundaryLow,
+                        skeletalMuscleMassTop = a.SkelMusMass.BoundaryTop, skeletalMuscleMassMax = a.SkelMusMass.BoundaryMax
+                    }
+                });
+                Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym 2.0", window.eGymRfidID + " : " + response.StatusCode);
+            }
+            else
+            {
+                response = window.MilonClient.DalrarelRestApi.UpdateHistoricData(window.MilonRfidID, window.MilonApiKey, new DalrarelModelHistoric
+                {
+                    device = device, date = timestamp,
+                    data = new[]
+                    {
+                        new DalrarelData { key = "metric", title = "Weight", unit = "kg", value = a.Weight.Value, charttype = "weight" },
+                        new DalrarelData { key = "fat", title = "Body fat", unit = "%", value = a.BodyFatRate.Value, charttype = "line" },
+                        new DalrarelData { key = "metric", title = "Skeletal muscle mass", unit = "kg", value = a.SkelMusMass.Value, charttype = "line" },
+                        new DalrarelData { key = "metric", title = "BMI", unit = "kg/m2", value = a.BodyMassIdx.Value, charttype = "line" },
+                        new DalrarelData { key = "calories", title = "Basal metabolic rate", unit = "kcal", value = a.BasalMetabolicRate, charttype = "line" },
+                    }
+                }, "historic");
+                Logger.Instance.WriteLogInfo("UploadExternalAnalysis Milon", window.MilonRfidID + " : " + response.StatusCode);
+                if (response.StatusCode != HttpStatusCode.OK)
+                    ShowMeasureResulteMilonSaveFailedDialog();
+            }
         }
 
         #endregion
@@ -301,24 +430,6 @@ namespace Braledor.Manager.Views.Home
         {
             // dpi 96
             return (int)(centimeter * 96 / 2.54);
-        }
-
-        private System.Drawing.Image QRCode(Analysis analysis)
-        {
-            if (analysis.Machine.IsQrcode != 0)
-                return null;
-
-            IRestResponse<Analysis> analysisRes = ((App)Application.Current).BraledorRestClient.Analysis.Find(analysis.MEMBERID + "/" + analysis.STDDATE + "/qrcode", null);
-            if (analysisRes.StatusCode != HttpStatusCode.OK)
-                return null;
-
-            string bcaText = JObject.Parse(analysisRes.Content)["bcadata"].ToString().Replace(" ", "*");
-            var barcodeWriter = new ZXing.BarcodeWriter
-            {
-                Format = ZXing.BarcodeFormat.QR_CODE,
-                Options = new ZXing.Common.EncodingOptions { Height = 200, Width = 200, Margin = 0 }
-            };
-            return barcodeWriter.Write(Resources.QRCodeAddress + bcaText);
         }
 
         private static void Delay(int milliseconds)

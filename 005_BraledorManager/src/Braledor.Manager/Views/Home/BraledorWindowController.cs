@@ -701,7 +701,10 @@ namespace Braledor.Manager.Views.Home
                         else if (Settings.Default.IsExternalEgym20Mode == 1)
                             window.CreateEGym20();
                         else if (Settings.Default.IsExternalMilonMode == 1)
+                        {
                             window.CreateMilon();
+                            OpenMilonRfidPort();
+                        }
                     });
 
                     if (((App)App.Current).IsBraledorManagerPlus == 0)

@@ -860,7 +860,7 @@ namespace Braledor.Manager.Views.Home
                         _historyList.Add(hisAnaly);
                     }
                 }
-                System.Drawing.Image QRImage = QRCode(_analysis);
+                System.Drawing.Image QRImage = Popup.Print.PrintView.QRCode(_analysis);
                 string strResource;
                 System.Drawing.Bitmap _bitmap;
 
@@ -911,7 +911,7 @@ namespace Braledor.Manager.Views.Home
                         _historyList.Add(hisAnaly);
                     }
                 }
-                System.Drawing.Image QRImage = QRCode(_analysis);
+                System.Drawing.Image QRImage = Popup.Print.PrintView.QRCode(_analysis);
                 string strResource;
                 System.Drawing.Bitmap _bitmap;
 

@@ -3173,7 +3173,7 @@ namespace Braledor.Manager.Views.Home
                             var alert = new Alert
                             {
                                 Title = { Text = Properties.Resources.Info },
-                                Message = { Text = _account.CenterEgymURL.ToString() + Environment.NewLine + " => Can't connect. # 2" + Environment.NewLine + token.ErrorMessage.ToString() + Environment.NewLine + "ServicePointManager.SecurityProtocol info : " + ServicePointManager.SecurityProtocol.ToString() }
+                                Message = { Text = _account.CenterEgymURL.ToString() + Environment.NewLine + " => Can't connect. # 2" + Environment.NewLine + token.ErrorMessage + Environment.NewLine + "ServicePointManager.SecurityProtocol info : " + ServicePointManager.SecurityProtocol.ToString() }
                             };
 
                             alert.ButtonOkEnable(true);
@@ -3182,7 +3182,7 @@ namespace Braledor.Manager.Views.Home
                         });
 
                         Logger.Instance.WriteLogInfo("eGym server error", "token.Data == NULL" + _account.CenterEgymURL.ToString() + " => Can't connect.");
-                        Logger.Instance.WriteLogInfo("eGym server error", _account.CenterEgymURL.ToString() + " => Can't connect. # 2" + Environment.NewLine + token.ErrorMessage.ToString());
+                        Logger.Instance.WriteLogInfo("eGym server error", _account.CenterEgymURL.ToString() + " => Can't connect. # 2" + Environment.NewLine + token.ErrorMessage);
                 }
                     catch (Exception ex)
                     {
@@ -3273,7 +3273,7 @@ namespace Braledor.Manager.Views.Home
                     decimal height = 0;
 
                     string tempIdNumber = member.Data.userId;
-                    string tempSex = member.Data.gender == "MALE" ? "1" : "2";
+                    string tempSex = member.Data.gender == "male" ? "1" : "2";
 
                     if (member.Data.firstName != null)
                     {
@@ -3515,7 +3515,7 @@ namespace Braledor.Manager.Views.Home
                 decimal weight = 0;
 
                 string tempIdNumber = (jsonObj["id"]).ToString();
-                string tempSex = (jsonObj["gender"]).ToString().ToUpper() == "MALE" ? "1" : "2";
+                string tempSex = (jsonObj["gender"]).ToString().ToUpper() == "M" ? "1" : "2";
 
                 if ((jsonObj["firstname"]).ToString() != null)
                 {
@@ -3525,13 +3525,13 @@ namespace Braledor.Manager.Views.Home
                 {
                     birthday = (jsonObj["birthday"]).ToString().Replace("-", string.Empty);
                 }
-                if (int.Parse((jsonObj["height"]).ToString()) != 0)
+                if ((decimal)jsonObj["height"] != 0)
                 {
-                    height = Convert.ToDecimal(int.Parse((jsonObj["height"]).ToString()));
+                    height = (decimal)jsonObj["height"];
                 }
-                if (int.Parse((jsonObj["weight"]).ToString()) != 0)
+                if ((decimal)jsonObj["weight"] != 0)
                 {
-                    weight = Convert.ToDecimal(int.Parse((jsonObj["weight"]).ToString()));
+                    weight = (decimal)jsonObj["weight"];
                 }
 
                 if (tempIdNumber.Trim().Equals(string.Empty) || tempSex.Trim().Equals(string.Empty) || name.Trim().Equals(string.Empty) || birthday.Trim().Equals(string.Empty) || height == 0)

@@ -227,11 +227,14 @@ namespace Braledor.Manager.Views.MainPage
         }
 
         /// <summary>
-        /// 관리자 모드: 장비의 측정 결과를 다시 요청
+        /// 관리자 모드: 장비의 측정 결과를 다시 요청해 선택한 회원의 측정으로 저장
         /// </summary>
         private void btnForceReceivedData_Click(object sender, RoutedEventArgs e)
         {
-            ((App)Application.Current).SerialManager?.RequestMeasureResult();
+            if (MemberListGrid.SelectedItem is MemberAnalysisDate member)
+            {
+                ((App)Application.Current).BraledorWindowController?.ForceReceiveMeasureData(member);
+            }
         }
 
         /// <summary>

@@ -9,6 +9,6 @@ namespace Braledor.Manager.Views.Popup.Measurement
         Measuring,
         MeasureFail,
         MeasureCompleted,
-        None,
+        None = MeasureReady,   // 아직 측정 전 (HomeProcess.ThirdButton_Click)
     }
 }
