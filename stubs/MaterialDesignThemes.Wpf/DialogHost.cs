@@ -59,7 +59,6 @@ namespace MaterialDesignThemes.Wpf
         private TaskCompletionSource<object> _showTask;
         private DialogClosingEventHandler _closingHandler;
         private object _closeParameter;
-        private int _session;
 
         static DialogHost()
         {
@@ -132,12 +131,12 @@ namespace MaterialDesignThemes.Wpf
 
         private void Close(object parameter)
         {
-            var session = _session;
             var args = new DialogClosingEventArgs(parameter);
             _closingHandler?.Invoke(this, args);
-            // kept open, or the handler closed this dialog itself (and may have opened the next one)
-            if (args.IsCancelled || session != _session || !IsOpen) return;
+            if (args.IsCancelled) return;
 
+            // Not cancelled: the host closes, whatever the handler opened meanwhile; the Show of that dialog ends now
+            // with this parameter (the program reopens the host with IsOpen = true after such an awaited Show).
             _closeParameter = parameter;
             IsOpen = false;
         }
@@ -146,10 +145,7 @@ namespace MaterialDesignThemes.Wpf
         {
             var host = (DialogHost)d;
             if ((bool)e.NewValue)
-            {
-                host._session++;
                 return;
-            }
 
             // Closed by the command or by IsOpen = false: the Show that opened it ends now.
             var task = host._showTask;

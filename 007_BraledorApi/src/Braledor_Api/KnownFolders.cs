@@ -16,6 +16,8 @@ namespace Braledor.Api
                 case KnownFolder.Pictures: return Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
                 case KnownFolder.Videos: return Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
                 case KnownFolder.LocalAppData: return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                case KnownFolder.LocalAppDataLow: return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "Low";   // AppData\LocalLow
+                case KnownFolder.Downloads: return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
                 case KnownFolder.RoamingAppData: return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 case KnownFolder.ProgramData: return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                 case KnownFolder.Profile: return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);

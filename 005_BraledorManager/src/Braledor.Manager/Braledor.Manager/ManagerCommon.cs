@@ -546,6 +546,7 @@ namespace Braledor.Manager
                 switch (nType)
                 {
                     case 0:
+                        Directory.CreateDirectory(Path.GetDirectoryName(backupFilePath));
                         File.Copy(filePath, backupFilePath, true);
                         break;
                     case 1:

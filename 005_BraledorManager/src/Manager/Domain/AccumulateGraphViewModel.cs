@@ -17,7 +17,7 @@ namespace Braledor.Manager.Domain
 
     /// <summary>
     /// 누적(경과) 그래프 탭의 뷰 모델: 회원의 측정 이력(Analysis.Activities)에서 고른 항목의 선 그래프를 만든다.
-    /// 체중(WeightCheckBox)은 이력의 값으로, TBW/LBM(TbwLbmCheckBox, UFC)은 측정마다 읽은 결과로 그린다.
+    /// 체중(WeightCheckBox)은 이력의 값으로, TBW/LBM(TbwLbmCheckBox, UFC), 체수분, 세포외수분비, 내장지방률은 측정마다 읽은 결과로 그린다.
     /// </summary>
     public class AccumulateGraphViewModel : ViewModelBase
     {
@@ -28,6 +28,9 @@ namespace Braledor.Manager.Domain
         private List<Activity> _activities = new List<Activity>();
         private bool _weightCheckBox = true;
         private bool _tbwLbmCheckBox;
+        private bool _bodyWaterCheckBox;
+        private bool _extraCellularWaterRateCheckBox;
+        private bool _visceralFatRatioCheckBox;
         private SeriesCollection _seriesCollection = new SeriesCollection();
         private string[] _labels = new string[0];
         private string _graphVfaViewCommentString = string.Empty;
@@ -94,6 +97,24 @@ namespace Braledor.Manager.Domain
             set { _tbwLbmCheckBox = value; RaisePropertyChanged(nameof(TbwLbmCheckBox)); UpdateSeries(); }
         }
 
+        public bool BodyWaterCheckBox
+        {
+            get { return _bodyWaterCheckBox; }
+            set { _bodyWaterCheckBox = value; RaisePropertyChanged(nameof(BodyWaterCheckBox)); UpdateSeries(); }
+        }
+
+        public bool ExtraCellularWaterRateCheckBox
+        {
+            get { return _extraCellularWaterRateCheckBox; }
+            set { _extraCellularWaterRateCheckBox = value; RaisePropertyChanged(nameof(ExtraCellularWaterRateCheckBox)); UpdateSeries(); }
+        }
+
+        public bool VisceralFatRatioCheckBox
+        {
+            get { return _visceralFatRatioCheckBox; }
+            set { _visceralFatRatioCheckBox = value; RaisePropertyChanged(nameof(VisceralFatRatioCheckBox)); UpdateSeries(); }
+        }
+
         /// <summary>회원의 측정 이력 중 지금 측정까지의 최근 MaxPoints 개 (오래된 것부터)</summary>
         private void LoadActivities()
         {
@@ -125,16 +146,23 @@ namespace Braledor.Manager.Domain
             {
                 series.Add(NewLine(Resources.Weight, _activities.Select(a => (double)a.Weight), Color.FromRgb(79, 95, 111)));
             }
-            if (_tbwLbmCheckBox)
+            if (_tbwLbmCheckBox || _bodyWaterCheckBox || _extraCellularWaterRateCheckBox || _visceralFatRatioCheckBox)
             {
                 BraledorApi api = ((App)Application.Current).BraledorRestClient;
-                var values = new List<double>();
+                var analyses = new List<Analysis>();
                 foreach (Activity activity in _activities)
                 {
                     var response = api.Analysis.Find(activity.MemberId, activity.StdDate);
-                    values.Add(response.StatusCode == HttpStatusCode.OK && response.Data?.TbwLbm != null ? (double)response.Data.TbwLbm.Value : 0);
+                    analyses.Add(response.StatusCode == HttpStatusCode.OK ? response.Data : null);
                 }
-                series.Add(NewLine(Resources.UFC_TBWLBMUnit, values, Color.FromRgb(0, 150, 136)));
+                if (_tbwLbmCheckBox)
+                    series.Add(NewLine(Resources.UFC_TBWLBMUnit, analyses.Select(a => a?.TbwLbm != null ? (double)a.TbwLbm.Value : 0), Color.FromRgb(0, 150, 136)));
+                if (_bodyWaterCheckBox)
+                    series.Add(NewLine(_bodyWaterCheckBoxTitle, analyses.Select(a => a?.TotBodyWater != null ? (double)a.TotBodyWater.Value : 0), Color.FromRgb(33, 150, 243)));
+                if (_extraCellularWaterRateCheckBox)
+                    series.Add(NewLine(_extraCellularWaterRateCheckBoxTitle, analyses.Select(a => a?.Edema != null ? (double)a.Edema.Value : 0), Color.FromRgb(103, 58, 183), "0.000"));
+                if (_visceralFatRatioCheckBox)
+                    series.Add(NewLine(Resources.VisceralFatRatio, analyses.Select(a => a?.VisFatRatio != null ? (double)a.VisFatRatio.Value : 0), Color.FromRgb(244, 67, 54), "0.00"));
             }
 
             string[] labels = _activities.Select(a => a.AnalysisDate.Length >= 8 ? a.AnalysisDate.Substring(2, 6) : a.AnalysisDate).ToArray();
@@ -149,7 +177,7 @@ namespace Braledor.Manager.Domain
             }
         }
 
-        private static LineSeries NewLine(string title, IEnumerable<double> values, Color color)
+        private static LineSeries NewLine(string title, IEnumerable<double> values, Color color, string format = "0.#")
         {
             var chartValues = new ChartValues<double>();
             foreach (double value in values) chartValues.Add(value);
@@ -161,7 +189,7 @@ namespace Braledor.Manager.Domain
                 Fill = Brushes.White,
                 PointGeometrySize = 10,
                 DataLabels = true,
-                LabelPoint = point => point.Y.ToString("0.#")
+                LabelPoint = point => point.Y.ToString(format)
             };
         }
         #endregion

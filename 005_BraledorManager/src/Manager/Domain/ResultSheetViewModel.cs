@@ -104,6 +104,8 @@ namespace Braledor.Manager.Domain
                 catch (Exception e)
                 {
                     Logger.Instance.WriteLogInfo("DrawResultSheet", e.ToString());
+                    // 결과지를 그리지 못함: 빈 탭 대신 오류 안내
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => (Application.Current.MainWindow as Views.Home.BraledorWindow)?.ShowResultSheetErrorPage()));
                 }
                 finally
                 {

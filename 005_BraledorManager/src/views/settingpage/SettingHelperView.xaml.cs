@@ -39,7 +39,7 @@ namespace Braledor.Manager.Views.SettingPage
 
             wc.DownloadFileCompleted += (o, args) =>
             {
-                Process.Start(downloadFilePath);
+                Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
                 BraledorWindow window = Window.GetWindow(this) as BraledorWindow;
 
                 if(window != null)

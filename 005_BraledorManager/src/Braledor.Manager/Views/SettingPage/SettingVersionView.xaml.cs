@@ -179,7 +179,7 @@ namespace Braledor.Manager.Views.SettingPage
                     parentWindow.Closed += (sender, eventArgs) =>
                     {
                         Logger.Instance.WriteLogInfo("FileDownloadAsync downloadFilePath", downloadFilePath);
-                        Process.Start(downloadFilePath);
+                        Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
                     };
 
                     parentWindow.Close();

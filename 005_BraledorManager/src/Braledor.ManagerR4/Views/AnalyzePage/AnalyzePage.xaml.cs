@@ -287,7 +287,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                 // 5) 메일 작성 창 열기
                 if (browserExe == null)
                 {
-                    System.Diagnostics.Process.Start(mailUrl);   // ShellExecute
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(mailUrl) { UseShellExecute = true });   // ShellExecute
                 }
                 else
                 {

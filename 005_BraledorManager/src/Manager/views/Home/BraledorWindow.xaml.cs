@@ -243,6 +243,13 @@ namespace Braledor.Manager.Views.Home
                 IconKindPress = "/Resources/title_btn_result_p.png",
                 IconKindSelect = "/Resources/title_btn_result_s.png"
             };
+            // 왼쪽 메뉴 그림: 홈, 회원 추가, 측정 (결과, 장비 연결 버튼처럼)
+            HomeBtn.IconKind = "/Resources/title_btn_home_n.png";
+            HomeBtn.IconKindSelect = "/Resources/title_btn_home_s.png";
+            ((LeftNavigationViewModel)LeftNavigationList.Items[Page.Member]).IconKind = "/Resources/title_btn_member_n.png";
+            ((LeftNavigationViewModel)LeftNavigationList.Items[Page.Member]).IconKindSelect = "/Resources/title_btn_member_s.png";
+            PlayAnalyzeButton.IconKind = "/Resources/title_btn_measure_n.png";
+            PlayAnalyzeButton.IconKindSelect = "/Resources/title_btn_measure_s.png";
 
             string lang = Settings.Default.LanguageTag;
             switch (lang)

@@ -238,6 +238,32 @@ namespace Braledor.Manager.Views.MainPage
         }
 
         /// <summary>
+        /// 메모 열을 누르면 그 회원의 메모 창 (SearchControl 과 같이)
+        /// </summary>
+        private async void MemoTextBlock_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!((sender as FrameworkElement)?.DataContext is MemberAnalysisDate selectedMember))
+            {
+                return;
+            }
+
+            if (selectedMember.MemberRecentActivityRecord == null)
+            {
+                var alert = new Popup.Alert.Alert(Properties.Resources.Memo, Properties.Resources.NoAnalysisNoMemo);
+                alert.ButtonOkEnable(true);
+                await MaterialDesignThemes.Wpf.DialogHost.Show(alert, "RootDialog");
+                return;
+            }
+
+            Member member = ((App)Application.Current).BraledorRestClient.Member.Find(selectedMember.MemberId).Data;
+            if (member?.RecentActivity != null && Window.GetWindow(this) is BraledorWindow main)
+            {
+                new Popup.Memo.Memo(member) { ParentWindow = main }.Show();
+                main.IsEnabled = false;
+            }
+        }
+
+        /// <summary>
         /// PACS 워크리스트에서 회원 가져오기
         /// </summary>
         private void btnWorkList_Click(object sender, RoutedEventArgs e)

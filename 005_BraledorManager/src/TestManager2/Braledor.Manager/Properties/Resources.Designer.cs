@@ -4151,6 +4151,12 @@ namespace Braledor.Manager.Properties {
             }
         }
         
+        public static string VisceralFatRatio {
+            get {
+                return ResourceManager.GetString("VisceralFatRatio", resourceCulture);
+            }
+        }
+        
         public static string VisceralFatRatioRange {
             get {
                 return ResourceManager.GetString("VisceralFatRatioRange", resourceCulture);

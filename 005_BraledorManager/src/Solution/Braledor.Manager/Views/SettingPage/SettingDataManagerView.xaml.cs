@@ -763,7 +763,7 @@ namespace Braledor.Manager.Views.SettingPage
 
         private void Start(Action a)
         {
-            a.BeginInvoke(null, null);
+            Task.Run(a);
         }
 
         private int BackupDatabase(string path, DateTime dateTime, ref string sErrorMessage, bool IsDmpBackup)
@@ -2010,7 +2010,7 @@ namespace Braledor.Manager.Views.SettingPage
             {
                 await DialogHost.Show(new Alert(Properties.Resources.ProgramRestartNoti, Properties.Resources.ProgramRestartNotiComment), "RootDialog");
 
-                Process.Start(Application.ResourceAssembly.Location, "reload");
+                Process.Start(Environment.ProcessPath, "reload");
                 Application.Current.Shutdown();
             }
             else

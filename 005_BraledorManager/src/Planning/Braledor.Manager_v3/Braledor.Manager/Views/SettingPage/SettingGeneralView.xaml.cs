@@ -165,7 +165,7 @@ namespace Braledor.Manager.Views.SettingPage {
             if (flag) {
                 await DialogHost.Show(new Alert(Properties.Resources.ProgramRestartNoti, Properties.Resources.ProgramRestartNotiComment), "RootDialog");
 
-                Process.Start(Application.ResourceAssembly.Location, "reload");
+                Process.Start(Environment.ProcessPath, "reload");
 
                 Application.Current.Shutdown();
             }

@@ -182,6 +182,11 @@ namespace Braledor.Manager.Views.AnalyzePage
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             nPrevEatPrescriptionCalory = -1;
+
+            // 인쇄할 결과지 (설정 값)
+            cb_resultSheet.IsChecked = Properties.Settings.Default.ResultBCA;
+            cb_foodSheet.IsChecked = Properties.Settings.Default.ResultFood;
+            cb_ExerciseSheet.IsChecked = Properties.Settings.Default.ResultExercise;
         }
 
         private void Hyperlink_OnClick(object sender, RoutedEventArgs e)
