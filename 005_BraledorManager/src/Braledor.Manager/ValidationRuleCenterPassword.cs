@@ -15,7 +15,7 @@ namespace Braledor.Manager.Domain
 
         public ValidationRuleCenterPassword()
         {
-            _validator = new RegexStringValidator(@"(?=\S*?[A-Za-z0-9!@#$%^&*-_+=;:'<>,.?/{}\[\]|\\""])\S{1,}");
+            _validator = new RegexStringValidator(@"(?=\S*?[A-Za-z0-9!@#$%^&*-_+=;:'<>,.?/{}\[\]|\\""])\S{6,}");
         }
 
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
