@@ -177,6 +177,18 @@ namespace Braledor.Manager.Views.Center
                 Properties.Settings.Default.CenterBasicAuth = newAccount.CenterBasicAuth;
             }
 
+            // 로컬 센터 계정(center.json)에도 저장 : 다음 로그인의 SignIn, Center.Find 가 읽는다.
+            ((App)System.Windows.Application.Current).BraledorRestClient.Center.Update(_account.CenterId, new System.Collections.Generic.Dictionary<string, object>
+            {
+                ["centerId"] = newAccount.CenterId,
+                ["centerName"] = newAccount.CenterName,
+                ["centerAddress"] = newAccount.CenterAddress,
+                ["centerAddressEtc"] = newAccount.CenterAddressEtc,
+                ["centerPhone"] = newAccount.CenterPhone,
+                ["centerEmail"] = newAccount.CenterEmail,
+                ["centerLogoImgSrc"] = newAccount.CenterLogoImgSrc
+            });
+            Properties.Settings.Default.AccountId = newAccount.CenterId.ToLower();
             Properties.Settings.Default.Save();
 
             var context = (ApplicationContext)System.Windows.Application.Current.Resources["UserApplicationContext"];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -148,6 +149,18 @@ namespace Braledor.Manager.Views.Center
       Properties.Settings.Default.CenterAddressEtc = newCenter.CenterAddressEtc;
       Properties.Settings.Default.CenterPhone = newCenter.CenterPhone;
       Properties.Settings.Default.CenterLogoPath = newCenter.CenterLogoImgSrc;
+      // 로컬 센터 계정(center.json)에도 저장 : 다음 로그인의 SignIn, Center.Find 가 읽는다.
+      ((App)Application.Current).BraledorRestClient.Center.Update(_account.CenterId, new Dictionary<string, object>
+      {
+        ["centerId"] = newCenter.CenterId,
+        ["centerName"] = newCenter.CenterName,
+        ["centerAddress"] = newCenter.CenterAddress,
+        ["centerAddressEtc"] = newCenter.CenterAddressEtc,
+        ["centerPhone"] = newCenter.CenterPhone,
+        ["centerEmail"] = newCenter.CenterEmail,
+        ["centerLogoImgSrc"] = newCenter.CenterLogoImgSrc
+      });
+      Properties.Settings.Default.AccountId = newCenter.CenterId.ToLower();
       Properties.Settings.Default.Save();
 
       ((ApplicationContext)Application.Current.Resources["UserApplicationContext"]).DataHandlerInstance.OnUpdate(newCenter);
