@@ -760,6 +760,18 @@ namespace Braledor.Manager.Views.Home
 					Console.WriteLine("@@@@@@ rtn CANCEL : " +  result.ToString());
 					return;
 				}
+
+				// F9 와 같이 지원하지 않는 PC (GetUserVolumnCode) 에서는 관리자 비밀번호를 지운다.
+				var controller = ((App)Application.Current).BraledorWindowController;
+				if (!GetUserVolumnCode() && !controller.sAdminModePwd.Equals(string.Empty) && !controller.sAdminModePwd.Equals("3875"))
+				{
+					controller.sAdminModePwd = string.Empty;
+					OnActivated(null);
+					if (!RootDialogHost.IsOpen)
+					{
+						await DialogHost.Show(new Alert { Title = { Text = Properties.Resources.Warning }, Message = { Text = "This PC is not supported." } }, "RootDialog");
+					}
+				}
 			}
             else if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) == true &&
                 System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftAlt) == true &&

@@ -5,7 +5,7 @@ namespace Braledor.Manager.Views.Home
 {
     /// <summary>
     /// 관리자 설정 (Shift+Alt+F8): 관리자 비밀번호를 받아 장비 컨트롤러의 관리자 모드 값으로 둔다.
-    /// 비밀번호의 확인은 그 값을 쓰는 곳에서 한다.
+    /// 지원 PC 확인 (GetUserVolumnCode) 은 F9 와 같이 창을 닫은 뒤 BraledorWindow 가 한다.
     /// </summary>
     public class frmAdminSetup : Form
     {
