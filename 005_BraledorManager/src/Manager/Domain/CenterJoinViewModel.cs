@@ -14,8 +14,6 @@ namespace Braledor.Manager.Domain
     /// </summary>
     public class CenterJoinViewModel : ViewModelBase, IDataErrorInfo
     {
-        private const string ErrorMessageDuplicateEmail = "This e-mail is already in use.";
-
         private string _centerId;
         private string _centerPassword;
         private string _centerPasswordReinput;
@@ -98,7 +96,7 @@ namespace Braledor.Manager.Domain
                 if (columnName != nameof(CenterEmailAccount) || !IsEmailDuplicate) return string.Empty;
 
                 IsEmailDuplicate = false;
-                return ErrorMessageDuplicateEmail;
+                return Properties.Resources.ErrorMessageDuplicateEmail;
             }
         }
 

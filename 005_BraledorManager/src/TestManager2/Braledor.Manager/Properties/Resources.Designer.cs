@@ -1625,6 +1625,12 @@ namespace Braledor.Manager.Properties {
             }
         }
         
+        public static string ErrorMessageDuplicateEmail {
+            get {
+                return ResourceManager.GetString("ErrorMessageDuplicateEmail", resourceCulture);
+            }
+        }
+        
         public static string ErrorMessageDuplicateMemberId {
             get {
                 return ResourceManager.GetString("ErrorMessageDuplicateMemberId", resourceCulture);
