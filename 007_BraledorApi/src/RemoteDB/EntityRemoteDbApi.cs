@@ -119,7 +119,7 @@ namespace Braledor.Api.RemoteDB
                     FbCommand command = new FbCommand(sQuery, conn);
                     command.Parameters.AddWithValue("@MEMBERID", memberId ?? string.Empty);
 
-                    dataReader = command.ExecuteReader();
+                    dataReader = command.ExecuteReader(System.Data.CommandBehavior.CloseConnection); // reader 를 닫으면 연결도 닫는다
                     break;
                 }
                 catch (Exception ex)
