@@ -969,6 +969,12 @@ CREATE TABLE "AWHR" (
     "STDDATE" VARCHAR(14)
 );
 
+-- AAKY: named only by RemoteDbApiDbSet.analysis_real_table, which a full delete (DropAllCollection) empties; nothing fills it
+CREATE TABLE "AAKY" (
+    "Id" BIGINT NOT NULL PRIMARY KEY,
+    "STDDATE" VARCHAR(14)
+);
+
 CREATE TABLE "FoodList" (
     "Id" BIGINT NOT NULL PRIMARY KEY,
     "FoodClass" VARCHAR(50),
