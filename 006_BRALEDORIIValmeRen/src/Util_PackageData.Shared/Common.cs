@@ -28,8 +28,8 @@ namespace Braledor.Util
         public static decimal ConvertKgLb(decimal value, int valueType, int convertType)
         {
             if (valueType == convertType) return value;
-            if (valueType == 0 && convertType == 1) return Math.Truncate(value * 2.2046226218m * 10m) / 10m; // kg -> lb
-            if (valueType == 1 && convertType == 0) return Math.Truncate(value * 0.45359237m * 10m) / 10m;  // lb -> kg
+            if (!IsLb(valueType) && IsLb(convertType)) return Math.Truncate(value * 2.2046226218m * 10m) / 10m; // kg -> lb
+            if (IsLb(valueType) && !IsLb(convertType)) return Math.Truncate(value * 0.45359237m * 10m) / 10m;  // lb -> kg
             return value;
         }
 
@@ -79,7 +79,7 @@ namespace Braledor.Util
 
         public static float ConvertInchToValurInch(decimal inch)
         {
-            return (float)(inch - ConvertInchToValurFit(inch) * 12m);
+            return (float)(inch % 12m); // 72.0m - 72m 은 -0.0 이 되어 "-0 in" 으로 보인다
         }
 
         public static string UnitStringFromIsKgLb(int isKgLb, string regionCode)
@@ -264,9 +264,12 @@ namespace Braledor.Util
 
         #region [[ 소아 성장 곡선 테이블 ]]
         // [성별(0 남, 1 여), 백분위(3,10,25,50,75,90,97), 나이] 값 x100 (cm, kg, kg/m2).
+        // 결과지의 곡선 이름대로 KOR 연령별 테이블은 1,10,25,50,75,90,99, ENG 테이블은 3,15,25,50,75,85,97.
         // 연령별 테이블 : 인덱스 n = (n + 1)세, MONTH 테이블 : 인덱스 n = n세.
         // WHO 성장 기준의 중앙값과 일정 변동계수로 만든 곡선 (국가별 원표 없음).
         private static readonly double[] Percentile_Z = { -1.881, -1.2816, -0.6745, 0, 0.6745, 1.2816, 1.881 };
+        private static readonly double[] Percentile_Z_KOR = { -2.3263, -1.2816, -0.6745, 0, 0.6745, 1.2816, 2.3263 };
+        private static readonly double[] Percentile_Z_ENG = { -1.881, -1.0364, -0.6745, 0, 0.6745, 1.0364, 1.881 };
 
         private static readonly double[,] Height_Median =
         {
@@ -281,19 +284,20 @@ namespace Braledor.Util
         };
 
         // kind : 0 키, 1 몸무게, 2 BMI
-        private static int[,,] BuildTable(int kind, int firstAge, int minAge, int ageCount)
+        private static int[,,] BuildTable(int kind, int firstAge, int minAge, int ageCount, double[] percentileZ = null)
         {
-            var table = new int[2, Percentile_Z.Length, ageCount];
+            percentileZ = percentileZ ?? Percentile_Z;
+            var table = new int[2, percentileZ.Length, ageCount];
             for (int g = 0; g < 2; g++)
             {
-                for (int p = 0; p < Percentile_Z.Length; p++)
+                for (int p = 0; p < percentileZ.Length; p++)
                 {
                     for (int n = 0; n < ageCount; n++)
                     {
                         int age = Math.Min(firstAge + n, Height_Median.GetLength(1) - 1);
                         if (age < minAge) continue;
 
-                        double h = Height_Median[g, age], w = Weight_Median[g, age], z = Percentile_Z[p];
+                        double h = Height_Median[g, age], w = Weight_Median[g, age], z = percentileZ[p];
                         double value = kind == 0 ? h * (1 + 0.043 * z)
                                      : kind == 1 ? w * Math.Exp(0.15 * z)
                                      : w / (h / 100 * h / 100) * Math.Exp(0.11 * z);
@@ -304,16 +308,16 @@ namespace Braledor.Util
             return table;
         }
 
-        public static readonly int[,,] HEIGHT_TABLE_KOR = BuildTable(0, 1, 1, 20);
-        public static readonly int[,,] WEIGHT_TABLE_KOR = BuildTable(1, 1, 1, 20);
+        public static readonly int[,,] HEIGHT_TABLE_KOR = BuildTable(0, 1, 1, 20, Percentile_Z_KOR);
+        public static readonly int[,,] WEIGHT_TABLE_KOR = BuildTable(1, 1, 1, 20, Percentile_Z_KOR);
         public static readonly int[,,] HEIGHT_TABLE_JPN = BuildTable(0, 1, 1, 20);
         public static readonly int[,,] WEIGHT_TABLE_JPN = BuildTable(1, 1, 1, 20);
         public static readonly int[,,] HEIGHT_TABLE_TW = BuildTable(0, 1, 1, 20);
         public static readonly int[,,] WEIGHT_TABLE_TW = BuildTable(1, 1, 1, 20);
         public static readonly int[,,] HEIGHT_TABLE_CN = BuildTable(0, 1, 1, 20);
         public static readonly int[,,] WEIGHT_TABLE_CN = BuildTable(1, 1, 1, 20);
-        public static readonly int[,,] HEIGHT_TABLE_ENG = BuildTable(0, 1, 5, 20);
-        public static readonly int[,,] WEIGHT_TABLE_ENG = BuildTable(1, 1, 5, 20);
+        public static readonly int[,,] HEIGHT_TABLE_ENG = BuildTable(0, 1, 5, 20, Percentile_Z_ENG);
+        public static readonly int[,,] WEIGHT_TABLE_ENG = BuildTable(1, 1, 5, 20, Percentile_Z_ENG);
 
         public static readonly int[,,] HEIGHT_TABLE_MONTH_KOR = BuildTable(0, 0, 1, 20);
         public static readonly int[,,] WEIGHT_TABLE_MONTH_KOR = BuildTable(1, 0, 1, 20);
