@@ -3,6 +3,9 @@
 // form fields as posted, and answers from them. POST center/login (centerId, centerPassword) sets a session
 // cookie; any other call without it is refused with 401, except joining a new centre (POST center and its
 // e-mail check GET center/email, which answers 200 while the address is free) and the software version check.
+// A posted analysisData packet is read with 007's RemoteAnalyzeProtocol (as AnalysisRemoteDbApi does), so analyses,
+// metas, activities, entity history and the analyser's previous results carry the measured values; a memo is
+// answered as plain text (204 when there is none), as MemoRemoteDbApi does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +17,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Braledor.Api.Model;
+using Braledor.Api.RemoteDB;
 using Newtonsoft.Json.Linq;
 
 namespace BraledorCloud
@@ -294,9 +299,9 @@ namespace BraledorCloud
 
         #region analysis, entity, memo, software
         private IEnumerable<JObject> AnalysesOf(string memberId, string from = "", string to = "\uffff") => _analyses.Values
-            .Where(a => (string)a["memberId"] == memberId
-                && string.CompareOrdinal((string)a["stdDate"], from) >= 0 && string.CompareOrdinal((string)a["stdDate"], to) <= 0)
-            .OrderBy(a => (string)a["stdDate"], StringComparer.Ordinal);
+            .Where(a => (string)a["MEMBERID"] == memberId
+                && string.CompareOrdinal((string)a["STDDATE"], from) >= 0 && string.CompareOrdinal((string)a["STDDATE"], to) <= 0)
+            .OrderBy(a => (string)a["STDDATE"], StringComparer.Ordinal);
 
         private int Analysis(string method, string[] s, JObject form, out object answer)
         {
@@ -308,25 +313,40 @@ namespace BraledorCloud
             else if (s.Length == 5 && s[1] == "meta")
                 answer = new JArray(AnalysesOf(s[2], s[3], s[4]));
             else if (s.Length == 4 && s[2] == "accumulation")
-                // 기준일까지의 측정 횟수 (측정 데이터 자체는 해석하지 않는다)
-                answer = new JObject { ["accumulation"] = AnalysesOf(s[1], to: s[3]).Count().ToString(), ["accumulationKiko"] = string.Empty };
+            {
+                // 측정기에 보낼 이전 결과 : AnalysisRemoteDbApi.AccumulateData 와 같이 회원의 모든 측정, code(장비)의 프로토콜로
+                var list = AnalysesOf(s[1]).Select(a => a.ToObject<Analysis>()).ToList();
+                if (list.Count == 0) return 500;
+                string protocol = RemoteAnalyzeProtocol.IsBCSeriesProtocolType((string)form["code"] ?? string.Empty);
+                answer = JObject.FromObject(RemoteAnalyzeProtocol.GetPreviousMeasureResult(list, protocol.StartsWith("REV3") || protocol.StartsWith("REV4")));
+            }
             else if (s.Length == 3 && s[2] == "activities")
             {
                 var list = AnalysesOf(s[1]).Reverse().Select(a => new JObject
                 {
-                    ["memberId"] = a["memberId"], ["stdDate"] = a["stdDate"], ["analysisDate"] = a["analysisDate"], ["isKgLb"] = a["isKgLb"]
+                    ["memberId"] = a["MEMBERID"], ["stdDate"] = a["STDDATE"], ["analysisDate"] = a["AnalysisDate"], ["isKgLb"] = a["Member"]["isKgLb"],
+                    ["weight"] = a["Weight"]["Value"], ["bodyFatMass"] = a["BodyFatMass"]["Value"], ["muscleMass"] = a["MuscleMass"]["Value"]
                 });
                 answer = new JObject { ["totalActivityCount"] = list.Count(), ["joinDate"] = FindMember(null, s[1])?["joinDate"], ["activityList"] = new JArray(list) };
             }
             else if (s.Length == 2 && method == "POST")
             {
-                string std = (string)form["stdDate"];
+                string std = (string)form["stdDate"], packet = (string)form["analysisData"] ?? string.Empty;
                 if (string.IsNullOrEmpty(std)) return 400;
-                if (FindMember(null, s[1]) == null) return 404;
-                form["memberId"] = s[1]; // Analysis.MEMBERID/STDDATE are read case-insensitively: one key each
-                form["id"] = _nextId++;
-                _analyses[s[1] + "/" + std] = form;
-                answer = form;
+                var member = FindMember(null, s[1]);
+                if (member == null) return 404;
+                string protocol = RemoteAnalyzeProtocol.IsBCSeriesProtocolType(packet.Split(',')[0]);
+                JObject analysis;
+                try { analysis = JObject.Parse(new RemoteAnalyzeProtocol(protocol).ConvertToJsonString(packet, (string)form["isKgLb"] ?? (string)member["isKgLb"] ?? "0", protocol)); }
+                catch (Exception) { return 400; } // 측정 데이터가 아님
+                analysis["Id"] = _nextId++;
+                analysis["MEMBERID"] = s[1]; // RestSharp 는 이름을 대소문자 구분 없이 읽는다 : Meta.MemberId/StdDate 도 이 값
+                analysis["STDDATE"] = std;
+                analysis["AnalysisDate"] = form["analysisDate"];
+                analysis["IdNumber"] = member["idNumber"];
+                analysis["Member"] = member.DeepClone();
+                _analyses[s[1] + "/" + std] = analysis;
+                answer = analysis;
             }
             else if (s.Length == 3 && _analyses.TryGetValue(s[1] + "/" + s[2], out var analysis))
             {
@@ -340,19 +360,20 @@ namespace BraledorCloud
             return answer == null ? 404 : 200;
         }
 
-        // entity/{name}/{id}/{date} 또는 entity/{name}/{id}/{from}/{to}: 측정일과 그 항목의 값
+        // entity/{name}/{id}/{date} 또는 entity/{name}/{id}/{from}/{to}: 측정일과 그 항목 (Weight 면 Value, BoundaryStandard, ...)
         private int Entity(string[] s, out object answer)
         {
             answer = null;
             if (s.Length < 4) return 404;
-            var list = AnalysesOf(s[2], s[3], s.Length > 4 ? s[4] : s[3]).Select(a => new JObject
+            var list = AnalysesOf(s[2], s[3], s.Length > 4 ? s[4] : s[3]).Select(a =>
             {
-                ["STDDATE"] = a["stdDate"],
-                [s[1]] = a.Properties().FirstOrDefault(p => p.Name.Equals(s[1], StringComparison.OrdinalIgnoreCase))?.Value
+                var entity = a.Properties().FirstOrDefault(p => p.Name.Equals(s[1], StringComparison.OrdinalIgnoreCase))?.Value.DeepClone() as JObject ?? new JObject();
+                entity["STDDATE"] = a["STDDATE"];
+                return entity;
             }).ToList();
             if (s.Length > 4) answer = new JArray(list);
             else answer = list.FirstOrDefault();
-            return answer == null ? 404 : 200;
+            return list.Count == 0 ? 204 : 200; // EntityRemoteDbApi 와 같이 기간에 측정이 없으면 NoContent
         }
 
         private int Memo(string method, string[] s, JObject form, out object answer)
@@ -364,17 +385,19 @@ namespace BraledorCloud
                 _memos[key] = new JObject { ["content"] = form["content"], ["memberId"] = s[1], ["stdDate"] = s[2] };
             else if (method == "PUT" && _memos.ContainsKey(key))
                 _memos[key]["content"] = form["content"];
-            if (!_memos.TryGetValue(key, out var memo)) return 404;
+            if (!_memos.TryGetValue(key, out var memo)) return method == "GET" ? 204 : 404;
             if (method == "DELETE") _memos.Remove(key);
-            answer = memo;
+            answer = (string)memo["content"]; // Memo.xaml.cs 는 응답 내용을 그대로 메모로 보인다
             return 200;
         }
 
         // software/{os}/{id}/{region}/version/
         private int Software(string[] s, out object answer)
         {
-            answer = s.Length == 5 && s[4] == "version" && _software.TryGetValue(s[1] + "/" + s[2] + "/" + s[3], out var v) ? v : null;
-            return answer == null ? 404 : 200;
+            answer = null;
+            if (s.Length != 5 || s[4] != "version") return 404;
+            answer = _software.TryGetValue(s[1] + "/" + s[2] + "/" + s[3], out var v) ? v : null;
+            return answer == null ? 204 : 200; // 등록된 버전이 없으면 NoContent : 버전 화면은 최신으로 본다
         }
         #endregion
     }

@@ -7,11 +7,14 @@ using Braledor.Api.Cloud;
 using Braledor.Api.Model;
 using BraledorCloud;
 using RestSharp;
+using RestSharp.Serialization.Json;
 using Xunit;
 
 namespace Braledor.Tests
 {
     /// <summary>BraledorRestClient (007 Cloud/Rest) against the cloud stand-in started here.</summary>
+    // the stand-in reads packets with RemoteAnalyzeProtocol, which uses RemoteDbApi.DeviceVersion and gGLOBAL_VAR (static)
+    [Collection("Braledor.Api static state")]
     public class CloudRestClientTests : IDisposable
     {
         private const string CenterId = "center1";
@@ -44,8 +47,18 @@ namespace Braledor.Tests
             return member.Data.MemberId;
         }
 
-        private void Measure(string memberId, string stdDate) =>
-            Assert.Equal(HttpStatusCode.OK, _client.Analysis.Create(memberId, new Dictionary<string, object> { ["analysisData"] = "RAW", ["analysisDate"] = stdDate + " 10:00:00", ["stdDate"] = stdDate, ["isKgLb"] = "1" }).StatusCode);
+        /// <summary>As the program posts a measurement: the analyser's REV3 packet, analysisDate yyyyMMddHHmm, stdDate + "00".</summary>
+        private void Measure(string memberId, string analysisDate, string weight = "0583") =>
+            Assert.Equal(HttpStatusCode.OK, _client.Analysis.Create(memberId, new Dictionary<string, object>
+            {
+                ["analysisData"] = RemoteAnalyzeProtocolTests.Packet("REV3", new Dictionary<string, string>
+                {
+                    ["machine_code"] = "Mg", ["ap_version"] = "KR0102", ["received_date"] = analysisDate.Substring(2), ["sex"] = "1", ["age"] = "35",
+                    ["height"] = "1805", ["weight_value"] = weight, ["weight_boundary_standard"] = "0720", ["body_fat_rate_value"] = "0215",
+                    ["body_fat_mass_value"] = "0170", ["muscle_mass_value"] = "0580", ["basal_metabolic_rate"] = "1720", ["fat"] = "0215",
+                }),
+                ["analysisDate"] = analysisDate, ["stdDate"] = analysisDate + "00",
+            }).StatusCode);
 
         [Fact]
         public void SignIn_OpensSession_WrongPasswordRefused()
@@ -74,18 +87,29 @@ namespace Braledor.Tests
         }
 
         [Fact]
-        public void Analysis_FindAndMeta()
+        public void Analysis_FindMetaActivitiesAndAccumulation_CarryTheMeasuredValues()
         {
             SignIn();
             string id = NewMember("Park");
-            Measure(id, "20240105");
-            Measure(id, "20240210");
+            Measure(id, "202401051000", "0600");
+            Measure(id, "202402101000", "0590");
 
-            Assert.Equal("20240105", _client.Analysis.Find(id, "20240105").Data.STDDATE);
-            Assert.Equal("20240210 10:00:00", _client.Analysis.Meta(id, "20240210").Data.AnalysisDate);
-            var metas = _client.Analysis.Meta(id, "20240101", "20240131", out var response);
+            Analysis analysis = _client.Analysis.Find(id, "20240105100000").Data;
+            Assert.Equal((id, "20240105100000", "ID-Park"), (analysis.MEMBERID, analysis.STDDATE, analysis.IdNumber));
+            Assert.Equal((180.5m, 60.0m, 72.0m, 1720), (analysis.Height, analysis.Weight.Value, analysis.Weight.BoundaryStandard, analysis.BasalMetabolicRate));
+
+            Meta meta = _client.Analysis.Meta(id, "20240210100000").Data;
+            Assert.Equal(("202402101000", 180.5m, 21.5m, 1720), (meta.AnalysisDate, meta.Height, meta.Fat, meta.BasalMetabolicRate));
+            var metas = _client.Analysis.Meta(id, "20240101000000", "20240131000000", out var response);
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Equal("20240105", Assert.Single(metas).StdDate);
+            Assert.Equal("20240105100000", Assert.Single(metas).StdDate);
+
+            Activity latest = _client.Analysis.Activities(id, null).Data.ActivityList[0];
+            Assert.Equal(("20240210100000", 59.0m, 17.0m, 58.0m), (latest.StdDate, latest.Weight, latest.BodyFatMass, latest.MuscleMass));
+
+            // the analyser's previous results (HomeProcess): count, then the newest first: fat rate, muscle, weight x10
+            Accumulate accumulate = _client.Analysis.AccumulateData(id, "202403010000", true, new Dictionary<string, object> { ["code"] = "Mg" }).Data;
+            Assert.StartsWith("2" + "0215" + "0580" + "0590", accumulate.Accumulation);
         }
 
         [Fact]
@@ -93,13 +117,18 @@ namespace Braledor.Tests
         {
             SignIn();
             string id = NewMember("Choi");
-            Measure(id, "20240301");
-            Measure(id, "20240401");
+            Measure(id, "202403011000", "0600");
+            Measure(id, "202404011000", "0590");
 
-            var history = _client.Entity.Find("weight", id, "20240101", "20241231", null, out var response);
+            var history = _client.Entity.Find("Weight", id, "20240101000000", "20241231000000", null, out var response);
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Equal(new[] { "20240301", "20240401" }, history.ConvertAll(e => e.STDDATE));
+            Assert.Equal(new[] { "20240301100000", "20240401100000" }, history.ConvertAll(e => e.STDDATE));
+            // as SearchControl reads it
+            List<Weight> weights = new JsonDeserializer().Deserialize<List<Weight>>(response);
+            Assert.Equal(new[] { (60.0m, 72.0m), (59.0m, 72.0m) }, weights.ConvertAll(w => (w.Value, w.BoundaryStandard)));
+            _client.Entity.Find("Weight", id, "20230101000000", "20231231000000", null, out response);
+            Assert.Equal(HttpStatusCode.NoContent, response.StatusCode);
         }
 
         [Fact]
@@ -107,14 +136,15 @@ namespace Braledor.Tests
         {
             SignIn();
             string id = NewMember("Jung");
-            Measure(id, "20240501");
+            Measure(id, "202405011000");
+            const string stdDate = "20240501100000";
 
-            Assert.Equal(HttpStatusCode.OK, _client.Memo.Create(id, "20240501", new Dictionary<string, object> { ["content"] = "first" }).StatusCode);
-            Assert.Contains("first", _client.Memo.Find(id, "20240501").Content);
-            Assert.Equal(HttpStatusCode.OK, _client.Memo.Update(id, "20240501", new Dictionary<string, object> { ["content"] = "second" }).StatusCode);
-            Assert.Contains("second", _client.Memo.Find(id, "20240501").Content);
-            Assert.Equal(HttpStatusCode.OK, _client.Memo.Delete(id, "20240501").StatusCode);
-            Assert.Equal(HttpStatusCode.NotFound, _client.Memo.Find(id, "20240501").StatusCode);
+            Assert.Equal(HttpStatusCode.OK, _client.Memo.Create(id, stdDate, new Dictionary<string, object> { ["content"] = "first" }).StatusCode);
+            Assert.Equal("first", _client.Memo.Find(id, stdDate).Content);   // plain text, as Memo.xaml.cs shows it
+            Assert.Equal(HttpStatusCode.OK, _client.Memo.Update(id, stdDate, new Dictionary<string, object> { ["content"] = "second" }).StatusCode);
+            Assert.Equal("second", _client.Memo.Find(id, stdDate).Content);
+            Assert.Equal(HttpStatusCode.OK, _client.Memo.Delete(id, stdDate).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, _client.Memo.Find(id, stdDate).StatusCode);
         }
 
         [Fact]
