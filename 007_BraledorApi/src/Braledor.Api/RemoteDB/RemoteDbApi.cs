@@ -14,6 +14,7 @@ namespace Braledor.Api.RemoteDB
     /// 로컬(원격) Firebird DB 에 접속하여 각 API 를 RemoteDB 클래스로 처리한다.
     /// 호스트는 dataSource (설정 RemoteDatabaseIP), DB 파일은 localAppDataPath\BRALEDORDB.FDB,
     /// 계정/포트는 환경변수 BRALEDOR_DB_USER, BRALEDOR_DB_PASSWORD, BRALEDOR_DB_PORT (기본 SYSDBA / masterkey / 3050).
+    /// 업데이트 확인(Software) 서버 주소는 환경변수 BRALEDOR_CLOUD_URL (기본 BraledorRestClient.BaseUrl).
     /// </summary>
     public class RemoteDbApi : BraledorApi
     {
@@ -41,7 +42,7 @@ namespace Braledor.Api.RemoteDB
             Food = new FoodRemoteDbApi(_database, unit);
             FoodKor = new FoodKoreaRemoteDbApi(_database, unit);
             Util = _util = new UtilRemoteDbApi(_database, unit);
-            Software = new SoftwareRestApi(new RestClient(BraledorRestClient.BaseUrl));
+            Software = new SoftwareRestApi(new RestClient(Environment.GetEnvironmentVariable("BRALEDOR_CLOUD_URL") ?? BraledorRestClient.BaseUrl));
         }
 
         public static string GetConnectionString(string dataSource, string localAppDataPath)
