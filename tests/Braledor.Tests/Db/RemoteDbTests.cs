@@ -32,7 +32,7 @@ namespace Braledor.Tests
 
         public void Dispose()
         {
-            // EntityRemoteDbApi leaves its history connections open, so the database cannot be dropped: its folder goes
+            // the database file is not dropped through the server: its folder goes
             Api.CloseDatabase();
             Directory.Delete(Folder, true);
         }
