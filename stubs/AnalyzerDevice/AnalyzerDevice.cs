@@ -256,9 +256,9 @@ namespace AnalyzerDevice
             foreach (var (hz, k) in new[] { ("5k", 1.12), ("50k", 1.0), ("250k", 0.88) })
                 Set($"impedance_left_hand{hz} impedance_right_hand{hz} impedance_left_foot{hz} impedance_right_foot{hz} impedance_trunk{hz}",
                     Math.Round(0.45 * z * k), Math.Round(0.44 * z * k), Math.Round(0.48 * z * k), Math.Round(0.47 * z * k), Math.Round(0.07 * z * k));
-            Set("beauty_weight total_score phaseangle_quantity smi", 20 * m * m, Math.Round(Math.Clamp(80 + (slm - stdSlm) - (bfm - stdBfm), 0, 100)),
-                (male ? 7.0 : 6.2) - 0.03 * age, smm / (m * m));
             double pa = (male ? 7.0 : 6.2) - 0.03 * age;                                           // whole-body phase angle at 50 kHz, degrees
+            Set("beauty_weight total_score phaseangle_quantity smi", 20 * m * m, Math.Round(Math.Clamp(80 + (slm - stdSlm) - (bfm - stdBfm), 0, 100)),
+                pa, smm / (m * m));
             Set("phase_angle reactance rohrer", pa * 10, 0.89 * z * Math.Sin(pa * Math.PI / 180), w / (h * h * h) * 1e7);   // tenths of a degree, arm-to-arm ohms
             Set("protein_grade mineral_grade edema_grade machine_bca_main_set",
                 Grade(protein, 0.202 * stdFfm), Grade(mineral, 0.068 * stdFfm), edema < 0.37 ? 1 : edema <= 0.39 ? 2 : 3, 1);
