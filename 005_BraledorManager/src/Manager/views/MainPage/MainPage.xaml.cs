@@ -256,11 +256,7 @@ namespace Braledor.Manager.Views.MainPage
             }
 
             Member member = ((App)Application.Current).BraledorRestClient.Member.Find(selectedMember.MemberId).Data;
-            if (member?.RecentActivity != null && Window.GetWindow(this) is BraledorWindow main)
-            {
-                new Popup.Memo.Memo(member) { ParentWindow = main }.Show();
-                main.IsEnabled = false;
-            }
+            (Window.GetWindow(this) as BraledorWindow)?.SearchControl.ShowMemoDialog(member);
         }
 
         /// <summary>

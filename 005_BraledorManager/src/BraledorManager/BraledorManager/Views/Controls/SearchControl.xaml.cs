@@ -895,7 +895,7 @@ namespace Braledor.Manager.Views.Controls
                 ShowMemoDialog(tempMember.Data);
             }
         }
-        private void ShowMemoDialog(Member member)
+        internal void ShowMemoDialog(Member member)
         {
             var main = Window.GetWindow(this) as Home.BraledorWindow;
             if (main == null) return;
