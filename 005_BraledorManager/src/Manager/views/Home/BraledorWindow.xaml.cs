@@ -769,16 +769,7 @@ namespace Braledor.Manager.Views.Home
 				}
 
 				// F9 와 같이 지원하지 않는 PC (GetUserVolumnCode) 에서는 관리자 비밀번호를 지운다.
-				var controller = ((App)Application.Current).BraledorWindowController;
-				if (!GetUserVolumnCode() && !controller.sAdminModePwd.Equals(string.Empty) && !controller.sAdminModePwd.Equals("3875"))
-				{
-					controller.sAdminModePwd = string.Empty;
-					OnActivated(null);
-					if (!RootDialogHost.IsOpen)
-					{
-						await DialogHost.Show(new Alert { Title = { Text = Properties.Resources.Warning }, Message = { Text = "This PC is not supported." } }, "RootDialog");
-					}
-				}
+				await CheckAdminModeVolumnCode(((App)Application.Current).BraledorWindowController);
 			}
             else if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) == true &&
                 System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftAlt) == true &&
@@ -795,29 +786,7 @@ namespace Braledor.Manager.Views.Home
                     return;
                 }
 
-                if (!GetUserVolumnCode() && !controller.sAdminModePwd.Equals(string.Empty) && !controller.sAdminModePwd.Equals("3875"))
-                {
-                    controller.sAdminModePwd = string.Empty;
-                    OnActivated(null);
-                    try
-                    {
-                        var alert = new Alert
-                        {
-                            Title = { Text = Properties.Resources.Warning },
-                            Message = { Text = "This PC is not supported." }
-                        };
-
-                        if (!((BraledorWindow)Application.Current.MainWindow).RootDialogHost.IsOpen)
-                        {
-                            await DialogHost.Show(alert, "RootDialog");
-                        }
-
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Instance.WriteLogInfo("ShowResultSheetErrorPage", ex.ToString());
-                    }
-                }
+                await CheckAdminModeVolumnCode(controller);
 
                 if (controller.sAdminModePwd.Equals("3478") || controller.sAdminModePwd.Equals("3875"))
                 {
@@ -832,6 +801,36 @@ namespace Braledor.Manager.Views.Home
             if ((e.Key >= Key.Left && e.Key <= Key.Down) || e.Key == Key.Tab)
             {
                 e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// 지원하지 않는 PC (GetUserVolumnCode) 에서는 관리자 비밀번호를 지운다 (Shift+Alt+F8, F9)
+        /// </summary>
+        private async System.Threading.Tasks.Task CheckAdminModeVolumnCode(BraledorWindowController controller)
+        {
+            if (!GetUserVolumnCode() && !controller.sAdminModePwd.Equals(string.Empty) && !controller.sAdminModePwd.Equals("3875"))
+            {
+                controller.sAdminModePwd = string.Empty;
+                OnActivated(null);
+                try
+                {
+                    var alert = new Alert
+                    {
+                        Title = { Text = Properties.Resources.Warning },
+                        Message = { Text = "This PC is not supported." }
+                    };
+
+                    if (!((BraledorWindow)Application.Current.MainWindow).RootDialogHost.IsOpen)
+                    {
+                        await DialogHost.Show(alert, "RootDialog");
+                    }
+
+                }
+                catch (Exception ex)
+                {
+                    Logger.Instance.WriteLogInfo("ShowResultSheetErrorPage", ex.ToString());
+                }
             }
         }
 
