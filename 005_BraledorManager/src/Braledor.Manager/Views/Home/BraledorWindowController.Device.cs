@@ -8,6 +8,7 @@ using Braledor.Io;
 using Braledor.Manager.Properties;
 using Braledor.Manager.Views.Popup.Measurement;
 using GalaSoft.MvvmLight.Threading;
+using Newtonsoft.Json.Linq;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -338,65 +339,7 @@ namespace Braledor.Manager.Views.Home
             string phaseAngle = (a.PhaseAngle.RightHandLeftHand50K / 10m).ToString(CultureInfo.InvariantCulture);
             IRestResponse response;
 
-            if (isEgym)
-            {
-                response = window.eGymClient.eGymRestApi.UpdateAnalysis("user", string.Empty, new Dictionary<string, object> { { "userid", window.eGymRfidID } }, new eGymModelAnalysis
-                {
-                    workoutTimestamp = timestamp, productName = device,
-                    totalBodyWater = a.TotBodyWater.Value, totalBodyProtein = a.Protein.Value, totalBodyMinerals = a.Mineral.Value,
-                    totalBodyFatMass = a.BodyFatMass.Value, bodyWeight = a.Weight.Value, fatFreeMass = a.LeanBodyMass.Value,
-                    softLeanMass = a.MuscleMass.Value, skeletalMuscleMass = a.SkelMusMass.Value,
-                    segmentalLeanAnalysisRightArm = a.MuscleMass.ArmRightValue.ToString(CultureInfo.InvariantCulture),
-                    segmentalLeanAnalysisLeftArm = a.MuscleMass.ArmLeftValue.ToString(CultureInfo.InvariantCulture),
-                    segmentalLeanAnalysisTrunk = a.MuscleMass.TrunkValue.ToString(CultureInfo.InvariantCulture),
-                    segmentalLeanAnalysisRightLeg = a.MuscleMass.LegRightValue.ToString(CultureInfo.InvariantCulture),
-                    segmentalLeanAnalysisLeftLeg = a.MuscleMass.LegLeftValue.ToString(CultureInfo.InvariantCulture),
-                    ecwRatio = a.Edema.Value, visceralFatArea = a.VisFatArea.Value,
-                    segmentalFatRightArm = a.BodyFatMass.ArmRightValue, segmentalFatLeftArm = a.BodyFatMass.ArmLeftValue, segmentalFatTrunk = a.BodyFatMass.TrunkValue,
-                    segmentalFatRightLeg = a.BodyFatMass.LegRightValue, segmentalFatLeftLeg = a.BodyFatMass.LegLeftValue,
-                    wholeBodyPhaseAngle = phaseAngle, intraCellularWater = a.IntCellWater.Value, extraCellularWater = a.ExtCellWater.Value,
-                    bodyWeightMin = a.Weight.BoundaryMin, bodyWeightLow = a.Weight.BoundaryLow, bodyWeightTop = a.Weight.BoundaryTop, bodyWeightMax = a.Weight.BoundaryMax,
-                    totalBodyFatMassMin = a.BodyFatMass.BoundaryMin, totalBodyFatMassLow = a.BodyFatMass.BoundaryLow,
-                    totalBodyFatMassTop = a.BodyFatMass.BoundaryTop, totalBodyFatMassMax = a.BodyFatMass.BoundaryMax,
-                    softLeanMassMin = a.MuscleMass.BoundaryMin, softLeanMassLow = a.MuscleMass.BoundaryLow, softLeanMassTop = a.MuscleMass.BoundaryTop, softLeanMassMax = a.MuscleMass.BoundaryMax,
-                    skeletalMuscleMassMin = a.SkelMusMass.BoundaryMin, skeletalMuscleMassLow = a.SkelMusMass.BoundaryLow,
-                    skeletalMuscleMassTop = a.SkelMusMass.BoundaryTop, skeletalMuscleMassMax = a.SkelMusMass.BoundaryMax
-                });
-                Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym", window.eGymRfidID + " : " + response.StatusCode);
-            }
-            else if (isEgym20)
-            {
-                IRestResponse<eGym20ModelToken> token = window.eGym20Client.eGymRestApi.TokenFind("oauth/token",
-                    new Dictionary<string, object> { { "rfid", window.eGymRfidID }, { "rfid_format", window.eGymRfidType } });
-                response = token.Data == null ? token : window.eGym20Client.eGymRestApi.UpdateAnalysis("bodyscan", token.Data.access_token, new eGym20ModelAnalysis
-                {
-                    timestamp = timestamp, uniqueMeasurementId = memberId + "-" + stdDate,
-                    data = new eGym20ModelAnalysisData
-                    {
-                        height = a.Height, body_muscle_percents = a.Weight.Value == 0 ? 0 : Math.Round(a.MuscleMass.Value * 100 / a.Weight.Value, 1),
-                        body_fat_percents = a.BodyFatRate.Value,
-                        body_water_low = a.TotBodyWater.BoundaryLow, body_water_mid = a.TotBodyWater.BoundaryStandard, body_water_top = a.TotBodyWater.BoundaryTop,
-                        bodyweight = a.Weight.Value, skeletalMuscleMass = a.SkelMusMass.Value, totalBodyWater = a.TotBodyWater.Value,
-                        totalBodyProtein = a.Protein.Value, totalBodyMinerals = a.Mineral.Value, totalBodyFatMass = a.BodyFatMass.Value,
-                        fatFreeMass = a.LeanBodyMass.Value, softLeanMass = a.MuscleMass.Value,
-                        segmentalLeanAnalysisRightArm = a.MuscleMass.ArmRightValue.ToString(CultureInfo.InvariantCulture),
-                        segmentalLeanAnalysisLeftArm = a.MuscleMass.ArmLeftValue.ToString(CultureInfo.InvariantCulture),
-                        segmentalLeanAnalysisTrunk = a.MuscleMass.TrunkValue.ToString(CultureInfo.InvariantCulture),
-                        segmentalLeanAnalysisRightLeg = a.MuscleMass.LegRightValue.ToString(CultureInfo.InvariantCulture),
-                        segmentalLeanAnalysisLeftLeg = a.MuscleMass.LegLeftValue.ToString(CultureInfo.InvariantCulture),
-                        ecwRatio = a.Edema.Value, visceralFatArea = a.VisFatArea.Value,
-                        segmentalFatRightArm = a.BodyFatMass.ArmRightValue, segmentalFatLeftArm = a.BodyFatMass.ArmLeftValue, segmentalFatTrunk = a.BodyFatMass.TrunkValue,
-                        segmentalFatRightLeg = a.BodyFatMass.LegRightValue, segmentalFatLeftLeg = a.BodyFatMass.LegLeftValue,
-                        wholeBodyPhaseAngle = phaseAngle, intraCellularWater = a.IntCellWater.Value, extraCellularWater = a.ExtCellWater.Value,
-                        bodyWeightMin = a.Weight.BoundaryMin, bodyWeightLow = a.Weight.BoundaryLow, bodyWeightTop = a.Weight.BoundaryTop, bodyWeightMax = a.Weight.BoundaryMax,
-                        softLeanMassLow = a.MuscleMass.BoundaryLow, softLeanMassTop = a.MuscleMass.BoundaryTop,
-                        skeletalMuscleMassMin = a.SkelMusMass.BoundaryMin, skeletalMuscleMassLow = a.SkelMusMass.BoundaryLow,
-                        skeletalMuscleMassTop = a.SkelMusMass.BoundaryTop, skeletalMuscleMassMax = a.SkelMusMass.BoundaryMax
-                    }
-                });
-                Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym 2.0", window.eGymRfidID + " : " + response.StatusCode);
-            }
-            else
+            if (!isEgym && !isEgym20)
             {
                 response = window.MilonClient.DalrarelRestApi.UpdateHistoricData(window.MilonRfidID, window.MilonApiKey, new DalrarelModelHistoric
                 {
@@ -413,7 +356,53 @@ namespace Braledor.Manager.Views.Home
                 Logger.Instance.WriteLogInfo("UploadExternalAnalysis Milon", window.MilonRfidID + " : " + response.StatusCode);
                 if (response.StatusCode != HttpStatusCode.OK)
                     ShowMeasureResulteMilonSaveFailedDialog();
+                return;
             }
+
+            var body = new eGymModelAnalysis
+            {
+                workoutTimestamp = timestamp, productName = device,
+                totalBodyWater = a.TotBodyWater.Value, totalBodyProtein = a.Protein.Value, totalBodyMinerals = a.Mineral.Value,
+                totalBodyFatMass = a.BodyFatMass.Value, bodyWeight = a.Weight.Value, fatFreeMass = a.LeanBodyMass.Value,
+                softLeanMass = a.MuscleMass.Value, skeletalMuscleMass = a.SkelMusMass.Value,
+                segmentalLeanAnalysisRightArm = a.MuscleMass.ArmRightValue.ToString(CultureInfo.InvariantCulture),
+                segmentalLeanAnalysisLeftArm = a.MuscleMass.ArmLeftValue.ToString(CultureInfo.InvariantCulture),
+                segmentalLeanAnalysisTrunk = a.MuscleMass.TrunkValue.ToString(CultureInfo.InvariantCulture),
+                segmentalLeanAnalysisRightLeg = a.MuscleMass.LegRightValue.ToString(CultureInfo.InvariantCulture),
+                segmentalLeanAnalysisLeftLeg = a.MuscleMass.LegLeftValue.ToString(CultureInfo.InvariantCulture),
+                ecwRatio = a.Edema.Value, visceralFatArea = a.VisFatArea.Value,
+                segmentalFatRightArm = a.BodyFatMass.ArmRightValue, segmentalFatLeftArm = a.BodyFatMass.ArmLeftValue, segmentalFatTrunk = a.BodyFatMass.TrunkValue,
+                segmentalFatRightLeg = a.BodyFatMass.LegRightValue, segmentalFatLeftLeg = a.BodyFatMass.LegLeftValue,
+                wholeBodyPhaseAngle = phaseAngle, intraCellularWater = a.IntCellWater.Value, extraCellularWater = a.ExtCellWater.Value,
+                bodyWeightMin = a.Weight.BoundaryMin, bodyWeightLow = a.Weight.BoundaryLow, bodyWeightTop = a.Weight.BoundaryTop, bodyWeightMax = a.Weight.BoundaryMax,
+                totalBodyFatMassMin = a.BodyFatMass.BoundaryMin, totalBodyFatMassLow = a.BodyFatMass.BoundaryLow,
+                totalBodyFatMassTop = a.BodyFatMass.BoundaryTop, totalBodyFatMassMax = a.BodyFatMass.BoundaryMax,
+                softLeanMassMin = a.MuscleMass.BoundaryMin, softLeanMassLow = a.MuscleMass.BoundaryLow, softLeanMassTop = a.MuscleMass.BoundaryTop, softLeanMassMax = a.MuscleMass.BoundaryMax,
+                skeletalMuscleMassMin = a.SkelMusMass.BoundaryMin, skeletalMuscleMassLow = a.SkelMusMass.BoundaryLow,
+                skeletalMuscleMassTop = a.SkelMusMass.BoundaryTop, skeletalMuscleMassMax = a.SkelMusMass.BoundaryMax
+            };
+
+            if (isEgym)
+            {
+                response = window.eGymClient.eGymRestApi.UpdateAnalysis("user", string.Empty, new Dictionary<string, object> { { "userid", window.eGymRfidID } }, body);
+                Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym", window.eGymRfidID + " : " + response.StatusCode);
+                return;
+            }
+
+            // eGym 2.0 의 data : eGym 과 같은 이름의 값 (bodyweight 는 대소문자 구분 없이) 에 키, 근육·지방 비율, 체수분 범위를 더한다
+            eGym20ModelAnalysisData data = JObject.FromObject(body).ToObject<eGym20ModelAnalysisData>();
+            data.height = a.Height;
+            data.body_muscle_percents = a.Weight.Value == 0 ? 0 : Math.Round(a.MuscleMass.Value * 100 / a.Weight.Value, 1);
+            data.body_fat_percents = a.BodyFatRate.Value;
+            data.body_water_low = a.TotBodyWater.BoundaryLow;
+            data.body_water_mid = a.TotBodyWater.BoundaryStandard;
+            data.body_water_top = a.TotBodyWater.BoundaryTop;
+
+            IRestResponse<eGym20ModelToken> token = window.eGym20Client.eGymRestApi.TokenFind("oauth/token",
+                new Dictionary<string, object> { { "rfid", window.eGymRfidID }, { "rfid_format", window.eGymRfidType } });
+            response = token.Data == null ? token : window.eGym20Client.eGymRestApi.UpdateAnalysis("bodyscan", token.Data.access_token,
+                new eGym20ModelAnalysis { timestamp = timestamp, uniqueMeasurementId = memberId + "-" + stdDate, data = data });
+            Logger.Instance.WriteLogInfo("UploadExternalAnalysis eGym 2.0", window.eGymRfidID + " : " + response.StatusCode);
         }
 
         #endregion
