@@ -324,6 +324,11 @@ namespace Braledor.Manager.Views.Home
         /// </summary>
         private void UploadExternalAnalysis(string memberId, string stdDate)
         {
+            // 체크인한 회원의 측정만, 카드 한 번에 한 번 올린다
+            if (memberId != window.CheckInMemberId)
+                return;
+            window.CheckInMemberId = null;
+
             bool isEgym = Settings.Default.IsExternalEgymMode == 1 && window.eGymClient?.eGymRestApi != null && !string.IsNullOrEmpty(window.eGymRfidID);
             bool isEgym20 = Settings.Default.IsExternalEgym20Mode == 1 && window.eGym20Client?.eGymRestApi != null && !string.IsNullOrEmpty(window.eGymRfidID);
             bool isMilon = Settings.Default.IsExternalMilonMode == 1 && window.MilonClient?.DalrarelRestApi != null && !string.IsNullOrEmpty(window.MilonRfidID);

@@ -155,6 +155,8 @@ namespace Braledor.Manager.Views.Home
         public string MilonRfidID { get; set; }
         public string MilonApiKey { get; set; }
         public string MilonRfidType = "MIFARE";
+        // 카드로 체크인한 회원 : 이 회원의 다음 측정 결과만 eGym / eGym 2.0 / Milon 에 올린다
+        public string CheckInMemberId { get; set; }
 
         private GemCard.CardNative m_iCard;
         private string[] CardReaders;
@@ -3111,6 +3113,7 @@ namespace Braledor.Manager.Views.Home
                 var memberList = new List<Member>();
                 var findMember = _restClient.Member.Find(string.Empty, member.Data.userId);
                 memberList.Add(findMember.Data);
+                CheckInMemberId = findMember.Data?.MemberId;
 
                 ((App)Application.Current).BraledorWindowController?.RunAnalysis(memberList);
                 LeftNavigationList.SelectedIndex = (int)Page.Home;
@@ -3399,6 +3402,7 @@ namespace Braledor.Manager.Views.Home
                 var memberList = new List<Member>();
                 var findMember = _restClient.Member.Find(string.Empty, member.Data.userId);
                 memberList.Add(findMember.Data);
+                CheckInMemberId = findMember.Data?.MemberId;
 
                 ((App)Application.Current).BraledorWindowController?.RunAnalysis(memberList);
                 LeftNavigationList.SelectedIndex = (int)Page.Home;
@@ -3646,6 +3650,7 @@ namespace Braledor.Manager.Views.Home
                 var memberList = new List<Member>();
                 var member = _restClient.Member.Find(string.Empty, (jsonObj["id"]).ToString());
                 memberList.Add(member.Data);
+                CheckInMemberId = member.Data?.MemberId;
 
                 ((App)Application.Current).BraledorWindowController?.RunAnalysis(memberList);
                 LeftNavigationList.SelectedIndex = 0;
