@@ -171,12 +171,12 @@ namespace Braledor.Manager.Views.Home
             (
                 async () =>
                 {
-                    if (window.RootDialogHost.IsOpen)
-                                window.RootDialogHost.IsOpen = false;
+                    // 측정 완료 화면이 열려 있으면 그 위에, 아니면 RootDialog 에 알린다
+                    string dialogType = (_measureView != null && window.RootDialogHost.IsOpen) ? "MeasurementDialog" : "RootDialog";
 
                     Alert alert = new Alert( Resources.DataSaveFailed, $"Milon Error : Upload a measurement result");
                     alert.ButtonOkEnable(true);
-                    await DialogHost.Show( alert, "MeasurementDialog");
+                    await DialogHost.Show( alert, dialogType);
                     window.RootDialogHost.IsOpen = false;
                     _measureView = null;
                 }
