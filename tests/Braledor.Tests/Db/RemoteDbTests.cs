@@ -237,6 +237,25 @@ namespace Braledor.Tests
 
             Assert.Equal(HttpStatusCode.OK, Api.Center.SignIn("gym01", "pw-1").StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, Api.Center.SignIn("gym01", "wrong").StatusCode);
+
+            // ResetPasswordView 는 규칙에 맞지 않는 새 비밀번호를 null 로 보낸다
+            Assert.Equal(HttpStatusCode.BadRequest, Api.Center.Update("resetPassword", new Dictionary<string, object> { ["centerPasswordNew"] = null }).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Api.Center.SignIn("gym01", "pw-1").StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Api.Center.Update("resetPassword", new Dictionary<string, object> { ["centerPasswordNew"] = "pw-2222" }).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Api.Center.SignIn("gym01", "pw-2222").StatusCode);
+        }
+
+        [Fact]
+        public void CentreProfileEditKeepsTheServiceAddressAndKey()
+        {
+            Api.Center.Create(new Dictionary<string, object> { ["centerId"] = "gym01", ["centerPassword"] = "pw-1", ["centerName"] = "브랄레도르" });
+
+            // CenterViewEgym 이 Center.Update 에 넘기는 값 : 다시 로그인하면 Center.Find 가 읽는다
+            Api.Center.Update("gym01", new Dictionary<string, object> { ["centerId"] = "gym01", ["centerName"] = "짐", ["centerEgymURL"] = "http://127.0.0.1:5080/", ["centerBasicAuth"] = "key-1" });
+            Api.Center.Update("gym01", new Dictionary<string, object> { ["centerId"] = "gym01", ["centerName"] = "짐2" });
+
+            var center = Api.Center.Find("gym01").Data;
+            Assert.Equal(("짐2", "http://127.0.0.1:5080/", "key-1"), (center.CenterName, center.CenterEgymURL, center.CenterBasicAuth));
         }
     }
 }

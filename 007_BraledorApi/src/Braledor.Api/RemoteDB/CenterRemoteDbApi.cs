@@ -169,6 +169,12 @@ namespace Braledor.Api.RemoteDB
                 return new RemoteResponse<Center> { StatusCode = HttpStatusCode.NotFound };
             }
 
+            // 규칙(6자 이상)에 맞지 않는 새 비밀번호는 거절하고 기존 비밀번호를 유지한다
+            if (parameters.ContainsKey("centerPasswordNew") && ((parameters["centerPasswordNew"] as string)?.Length ?? 0) < 6)
+            {
+                return new RemoteResponse<Center> { StatusCode = HttpStatusCode.BadRequest };
+            }
+
             SetCenter(center, parameters);
             if (parameters.ContainsKey("centerPasswordNew"))
             {
@@ -190,6 +196,8 @@ namespace Braledor.Api.RemoteDB
             center.CenterPhone = Get("centerPhone", center.CenterPhone);
             center.CenterEmail = Get("centerEmail", center.CenterEmail);
             center.CenterLogoImgSrc = Get("centerLogoImgSrc", center.CenterLogoImgSrc);
+            center.CenterEgymURL = Get("centerEgymURL", center.CenterEgymURL);
+            center.CenterBasicAuth = Get("centerBasicAuth", center.CenterBasicAuth);
             center.UpdateDate = DateTime.Now.ToString("yyyyMMddHHmmss");
         }
         #endregion

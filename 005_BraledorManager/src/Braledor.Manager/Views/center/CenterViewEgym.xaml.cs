@@ -186,7 +186,9 @@ namespace Braledor.Manager.Views.Center
                 ["centerAddressEtc"] = newAccount.CenterAddressEtc,
                 ["centerPhone"] = newAccount.CenterPhone,
                 ["centerEmail"] = newAccount.CenterEmail,
-                ["centerLogoImgSrc"] = newAccount.CenterLogoImgSrc
+                ["centerLogoImgSrc"] = newAccount.CenterLogoImgSrc,
+                ["centerEgymURL"] = newAccount.CenterEgymURL,
+                ["centerBasicAuth"] = newAccount.CenterBasicAuth
             });
             Properties.Settings.Default.AccountId = newAccount.CenterId.ToLower();
             Properties.Settings.Default.Save();
