@@ -55,7 +55,6 @@ namespace Braledor.eGym
         {
             request.AddHeader("Authorization", "Basic " + vendorGymIdentifier);
             request.AddHeader("Content-Type", "application/json");
-            request.AddHeader("Content-Encoding", "gzip");
             request.AddHeader("Accepts-Encoding", "gzip");
         }
 
