@@ -49,7 +49,6 @@ namespace Braledor.Dalrarel
     {
       request.AddHeader("DALRAREL-API-KEY", apikey);
       request.AddHeader("Content-Type", "application/json");
-      request.AddHeader("Content-Encoding", "gzip");
     }
 
     #region Execution
