@@ -1104,9 +1104,16 @@ namespace Braledor.Io
                     _serialError = SerialErrorType.ErrorWriteException;
                     SerialErrorReceiveEvent?.Invoke(ex);
 
-                    _serialPort.Close();
-                    System.Threading.Thread.Sleep(250);
-                    _serialPort.Open();
+                    try
+                    {
+                        _serialPort.Close();
+                        System.Threading.Thread.Sleep(250);
+                        _serialPort.Open();
+                    }
+                    catch (Exception reopenEx)
+                    {
+                        Logger.Instance.WriteLogInfo($"SendData", reopenEx.ToString());
+                    }
                 }
             }
         }
