@@ -1149,14 +1149,14 @@ namespace Braledor.Io
 
         private byte[] Call_i35_ConnectCheckResp(string command, byte[] data)
         {
-            int cnt = 0;
+            int cnt = 1;
 
             if (command.Length == 0)
             {
                 return new byte[0];
             }
 
-            List<byte> byteBuf = new List<byte>() { 0x02 };
+            List<byte> byteBuf = new List<byte>() { 0x02, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 
             byteBuf[cnt++] = (byte)(0x07);
             byteBuf[cnt++] = (byte)(0x01);
