@@ -129,7 +129,7 @@ namespace Braledor.Manager.Views.Home {
                 }
 
                 _currentMember = response.Data;
-                Logger.Instance.WriteLogInfo("SecondButton_Click _currentMember", _currentMember.IdNumber);
+                Logger.Instance.WriteLogInfo("SecondButton_Click _currentMember", _currentMember?.IdNumber);
 
                 if (_currentMember != null) {
                     MemberRecentActivity recentActivity = null;
