@@ -37,8 +37,8 @@ namespace Braledor.Manager.Domain
                     this.LeftSystolicPressure = this._analysis.Pressure.LeftSystolicPressure;
                     this.RightDiastolicPressure = this._analysis.Pressure.RightDiastolicPressure;
                     this.RightSystolicPressure = this._analysis.Pressure.RightSystolicPressure;
-                    this.LeftrightDiastolicPressureDifference = Math.Abs(this.LeftDiastolicPressure - this.RightDiastolicPressure);
-                    this.LeftrightSystolicPressureDifference = Math.Abs(this.LeftSystolicPressure - this.RightSystolicPressure);
+                    this.LeftrightDiastolicPressureDifference = (this.LeftDiastolicPressure <= 0 || this.RightDiastolicPressure <= 0) ? 0 : Math.Abs(this.LeftDiastolicPressure - this.RightDiastolicPressure);
+                    this.LeftrightSystolicPressureDifference = (this.LeftSystolicPressure <= 0 || this.RightSystolicPressure <= 0) ? 0 : Math.Abs(this.LeftSystolicPressure - this.RightSystolicPressure);
                     this.Pulse = this._analysis.Pressure.Pulse;
 
 					this.UnitmmHg = Properties.Resources.UnitBlood;
