@@ -421,7 +421,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             {
                 sngMonthAge = 0;
             }
-            fuDrawCircle(drawGraph, drawBrush_Black, szAge, new PointF(poStart.X + ((nMonth * sngHeightBoxSize) + sngMonthAge) - szAge.Width / 2, sngValuePosY - szAge.Width / 2), true);
+            fuDrawCircle(drawGraph, drawBrush_Black, szAge, new PointF(poStart.X + ((nMonth * sngHeightBoxSize) + (sngMonthAge / 12f) * sngHeightBoxSize) - szAge.Width / 2, sngValuePosY - szAge.Width / 2), true);
         }
 
         /// <summary>
