@@ -330,6 +330,7 @@ namespace Braledor.Manager.Domain
 
                     UpdateSpiderChartData(_analysis);
                     UpdateBarChartData(_analysis);
+                    this.VisibilityPartMuscleBodyFat = Visibility.Visible;
 
 
                     if (_analysis.Machine.MachineCode.Equals("XT") || _analysis.Machine.MachineCode.Equals("X7") || _analysis.Machine.MachineCode.Equals("I3"))
