@@ -35,9 +35,11 @@ namespace Braledor.Manager.Views.AnalyzePage
             {
                 try
                 {
-                    Bitmap objParam = new Bitmap(1, 1);
+                    using (Bitmap objParam = new Bitmap(1, 1))
+                    {
                     objParam.SetResolution(150, 150);
-                    Graphics objGrap = Graphics.FromImage(objParam);
+                    using (Graphics objGrap = Graphics.FromImage(objParam))
+                    {
                     Brush objBrush = Brushes.Black;
 
                     SizeF objSize = new Size();
@@ -76,6 +78,8 @@ namespace Braledor.Manager.Views.AnalyzePage
 
                     strArg1 = strArg1.Substring(0, strArg1.Length - 1);
                     nCount++;
+                    }
+                    }
                 }
                 catch
                 {
