@@ -565,7 +565,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                     }
 
 
-                    if (inlinecount>= maxBarCount)
+                    if (inlinecount + 1 >= maxBarCount)
                     {
                         break;
                     }
