@@ -261,7 +261,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 				{
 					this.fuDrawKikoBackgroundCurve_US(this._drawGraphics, 6f, new PointF((float)(marginLeft + 35), (float)(marginTop + 293)), new SizeF(245f, 260f), new Font(this.fuGetFontName(), 5f), heightRowCount, 18, heightStart, 5, heightTable, 1, realAge, genderIndex, (float)this._analysis.Height);
 				}
-				else if ((countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035"))) || gGLOBAL_VAR.Get_PrgZoneCode() == 3)
+				else if (countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035") || gGLOBAL_VAR.Get_PrgZoneCode() == 3))
 				{
 					this.fuDrawKikoBackgroundCurveMonth(this._drawGraphics, 6f, new PointF((float)(marginLeft + 35), (float)(marginTop + 293)), new SizeF(245f, 260f), new Font(this.fuGetFontName(), 5f), heightRowCount, 18, heightStart, 5, heightTable, 1, realAge, genderIndex, (float)this._analysis.Height);
 				}
@@ -272,7 +272,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 			}
 			else if ("bmi" == attributes["type"].Value)
 			{
-				if ((countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035"))) || gGLOBAL_VAR.Get_PrgZoneCode() == 3)
+				if (countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035") || gGLOBAL_VAR.Get_PrgZoneCode() == 3))
 				{
 					this.fuDrawKikoBackgroundCurveMonth(this._drawGraphics, 6f, new PointF((float)(marginLeft + 35), (float)(marginTop + 293)), new SizeF(245f, 260f), new Font(this.fuGetFontName(), 5f), bmiRowCount, 18, bmiStart, 1, bmiTable, 3, realAge, genderIndex, (float)this._analysis.BodyMassIdx.Value);
 				}
@@ -281,7 +281,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 			{
 				this.fuDrawKikoBackgroundCurve_US(this._drawGraphics, 6f, new PointF((float)(marginLeft + 35), (float)(marginTop + 293)), new SizeF(245f, 260f), new Font(this.fuGetFontName(), 5f), weightRowCount, 18, weightStart, 5, weightTable, 2, realAge, genderIndex, (float)this._analysis.Weight.Value);
 			}
-			else if ((countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035"))) || gGLOBAL_VAR.Get_PrgZoneCode() == 3)
+			else if (countryCode == "KR" && (versionString.Equals("0.7.45.60026") || versionString.Equals("0.7.45.60028") || versionString.Equals("0.7.45.60034") || versionString.Equals("0.7.45.60035") || gGLOBAL_VAR.Get_PrgZoneCode() == 3))
 			{
 				this.fuDrawKikoBackgroundCurveMonth(this._drawGraphics, 6f, new PointF((float)(marginLeft + 35), (float)(marginTop + 293)), new SizeF(245f, 260f), new Font(this.fuGetFontName(), 5f), weightRowCount, 18, weightStart, 5, weightTable, 2, realAge, genderIndex, (float)this._analysis.Weight.Value);
 			}
