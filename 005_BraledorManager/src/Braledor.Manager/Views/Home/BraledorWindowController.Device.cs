@@ -140,6 +140,8 @@ namespace Braledor.Manager.Views.Home
             }
             catch (Exception ex)
             {
+                _serialeGymRfidPort?.Dispose();
+                _serialeGymRfidPort = null;
                 Logger.Instance.WriteLogInfo("OpenMilonRfidPort", ex.ToString());
             }
         }
@@ -269,6 +271,7 @@ namespace Braledor.Manager.Views.Home
         /// <param name="isDeviceMeasure">장비에서 받은 결과 (false: 파일에서 가져온 결과)</param>
         public void MeasureCompleted(byte[] receivedData, bool isDeviceMeasure)
         {
+            bool isSaved = false;
             try
             {
                 _isReceivedMeasureData = true;
@@ -298,6 +301,7 @@ namespace Braledor.Manager.Views.Home
                     MeasureFailed();
                     return;
                 }
+                isSaved = true;
 
                 if (_measureView != null)
                     ShowMeasureCompelteDialog();
@@ -316,6 +320,8 @@ namespace Braledor.Manager.Views.Home
                 // 가져오기(파일)는 호출한 쪽이 오류를 센다
                 if (!isDeviceMeasure)
                     throw;
+                if (!isSaved)
+                    MeasureFailed();
             }
         }
 
