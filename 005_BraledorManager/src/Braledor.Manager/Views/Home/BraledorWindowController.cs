@@ -527,7 +527,7 @@ namespace Braledor.Manager.Views.Home
                                 InterfaceMember.Height = decimal.Parse(arrFileData[4].Trim());
                                 InterfaceMember.Email = strMail;
                                 InterfaceMember.Phone = strPhone;
-                                InterfaceMember.Weight = decimal.Parse(arrFileData[5].Trim());
+                                InterfaceMember.Weight = decimal.Parse(strWeight);
                                 ((App)App.Current).BraledorRestClient.Member.Update(InterfaceMember.MemberId, new Dictionary<string, Object>()
                                 {
                                     {"name", arrFileData[1].Trim() },
@@ -536,7 +536,7 @@ namespace Braledor.Manager.Views.Home
                                     {"height", decimal.Parse(arrFileData[4].Trim()) },
                                     {"email",strMail },
                                     {"phone",strPhone },
-                                    {"weight",decimal.Parse(arrFileData[5].Trim()) }
+                                    {"weight",decimal.Parse(strWeight) }
                                 }, (response, handle) =>
                                 {
                                 });
