@@ -1148,6 +1148,7 @@ namespace Braledor.Manager.Views.Popup.Print
             //If the printable page is wrong return
             if (this.FromPage <= 0 || this.ToPage <= 0)
             {
+                this.PrintButton.IsEnabled = true;
                 return;
             }
 
@@ -1359,8 +1360,10 @@ namespace Braledor.Manager.Views.Popup.Print
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Logger.Instance.WriteLogInfo("RestructureGraph Print_Button_Click", ex.ToString());
+                        MessageBox.Show(ex.Message);
                     }
                     finally
                     {
@@ -2004,7 +2007,7 @@ namespace Braledor.Manager.Views.Popup.Print
             {
                 AddDedicatedPaperPrint();
 
-                string[] marginArray = Braledor.Manager.Properties.Settings.Default.DedicatedPrintMargin.Split(',');
+                string[] marginArray = (_analysis.KikoKidsState == 3 ? Braledor.Manager.Properties.Settings.Default.DedicatedPrintMarginSmart : ManagerCommon.IsKid(_analysis) ? Braledor.Manager.Properties.Settings.Default.DedicatedPrintMarginKid : Braledor.Manager.Properties.Settings.Default.DedicatedPrintMargin).Split(',');
                 _marginLeftSliderValue = double.Parse(marginArray[0]);
                 _marginTopSliderValue = double.Parse(marginArray[1]);
                 _marginRightSliderValue = double.Parse(marginArray[2]);
