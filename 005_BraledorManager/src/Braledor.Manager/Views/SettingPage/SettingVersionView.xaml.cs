@@ -162,29 +162,37 @@ namespace Braledor.Manager.Views.SettingPage
         private void FileDownloadAsync(Uri url, string fileName)
         {
             downloadFilePath = fileName;
-            client.DownloadProgressChanged += (o, args) =>
+            DownloadProgressChangedEventHandler progressHandler = (o, args) =>
             {
                 var p = args.ProgressPercentage;
                 _downloadProgressBar.ProgressBar.Value = p;
                 _downloadProgressBar.ProgressPercentage.Text = p.ToString();
             };
+            client.DownloadProgressChanged += progressHandler;
 
           
-            client.DownloadFileCompleted += (o, args) =>
+            System.ComponentModel.AsyncCompletedEventHandler completedHandler = null;
+            completedHandler = (o, args) =>
             {
-                if (!IsDownloadStop)
+                client.DownloadProgressChanged -= progressHandler;
+                client.DownloadFileCompleted -= completedHandler;
+                if (!IsDownloadStop && args.Error == null)
                 {
                     BraledorWindow parentWindow = Window.GetWindow(this) as BraledorWindow;
-                    if (parentWindow != null) parentWindow.RootDialogHost.IsOpen = false;
-                    parentWindow.Closed += (sender, eventArgs) =>
+                    if (parentWindow != null)
                     {
-                        Logger.Instance.WriteLogInfo("FileDownloadAsync downloadFilePath", downloadFilePath);
-                        Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
-                    };
+                        parentWindow.RootDialogHost.IsOpen = false;
+                        parentWindow.Closed += (sender, eventArgs) =>
+                        {
+                            Logger.Instance.WriteLogInfo("FileDownloadAsync downloadFilePath", downloadFilePath);
+                            Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
+                        };
 
-                    parentWindow.Close();
+                        parentWindow.Close();
+                    }
                 }
             };
+            client.DownloadFileCompleted += completedHandler;
             if (File.Exists(downloadFilePath))
             {
 
