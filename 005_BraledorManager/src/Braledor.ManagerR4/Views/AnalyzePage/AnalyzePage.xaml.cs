@@ -205,6 +205,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
                         _viewModel.ResultSheetViewModel.DrawResultSheet();
 
+                        tResultSheetLoad?.Dispose();
                         tResultSheetLoad = new System.Threading.Timer(CallBack);
                         tResultSheetLoad.Change(0, 400);
                     }
@@ -1266,7 +1267,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             SetAnalyzePageTabEnabled();
 
             SerialManager serialManager = ((App)Application.Current).SerialManager;
-            RemeasureButton.IsEnabled = serialManager.IsConnected;
+            RemeasureButton.IsEnabled = serialManager != null && serialManager.IsConnected;
         }
 
         private void UserControl_KeyDown(object sender, KeyEventArgs e)
