@@ -522,6 +522,7 @@ namespace Braledor.Manager.Views.Popup.AddMember
 
                          Dispatcher.Invoke(new Action(() =>
                          {
+                             MemberViewDialogHost.IsOpen = false;
                              var index = MemberIdInputBox.GetBindingExpression(TextBox.TextProperty);
                              if (index != null) index.UpdateSource();
                          }));
