@@ -190,13 +190,13 @@ namespace Braledor.Manager.Views.AnalyzePage
 
                         lineSeries.LabelPoint = delegate (ChartPoint p)
                         {
-                            return p.Y.ToString() + Properties.Resources.Kg;
+                            return p.Y.ToString() + UnitKgLb;
                         };
 
                         copyCollection.Add(lineSeries);
 
                         var goalSection = axis.Sections.ElementAt(0);
-                        returnAxis = ChartFunc.AxisYGoalLabel(copyGoalValues, goalSection.Label.Split(':')[0], Properties.Resources.Kg);
+                        returnAxis = ChartFunc.AxisYGoalLabel(copyGoalValues, goalSection.Label.Split(':')[0], UnitKgLb);
                     }
                 }
             }
