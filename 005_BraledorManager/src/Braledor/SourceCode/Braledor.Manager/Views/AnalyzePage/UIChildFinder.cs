@@ -32,6 +32,11 @@ namespace Braledor.Manager.Views.AnalyzePage
                             foundChild = child;
                             break;
                         }
+                        else
+                        {
+                            foundChild = FindChild(child, childName, childType);
+                            if (foundChild != null) break;
+                        }
                     }
                     else
                     {
