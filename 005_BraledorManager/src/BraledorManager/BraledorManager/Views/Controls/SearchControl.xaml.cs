@@ -1019,7 +1019,7 @@ namespace Braledor.Manager.Views.Controls
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     Activities activities = response.Data;
-                    IOrderedEnumerable<Braledor.Api.Model.Activity> last14Activities = (from x in response.Data.ActivityList.Take(10)
+                    IOrderedEnumerable<Braledor.Api.Model.Activity> last14Activities = (from x in response.Data.ActivityList.Take(14)
                                                                                        orderby DateTime.ParseExact(x.AnalysisDate, "yyyyMMddHHmm", CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal)
                                                                                        select x);
                     string[] days = (from a in last14Activities select DateTime.ParseExact(a.StdDate, "yyyyMMddHHmmss", CultureInfo.InvariantCulture)
@@ -1042,7 +1042,7 @@ namespace Braledor.Manager.Views.Controls
                         int isKgLb = activities.ActivityList.Last().IsKgLb;
 
                         #region WEIGHT
-                        _client.Entity.Find("Weight", member.MemberId, activities.ActivityList.Last().StdDate, activities.ActivityList.First().StdDate, null, out IRestResponse<List<Entity>> weightResponse);
+                        _client.Entity.Find("Weight", member.MemberId, last14Activities.First().StdDate, activities.ActivityList.First().StdDate, null, out IRestResponse<List<Entity>> weightResponse);
 
                         if (weightResponse.StatusCode == HttpStatusCode.OK)
                         {
@@ -1097,7 +1097,7 @@ namespace Braledor.Manager.Views.Controls
                         #endregion
 
                         #region MUSCLE MASS
-                        _client.Entity.Find("MuscleMass", member.MemberId, activities.ActivityList.Last().StdDate, activities.ActivityList.First().StdDate, null, out weightResponse);
+                        _client.Entity.Find("MuscleMass", member.MemberId, last14Activities.First().StdDate, activities.ActivityList.First().StdDate, null, out weightResponse);
 
                         if (weightResponse.StatusCode == HttpStatusCode.OK)
                         {
@@ -1126,7 +1126,7 @@ namespace Braledor.Manager.Views.Controls
 
                         #region BODYFAT MSSS
 
-                        _client.Entity.Find("BodyFatMass", member.MemberId, activities.ActivityList.Last().StdDate, activities.ActivityList.First().StdDate, null, out weightResponse);
+                        _client.Entity.Find("BodyFatMass", member.MemberId, last14Activities.First().StdDate, activities.ActivityList.First().StdDate, null, out weightResponse);
 
                         if (weightResponse.StatusCode == HttpStatusCode.OK)
                         {
@@ -1652,6 +1652,7 @@ namespace Braledor.Manager.Views.Controls
                 foreach (var item in items)
                 {
                     var presenter = FindVisualChild<DataGridCellsPresenter>(grid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow);
+                    if (presenter == null) continue;
 
                     for (int i = 1; i < grid.Columns.Count; i++)
                     {
@@ -1687,6 +1688,11 @@ namespace Braledor.Manager.Views.Controls
                     DataGridRow row = grid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
                     if (row == null)
                     {
+                        // 화면 밖(가상화) 행은 컨테이너가 없어 데이터에서 회원번호를 읽는다
+                        if (IsAllData || grid.SelectedItems.Contains(item))
+                        {
+                            memberList.Add(((MemberAnalysisDate)item).IdNumber);
+                        }
                         continue;
                     }
                     else
@@ -2005,12 +2011,12 @@ namespace Braledor.Manager.Views.Controls
             _sortDirection = Settings.Default.MemberListSortDirection;
             DataGridColumn col = FindDataGridColumnName(_sortMemberPath);
 
-            if (_sortMemberPath.Equals("age"))
+            if (col != null && _sortMemberPath.Equals("age"))
             {
                 col.SortDirection = _sortDirection == SortDesc ? ListSortDirection.Ascending
                                     : ListSortDirection.Descending;
             }
-            else
+            else if (col != null)
             {
                 col.SortDirection = _sortDirection == SortInc ? ListSortDirection.Ascending
                                     : ListSortDirection.Descending;
