@@ -341,7 +341,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
             float graphicsareasscaleX = graphicareaswidth / (float)(x_listmax - x_listmin);
             float graphicsareasscaleY = graphicareasheight / (float)(y_listmax - y_listmin);
-            float graphicsy = (float)(graphicareasheight + graphicareasy - (yparam * graphicsareasscaleY));
+            float graphicsy = (float)(graphicareasheight + graphicareasy - ((yparam - y_listmin) * graphicsareasscaleY));
             float graphicsx = (float)((xparam - x_listmin) * graphicsareasscaleX) + graphicareasx;
 
             string text = textNode.Attributes["text"].Value;
