@@ -363,8 +363,12 @@ namespace Braledor.Manager.Views.Home
 
             BraledorApi client = ((App)Application.Current).BraledorRestClient;
             IRestResponse<Analysis> tempRsponce = client.Analysis.Find(sMemberId, sAnalysisDate);
+            _history = null;
+            ManualResetEvent historyDone = new ManualResetEvent(false);
             client.Analysis.Activities(sMemberId, null, (responseHistory, handle) =>
             {
+                try
+                {
                 if (responseHistory.StatusCode == HttpStatusCode.OK)
                 {
                     var historyTemp = responseHistory.Data.ActivityList.Select(a => a.StdDate).ToList();
@@ -415,7 +419,14 @@ namespace Braledor.Manager.Views.Home
                         _history = new string[0];
                     }
                 }
+                }
+                finally
+                {
+                    historyDone.Set();
+                }
             });
+            historyDone.WaitOne();
+            historyDone.Close();
 
             IRestResponse<Analysis> analysisResponse = client.Analysis.Find(sMemberId, sAnalysisDate);
             var FromPage = 1;
