@@ -102,6 +102,11 @@ namespace Braledor.Manager.Domain
                 return new ValidationResult(false,
                     Properties.Resources.ErrorMessageMemberWeightNotDecimal);
             }
+            catch (OverflowException)
+            {
+                return new ValidationResult(false,
+                    Properties.Resources.ErrorMessageMemberWeightNotDecimal);
+            }
             return ValidationResult.ValidResult;
         }
     }
