@@ -644,7 +644,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                 AgeMonth = 0;
             }
 
-            fuDrawCircle(drawGraph, BrushTitle, age, new PointF(poStart.X + nManAgeBox * sngWGap + AgeMonth - age.Width / 2,
+            fuDrawCircle(drawGraph, BrushTitle, age, new PointF(poStart.X + nManAgeBox * sngWGap + AgeMonth * sngWGap / 12f - age.Width / 2,
             sngPosY - (age.Width / 2)), true);
         }
 
