@@ -339,7 +339,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                         subGrp.Values.Add(new Tuple<decimal, string, string, string>(originData, convertValue, string.Empty, string.Empty));
                     }
 
-                    if (trendCnt >= ViewHistory)
+                    if (trendCnt + 1 >= ViewHistory)
                     {
                         break;
                     }
