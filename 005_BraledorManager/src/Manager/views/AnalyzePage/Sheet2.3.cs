@@ -129,11 +129,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                     b.Low = decimal.Parse(sheet.ValueToString(string.Format("{{{{{0}}}}}", low)));
                     b.Top = decimal.Parse(sheet.ValueToString(string.Format("{{{{{0}}}}}", top)));
                     b.Max = decimal.Parse(sheet.ValueToString(string.Format("{{{{{0}}}}}", max)));
-                    if (std.Equals(""))
-                    {
-                        b.Standard = (b.Low + b.Top) / 2;
-                    }
-                    else
+                    if (!std.Equals(""))
                     {
                         b.Standard = decimal.Parse(sheet.ValueToString(string.Format("{{{{{0}}}}}", std)));
                     }
@@ -143,9 +139,9 @@ namespace Braledor.Manager.Views.AnalyzePage
                         b.Low /= 1000;
                     }
 
-                    if (std.Equals("Edema.GradeTop"))
+                    if (top.Equals("Edema.GradeTop"))
                     {
-                        b.Standard /= 1000;
+                        b.Top /= 1000;
                     }
                 }
                 else
