@@ -317,10 +317,15 @@ namespace Braledor.Manager.Views.AnalyzePage
                         NLower = 10;
                     }
                 }
-                else
+                else if (gGLOBAL_VAR.Get_ChildPercent().Equals(1))
                 {
                     NUpper = 970;
                     NLower = 30;
+                }
+                else
+                {
+                    NUpper = 990;
+                    NLower = 10;
                 }
             }
             else
