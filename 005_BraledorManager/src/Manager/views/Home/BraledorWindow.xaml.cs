@@ -2135,6 +2135,10 @@ namespace Braledor.Manager.Views.Home
 
             Encoding encoding = Encoding.Unicode;
             arsTemp = File.ReadAllLines(sFileName, encoding);
+            if (arsTemp.Length == 0)
+            {
+                return arsData;
+            }
             if (bEncode == true)
             {
                 arsTemp = GetEncrypt(arsTemp);
@@ -3436,7 +3440,7 @@ namespace Braledor.Manager.Views.Home
             {
                 System.Net.WebClient web = new System.Net.WebClient();
                 web.Headers.Add("Content-Type", "application/json");
-                web.Headers.Add("Accept-Encoding", "gzip, deflate, br");
+                web.Headers.Add("Accept-Encoding", "identity");
                 web.Headers.Add("MILON-API-KEY", key);
                 using (Stream stream = web.OpenRead(targetURL))
                 {
@@ -3537,21 +3541,21 @@ namespace Braledor.Manager.Views.Home
                 decimal weight = 0;
 
                 string tempIdNumber = (jsonObj["id"]).ToString();
-                string tempSex = (jsonObj["gender"]).ToString().ToUpper() == "M" ? "1" : "2";
+                string tempSex = Convert.ToString(jsonObj["gender"]).ToUpper() == "M" ? "1" : "2";
 
-                if ((jsonObj["firstname"]).ToString() != null)
+                if (jsonObj["firstname"] != null)
                 {
-                    name = (jsonObj["firstname"]).ToString() + " " + (jsonObj["lastname"]).ToString();
+                    name = (jsonObj["firstname"]).ToString() + " " + Convert.ToString(jsonObj["lastname"]);
                 }
-                if ((jsonObj["birthday"]).ToString() != null)
+                if (jsonObj["birthday"] != null)
                 {
                     birthday = (jsonObj["birthday"]).ToString().Replace("-", string.Empty);
                 }
-                if ((decimal)jsonObj["height"] != 0)
+                if (((decimal?)jsonObj["height"] ?? 0) != 0)
                 {
                     height = (decimal)jsonObj["height"];
                 }
-                if ((decimal)jsonObj["weight"] != 0)
+                if (((decimal?)jsonObj["weight"] ?? 0) != 0)
                 {
                     weight = (decimal)jsonObj["weight"];
                 }
