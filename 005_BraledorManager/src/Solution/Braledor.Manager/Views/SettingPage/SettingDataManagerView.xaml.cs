@@ -413,6 +413,7 @@ namespace Braledor.Manager.Views.SettingPage
                             }catch(Exception ex)
                             {
                                 Console.WriteLine(ex.Message);
+                                nRes = -1;
                             }
                             
                         }
@@ -763,7 +764,7 @@ namespace Braledor.Manager.Views.SettingPage
 
         private void Start(Action a)
         {
-            Task.Run(a);
+            Task.Run(a).Wait();
         }
 
         private int BackupDatabase(string path, DateTime dateTime, ref string sErrorMessage, bool IsDmpBackup)
@@ -777,6 +778,10 @@ namespace Braledor.Manager.Views.SettingPage
                     return nCreateDataBaseFileresult;
                 }
 
+                if (!Directory.Exists(path))
+                {
+                    Directory.CreateDirectory(path);
+                }
                 Start(() =>
                 {
                     try
@@ -786,13 +791,10 @@ namespace Braledor.Manager.Views.SettingPage
                     catch (Exception e)
                     {
                         Logger.Instance.WriteLogInfo("BackupDatabase FileCopy Error", e.ToString());
+                        throw;
                     }
                 });
 
-                if (!Directory.Exists(path))
-                {
-                    Directory.CreateDirectory(path);
-                }
                 var restClient = ((App)Application.Current).BraledorRestClient;
 
                 if (IsDmpBackup)
@@ -1449,7 +1451,16 @@ namespace Braledor.Manager.Views.SettingPage
 
             #endregion
 
-            string[] arsData = ExcelExporter.Instance.ImportDataGridToXLSX(_context.NeisImportPath, "neis");
+            string[] arsData;
+            try
+            {
+                arsData = ExcelExporter.Instance.ImportDataGridToXLSX(_context.NeisImportPath, "neis");
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteLogInfo("DialogClosedNeisImportEventHandler", ex.ToString());
+                arsData = new string[0];
+            }
 
             window.RootDialogHost.IsOpen = false;
             InitProgressBar(Properties.Resources.Import, arsData.Length);
@@ -1758,9 +1769,9 @@ namespace Braledor.Manager.Views.SettingPage
             var thread = new Thread(() =>
             {
 
-                this.Dispatcher.InvokeAsync(() =>
+                Task.Run(() =>
                 {
-                    var window = Application.Current.MainWindow as BraledorWindow;
+                    var window = this.Dispatcher.Invoke(() => Application.Current.MainWindow as BraledorWindow);
                     var restClient = ((App)Application.Current).BraledorRestClient;
 
                     if (IsNeisExcelExport == false)
@@ -1832,7 +1843,7 @@ namespace Braledor.Manager.Views.SettingPage
 
                     if (window != null)
                     {
-                        window.RootDialogHost.IsOpen = false;
+                        this.Dispatcher.Invoke(() => { window.RootDialogHost.IsOpen = false; });
                     }
                 });
             });
@@ -2225,9 +2236,9 @@ namespace Braledor.Manager.Views.SettingPage
             var thread = new Thread(() =>
             {
 
-                this.Dispatcher.InvokeAsync(() =>
+                Task.Run(() =>
                 {
-                    var window = Application.Current.MainWindow as BraledorWindow;
+                    var window = this.Dispatcher.Invoke(() => Application.Current.MainWindow as BraledorWindow);
                     var restClient = ((App)Application.Current).BraledorRestClient;
 
                     if (IsMeasureDataListExcelExport == false)
@@ -2468,7 +2479,7 @@ namespace Braledor.Manager.Views.SettingPage
 
                     if (window != null)
                     {
-                        window.RootDialogHost.IsOpen = false;
+                        this.Dispatcher.Invoke(() => { window.RootDialogHost.IsOpen = false; });
                     }
                 });
             });
