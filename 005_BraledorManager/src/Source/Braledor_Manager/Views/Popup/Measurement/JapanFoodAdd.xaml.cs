@@ -132,10 +132,19 @@ namespace Braledor.Manager.Views.Popup.Measurement
 
         private void OkClosingEventHandler(object sender, RoutedEventArgs eventArgs)
         {
+            if (cmbFoodKind.SelectedIndex < 0 || cmbFoodName.SelectedIndex < 0)
+            {
+                if (FoodAddDialogHost.IsOpen)
+                    FoodAddDialogHost.IsOpen = false;
+                return;
+            }
             string _FoodKindNo = string.Format("{0:00}", int.Parse(cmbFoodKind.Items[cmbFoodKind.SelectedIndex].ToString().Substring(0, 2)));
             string _FoodNameNo = string.Format("{0:000}", int.Parse(cmbFoodName.Items[cmbFoodName.SelectedIndex].ToString().Substring(0, 3)));
             //저장버튼
-            var created = new Api.Model.FoodList
+            Api.Model.FoodList created;
+            try
+            {
+            created = new Api.Model.FoodList
             {
                 FoodClass = _sFoodClassNo,
                 FoodKindNo = _FoodKindNo,
@@ -163,6 +172,13 @@ namespace Braledor.Manager.Views.Popup.Measurement
                 Salt = txtSalt.Text.Trim().Equals(string.Empty) ? 0.0M : decimal.Parse(txtSalt.Text),
                 VegetableFiber = txtVegetableFiber.Text.Trim().Equals(string.Empty) ? 0.0M : decimal.Parse(txtVegetableFiber.Text)
             };
+            }
+            catch (FormatException)
+            {
+                if (FoodAddDialogHost.IsOpen)
+                    FoodAddDialogHost.IsOpen = false;
+                return;
+            }
 
             //통신
             var result = ((App) Application.Current).BraledorRestClient.Food.Create(created);
