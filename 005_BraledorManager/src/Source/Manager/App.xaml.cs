@@ -467,6 +467,7 @@ namespace Braledor.Manager
                                 Logger.Instance.WriteLogInfo("TRACE-DB", "trace-15");
                                 if (dtBackupRecentDate.Date.AddDays(BackupDuration) <= dtNow.Date)
                                 {
+                                    Directory.CreateDirectory(Settings.Default.BackupPath);
                                     File.Copy(Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", Settings.Default.BackupPath + "\\BRALEDORDB_" + dtNow.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
                                     m_blnBackupAutoConf = true;
                                 }
