@@ -51,7 +51,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             if (strData.Length != 0)
             {
                 // 초기설정
-                sngTmpFontHeight = gr.MeasureString(strData[0].Trim(), drawFont).Height;
+                sngTmpFontHeight = gr.MeasureString("A", drawFont).Height;
 
                 nCnt = 0;
                 nTmpStart = nCnt;
@@ -117,10 +117,17 @@ namespace Braledor.Manager.Views.AnalyzePage
                             data.sTempData = sTmp;
                             data.fResPos = drawPos;
                             xls.Add(data);
-                            sTmp = string.Empty;
+                            sTmp = strData[nCnt];
 
                             nI++;
                             nTmpStart = nCnt;
+                            if (nCnt == strData.Length - 1)
+                            {
+                                TextData last = new TextData();
+                                last.sTempData = sTmp;
+                                last.fResPos = new PointF(drawPoint.X, drawPoint.Y + (sngTmpLen * nI));
+                                xls.Add(last);
+                            }
                         }
                         // 마지막 날기
                         else if (nCnt == strData.Length - 1)
@@ -155,7 +162,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
                 for (int i = 0; i < xls.Count; i++)
                 {
-                    fuDrawTxtData(drawGraph, new PointF(xls[i].fResPos.X, xls[i].fResPos.Y - nTmpYPos), drawFont, drawBrush, xls[i].sTempData, nAlignHor, nAlignVer);
+                    fuDrawTxtData(drawGraph, new PointF(xls[i].fResPos.X, xls[i].fResPos.Y - nTmpYPos), drawFont, drawBrush, xls[i].sTempData, nAlignHor, enm_Align.Top);
                 }
             }
             bmp.Dispose();
