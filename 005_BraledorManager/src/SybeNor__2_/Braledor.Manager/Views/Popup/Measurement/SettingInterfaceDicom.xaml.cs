@@ -232,7 +232,10 @@ namespace Braledor.Manager.Views.Popup.Measurement
             _DicomServerIP     = txtServerIP.Text.ToString();
 
             _DicomServerPort   = txtServerPort.Text.ToString();
-            int iPort          = (int)int.Parse(_DicomServerPort);
+            if (!int.TryParse(_DicomServerPort, out int iPort))
+            {
+                return;
+            }
 
             _DicomServerAETitle = txtServerAETitle.Text.ToString();
             _DicomServerCall    = txtServerCall.Text.ToString();
@@ -260,7 +263,7 @@ namespace Braledor.Manager.Views.Popup.Measurement
 
         }
 
-        public void Call_DicomEhco(string str)
+        public async void Call_DicomEhco(string str)
         {
             string _DicomServerIP     = txtServerIP.Text;
             int iPort                 = int.Parse(txtServerPort.Text);
@@ -270,7 +273,8 @@ namespace Braledor.Manager.Views.Popup.Measurement
             try
             {
                 BitmapToDicom btd = new BitmapToDicom();
-                System.Windows.MessageBox.Show(btd.Call_EchoClinet(_DicomServerIP, iPort, false, _DicomServerAETitle, _DicomServerCall, str).ToString(), "ECHO", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                await btd.Call_EchoClinet(_DicomServerIP, iPort, false, _DicomServerAETitle, _DicomServerCall, str);
+                System.Windows.MessageBox.Show(Braledor.Api.GLOBAL_VAR.gGLOBAL_VAR.Get_DicomResultMsg(), "ECHO", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             catch (SocketException)
             {
