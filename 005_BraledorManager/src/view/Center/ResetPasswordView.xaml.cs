@@ -63,7 +63,7 @@ namespace Braledor.Manager.Views.Center
                             Dispatcher.Invoke(() =>
                             {
                                 context.CurrentPasswordNotValid = true;
-                                context.CurrentPasswordBindingExpression.UpdateSource();
+                                context.CurrentPasswordBindingExpression?.UpdateSource();
                             });
                         }
                     }, RestSharp.Method.PUT);
