@@ -411,7 +411,7 @@ namespace Braledor.Manager.Views.Popup.Memo
             if (tb.LineCount > tb.MaxLines)
             {
                 tb.Focusable = false;
-                _textPreFocus = MemoTextBox.CaretIndex - 2; //입력이 2건이 동시에 처리 되면 커서가 튀어서 역으로 grap
+                _textPreFocus = Math.Max(0, MemoTextBox.CaretIndex - 2); //입력이 2건이 동시에 처리 되면 커서가 튀어서 역으로 grap
 
                 MemoTextBox.Text = _textBeforInput;
                 MemoTextBox.CaretIndex = _textMaxLength;
