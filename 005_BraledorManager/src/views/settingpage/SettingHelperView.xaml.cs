@@ -39,7 +39,10 @@ namespace Braledor.Manager.Views.SettingPage
 
             wc.DownloadFileCompleted += (o, args) =>
             {
-                Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
+                if (args.Error == null && !args.Cancelled)
+                {
+                    Process.Start(new ProcessStartInfo(downloadFilePath) { UseShellExecute = true });
+                }
                 BraledorWindow window = Window.GetWindow(this) as BraledorWindow;
 
                 if(window != null)
