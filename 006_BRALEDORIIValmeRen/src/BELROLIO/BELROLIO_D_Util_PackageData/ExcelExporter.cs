@@ -63,6 +63,12 @@ namespace Braledor.Util
                 {
                     //행
                     var row = grid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
+                    if (row == null)
+                    {
+                        grid.ScrollIntoView(item);
+                        grid.UpdateLayout();
+                        row = grid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
+                    }
                     if (row != null)
                     {
                         if (isCheckedList == false || row.IsSelected)
@@ -209,7 +215,7 @@ namespace Braledor.Util
                                 }
                                 else
                                 {
-                                    sLine = sLine + isheet.GetRow(rowIndex).GetCell(columnIndex).StringCellValue + cSplit.ToString();
+                                    sLine = sLine + GetCellText(isheet.GetRow(rowIndex).GetCell(columnIndex)) + cSplit.ToString();
                                 }
                             }
                             else if (columnIndex < isheet.GetRow(rowIndex).LastCellNum) // 빈 셀도 열 위치를 지킨다
@@ -394,6 +400,18 @@ namespace Braledor.Util
                 if (subMatch != null) return subMatch;
             }
             return null;
+        }
+
+        private string GetCellText(ICell cell)
+        {
+            CellType type = cell.CellType == CellType.Formula ? cell.CachedFormulaResultType : cell.CellType;
+            switch (type)
+            {
+                case CellType.Numeric: return cell.NumericCellValue.ToString();
+                case CellType.Boolean: return cell.BooleanCellValue.ToString();
+                case CellType.String: return cell.StringCellValue;
+                default: return string.Empty;
+            }
         }
     }
 }
