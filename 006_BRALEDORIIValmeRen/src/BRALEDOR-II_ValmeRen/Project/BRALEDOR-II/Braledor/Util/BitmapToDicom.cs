@@ -117,7 +117,7 @@ namespace Braledor.Util
                 }
                 catch (Exception e)
                 {
-                    Console.Write("ImportImage", e.ToString());
+                    Console.Write("ImportImage {0}", e.ToString());
                 }
             }
 
@@ -171,7 +171,7 @@ namespace Braledor.Util
                 }
                 else if (strCultureInfo.Equals("ja-JP"))  // Japanese 일본어
                 {
-                    dataset.AddOrUpdate(DicomTag.SpecificCharacterSet, "ISO_IR 87");  // JIS X 0208(SJIS)
+                    dataset.AddOrUpdate(DicomTag.SpecificCharacterSet, "ISO 2022 IR 87");  // JIS X 0208(SJIS)
                 }
                 else
                 {
@@ -203,6 +203,7 @@ namespace Braledor.Util
             catch (Exception err)
             {
                 err.ToString();
+                throw;
             }
 
             return dicomUID.ToString();
