@@ -12,6 +12,8 @@ namespace Dicom.Network
 {
     public enum DicomQueryRetrieveLevel { NotApplicable }
 
+    public enum DicomState { Success, Cancel, Pending, Warning, Failure }
+
     public sealed class DicomStatus
     {
         public ushort Code { get; }
@@ -22,6 +24,13 @@ namespace Dicom.Network
             Code = code;
             Description = description;
         }
+
+        // PS3.7 Annex C: 0000 success, FE00 cancel, FF00/FF01 pending, 0001/0107/0116/Bxxx warning, else failure.
+        public DicomState State => Code == 0x0000 ? DicomState.Success
+            : Code == 0xFE00 ? DicomState.Cancel
+            : Code == 0xFF00 || Code == 0xFF01 ? DicomState.Pending
+            : Code == 0x0001 || Code == 0x0107 || Code == 0x0116 || (Code & 0xF000) == 0xB000 ? DicomState.Warning
+            : DicomState.Failure;
 
         public static readonly DicomStatus Success = new DicomStatus(0x0000, "Success");
         public static readonly DicomStatus Pending = new DicomStatus(0xFF00, "Pending");
@@ -46,6 +55,11 @@ namespace Dicom.Network
     public class DicomCEchoResponse : DicomResponse
     {
         public DicomCEchoResponse(DicomStatus status, DicomDataset dataset) : base(status, dataset) { }
+    }
+
+    public class DicomCStoreResponse : DicomResponse
+    {
+        public DicomCStoreResponse(DicomStatus status, DicomDataset dataset) : base(status, dataset) { }
     }
 
     public class DicomCFindResponse : DicomResponse
@@ -75,11 +89,15 @@ namespace Dicom.Network
 
     public class DicomCStoreRequest : DicomRequest
     {
+        public delegate void ResponseDelegate(DicomCStoreRequest request, DicomCStoreResponse response);
+
+        public ResponseDelegate OnResponseReceived;
+
         public DicomCStoreRequest(DicomFile file) { Dataset = file.Dataset; }
 
         internal override string Command => "C-STORE";
 
-        internal override void Respond(DicomStatus status, DicomDataset dataset) { }
+        internal override void Respond(DicomStatus status, DicomDataset dataset) => OnResponseReceived?.Invoke(this, new DicomCStoreResponse(status, dataset));
     }
 
     public class DicomCFindRequest : DicomRequest

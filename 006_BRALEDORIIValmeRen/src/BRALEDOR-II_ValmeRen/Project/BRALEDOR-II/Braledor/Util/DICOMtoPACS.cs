@@ -37,7 +37,13 @@ namespace Braledor.Util
                 var client = new DicomClient();
                 client.NegotiateAsyncOps(0, 0);
 
-                client.AddRequest(new DicomCStoreRequest(dicomFile));
+                var storeRequest = new DicomCStoreRequest(dicomFile);
+                storeRequest.OnResponseReceived = (DicomCStoreRequest rq, DicomCStoreResponse rp) =>
+                {
+                    if (rp.Status.State == DicomState.Failure || rp.Status.State == DicomState.Cancel)
+                        errDicom = "Dicom error => " + rp.Status.ToString();
+                };
+                client.AddRequest(storeRequest);
 
                 client.Send(userData.DicomServerIP, userData.DicomServerPort, false, userData.DicomServerCall, userData.DicomServerAETitle);
 
