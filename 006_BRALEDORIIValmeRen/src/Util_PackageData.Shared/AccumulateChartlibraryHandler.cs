@@ -28,7 +28,7 @@ namespace Braledor.Util
         /// <returns>Y축</returns>
         public Axis AxisYGoalLabel(ChartValues<double> values, string labelString, string unit)
         {
-            if (values != null)
+            if (values != null && values.Count > 0)
             {
                 AxisSection goalSection = new AxisSection
                 {
