@@ -247,7 +247,10 @@ namespace Braledor.Util
                 if (!File.Exists(fileName)) return null;
                 using (var stream = new MemoryStream(File.ReadAllBytes(fileName)))
                 {
-                    return new Bitmap(stream);
+                    using (var image = new Bitmap(stream))
+                    {
+                        return new Bitmap(image);
+                    }
                 }
             }
             catch (Exception)
