@@ -411,6 +411,7 @@ namespace Braledor.Api.RemoteDB
                         x.F_MemberId == foodMenu.F_MemberId &&
                         x.F_StdDate == foodMenu.F_StdDate &&
                         x.F_DayIndex == foodMenu.F_DayIndex).FirstOrDefault();
+            HttpStatusCode statusCode = HttpStatusCode.OK;
             if (findFoodMenu == null)
             {
                 try
@@ -421,6 +422,7 @@ namespace Braledor.Api.RemoteDB
                 catch (Exception e)
                 {
                     Logger.Instance.WriteLogInfo("UpdateFoodMenu(FoodMenu foodMenu) add", e.ToString());
+                    statusCode = HttpStatusCode.InternalServerError;
                 }
             }
             else
@@ -452,11 +454,12 @@ namespace Braledor.Api.RemoteDB
                 catch (Exception e)
                 {
                     Logger.Instance.WriteLogInfo("UpdateFoodMenu(FoodMenu foodMenu) update", e.ToString());
+                    statusCode = HttpStatusCode.InternalServerError;
                 }
             }
             return new RemoteResponse<object>
             {
-                StatusCode = HttpStatusCode.OK,
+                StatusCode = statusCode,
             };
         }
 
