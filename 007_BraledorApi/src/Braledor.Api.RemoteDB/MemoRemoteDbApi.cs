@@ -199,6 +199,7 @@ namespace Braledor.Api.RemoteDB
             catch (Exception ex)
             {
                 Logger.Instance.WriteLogInfo("IRestResponse Update(", ex.ToString());
+                return new RemoteResponse() { StatusCode = HttpStatusCode.InternalServerError };
             }
 
             LastMemoDataUpdate(id, stdDate, (string)parameters["content"]);
