@@ -49,12 +49,13 @@ namespace Braledor.Api.Model
             if (this.Sex != other.Sex) { return false; }
             if (this.Height != other.Height) { return false; }
 
-            if (other.GroupName == null)
+            string otherGroupName = other.GroupName;
+            if (otherGroupName == null)
             {
-                other.GroupName = string.Empty;
+                otherGroupName = string.Empty;
             }
 
-            if (this.GroupName != other.GroupName) { return false; }
+            if ((this.GroupName ?? string.Empty) != otherGroupName) { return false; }
 
             if (this.Email == null && other.Email != null && other.Email.Equals(string.Empty) == false)
             {
@@ -69,11 +70,12 @@ namespace Braledor.Api.Model
             if (this.Weight != other.Weight) { return false; }
             if (this.GoalWeight != other.GoalWeight) { return false; }
 
-            if (other.GoalDate == null)
+            string otherGoalDate = other.GoalDate;
+            if (otherGoalDate == null)
             {
-                other.GoalDate = string.Empty;
+                otherGoalDate = string.Empty;
             }
-            if (this.GoalDate != other.GoalDate) { return false; }
+            if ((this.GoalDate ?? string.Empty) != otherGoalDate) { return false; }
             if (this.PlayerGroup != other.PlayerGroup) { return false; }
             if (this.PlayerNumber != other.PlayerNumber) { return false; }
             if (this.PlayerPosition != other.PlayerPosition) { return false; }
