@@ -67,10 +67,12 @@ namespace Braledor.Api.RemoteDB
             int nMemoUnit = 10000;
             int nAnalysisUnit = 2000;
             bool IsNewFile = true;
+            bool IsFailed = false;
             //전체 측정 데이터와 회원 데이터를 불러온다.
             int nTotalMeasureCount = GetTotalMeasureCount();
             int nTotalMemberCount = GetTotalMemberCount();
             int nTotalMemoCount = GetTotalMemoCount();
+            if (nTotalMeasureCount < 0 || nTotalMemberCount < 0 || nTotalMemoCount < 0) { return UtilRemoteDbApi.ROLLBACK; }
             //진행률 계산
             string sQuery = string.Empty;
             nProgressCount = (nTotalMemberCount / nMemberUnit + 1) + (nTotalMeasureCount / nAnalysisUnit + 1) + (nTotalMemoCount / nMemoUnit + 1);
@@ -99,6 +101,8 @@ namespace Braledor.Api.RemoteDB
                 }
                 Thread memberThread = new Thread(new ThreadStart(() =>
                 {
+                    try
+                    {
                     using(var command = new FbCommand(sQuery, _database))
                     {
                         FbDataReader reader = command.ExecuteReader();
@@ -106,15 +110,18 @@ namespace Braledor.Api.RemoteDB
                         {
                             member_temp = MemberReaderToClassList(reader);
                         }
-                        catch { }
+                        catch { throw; }
                         try { reader.Close(); }
                         catch { }
                     }
                     jsonsb = JsonConvert.SerializeObject(member_temp, Newtonsoft.Json.Formatting.Indented);
                     SaveData(dumpPath.Replace(".dmp", "_" + nFileIndex.ToString() + ".dmp"), ConvertData("Members", jsonsb), IsNewFile);
+                    }
+                    catch (Exception ex) { Logger.Instance.WriteLogInfo("GetRawDatas_Members", ex.ToString()); IsFailed = true; }
                 }));
                 memberThread.Start();
                 memberThread.Join();
+                if (IsFailed) { return UtilRemoteDbApi.ROLLBACK; }
                 nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
                 UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
@@ -138,6 +145,8 @@ namespace Braledor.Api.RemoteDB
 
                 Thread memoThread = new Thread(new ThreadStart(() =>
                 {
+                    try
+                    {
                     using (var command = new FbCommand(sQuery, _database))
                     {
                         FbDataReader reader = command.ExecuteReader();
@@ -153,16 +162,19 @@ namespace Braledor.Api.RemoteDB
                                     Content = reader["Content"].ToString()
                                 });
                             }
-                            catch { }
+                            catch { throw; }
                         }
                         try { reader.Close(); }
                         catch { }
                     }
                     jsonsb = JsonConvert.SerializeObject(memo_temp, Newtonsoft.Json.Formatting.Indented);
                     SaveData(dumpPath.Replace(".dmp", "_" + nFileIndex.ToString() + ".dmp"), ConvertData("Memoes", jsonsb), IsNewFile);
+                    }
+                    catch (Exception ex) { Logger.Instance.WriteLogInfo("GetRawDatas_Memoes", ex.ToString()); IsFailed = true; }
                 }));
                 memoThread.Start();
                 memoThread.Join();
+                if (IsFailed) { return UtilRemoteDbApi.ROLLBACK; }
                 nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
                 UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
@@ -186,6 +198,8 @@ namespace Braledor.Api.RemoteDB
                 }
                 Thread analysisThread = new Thread(new ThreadStart(() =>
                 {
+                    try
+                    {
                     using (var command = new FbCommand(sQuery, _database))
                     {
                         FbDataReader reader = command.ExecuteReader();
@@ -194,15 +208,18 @@ namespace Braledor.Api.RemoteDB
                         {
                             analysis_temp = AnalysisReaderToClassList(reader);
                         }
-                        catch { }
+                        catch { throw; }
                         try { reader.Close(); }
                         catch { }
                     }
                     jsonsb = JsonConvert.SerializeObject(analysis_temp, Newtonsoft.Json.Formatting.Indented);
                     SaveData(dumpPath.Replace(".dmp", "_" + nFileIndex.ToString() + ".dmp"), ConvertData("Analysises", jsonsb), IsNewFile);
+                    }
+                    catch (Exception ex) { Logger.Instance.WriteLogInfo("GetRawDatas_Analysises", ex.ToString()); IsFailed = true; }
                 }));
                 analysisThread.Start();
                 analysisThread.Join();
+                if (IsFailed) { return UtilRemoteDbApi.ROLLBACK; }
                 nFileIndex++; // UpdateHandler 가 없어도 다음 파일로
                 UpdateHandler?.Invoke(GetPercent(nProgressCount, nFileIndex));
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
@@ -227,7 +244,7 @@ namespace Braledor.Api.RemoteDB
                     try { reader.Close(); }
                     catch { }
                 }
-                catch { }
+                catch { nRet = -1; }
             }
             return nRet;
         }
@@ -248,7 +265,7 @@ namespace Braledor.Api.RemoteDB
                     try { reader.Close(); }
                     catch { }
                 }
-                catch { }
+                catch { nRet = -1; }
             }
             return nRet;
         }
@@ -269,7 +286,7 @@ namespace Braledor.Api.RemoteDB
                     try { reader.Close(); }
                     catch { }
                 }
-                catch { }
+                catch { nRet = -1; }
             }
             return nRet;
         }
@@ -287,6 +304,7 @@ namespace Braledor.Api.RemoteDB
             _IsStop = false;
             char sep = ';';
             FbDataReader reader;
+            bool IsFailed = false;
             List<Analysis> analysises = new List<Analysis>();
             string sQuery = Resources.measure_ALGO60;
             sQuery = sQuery.Replace("#MEMBERID#", "%");
@@ -310,6 +328,8 @@ namespace Braledor.Api.RemoteDB
             }
             Thread analysisThread = new Thread(new ThreadStart(() =>
             {
+                try
+                {
                 using (var command = new FbCommand(sQuery, _database))
                 {
                     reader = command.ExecuteReader();
@@ -317,9 +337,12 @@ namespace Braledor.Api.RemoteDB
                     try { reader.Close(); }
                     catch { }
                 }
+                }
+                catch (Exception ex) { Logger.Instance.WriteLogInfo("NeisData", ex.ToString()); IsFailed = true; }
             }));
             analysisThread.Start();
             analysisThread.Join();
+            if (IsFailed) { return new string[0]; }
 
             string sTemp = string.Empty;
 
