@@ -631,10 +631,19 @@ namespace Braledor.Api.RemoteDB
                     }
                 }
                 this.RemoteDbMember.Remove(newParameters);
+                return new RemoteResponse<Model.Member>
+                {
+                    StatusCode = HttpStatusCode.BadRequest
+                };
             }
             catch (Exception e)
             {
                 Logger.Instance.WriteLogInfo("Create(string centerId, Dictionary<string, object> parameters)", e.ToString());
+                this.RemoteDbMember.Remove(newParameters);
+                return new RemoteResponse<Model.Member>
+                {
+                    StatusCode = HttpStatusCode.InternalServerError
+                };
             }
 
             response = new Model.Member
@@ -993,15 +1002,19 @@ namespace Braledor.Api.RemoteDB
                         CMD3.Parameters.AddWithValue("@MemberId", id ?? string.Empty);
                         CMD3.ExecuteNonQuery();
                     }
+                    response = new RemoteResponse
+                    {
+                        StatusCode = HttpStatusCode.OK
+                    };
                 }
                 catch (Exception e)
                 {
                     Logger.Instance.WriteLogInfo("DropAllCollections_analysis_real_table", e.ToString());
+                    response = new RemoteResponse
+                    {
+                        StatusCode = HttpStatusCode.InternalServerError
+                    };
                 }
-                response = new RemoteResponse
-                {
-                    StatusCode = HttpStatusCode.OK
-                };
             }
 
             RestSharp.RestRequestAsyncHandle asyncHandle = new RestSharp.RestRequestAsyncHandle();
