@@ -398,9 +398,12 @@ namespace Braledor.Api.RemoteDB
                 {
                     if (item.VisFatRatio == null)
                     {
-                        item.VisFatRatio.Value = 0;
+                        accumulationRev2 += $"{0:0000}";
                     }
-                    accumulationRev2 += $"{item.VisFatRatio.Value:0000}";
+                    else
+                    {
+                        accumulationRev2 += $"{item.VisFatRatio.Value:0000}";
+                    }
                     accumulationRev2 += $"{item.BasalMetabolicRate:0000}";
                     accumulationRev2 += $"{item.Protein.Value * 10:0000}";
                     accumulationRev2 += $"{item.TotBodyWater.Value * 10:0000}";
