@@ -232,6 +232,11 @@ namespace Braledor.Api.RemoteDB
             {
                 Analysis.Remove(analysis);
                 Logger.Instance.WriteLogInfo("Create(string id, Dictionary<string, object> parameters)", ex.ToString());
+                return new RemoteResponse<object>
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    Data = analysis.STDDATE
+                };
             }
 
             Logger.Instance.WriteLogInfo("USB Import Time Check", "9:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:fff"));
@@ -403,9 +408,9 @@ namespace Braledor.Api.RemoteDB
                     {
                         Entry<Analysis>(analysis).Reload();
                     
-                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo IdNumber", analysis.Member.IdNumber + "->" + (string)parameters["idNumber"]);
-                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo Name", analysis.Member.Name + "->" + (string)parameters["name"]);
-                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo Phone", analysis.Member.Phone + "->" + (string)parameters["phone"]);
+                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo IdNumber", analysis.Member.IdNumber + "->" + (parameters.ContainsKey("idNumber") ? (string)parameters["idNumber"] : null));
+                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo Name", analysis.Member.Name + "->" + (parameters.ContainsKey("name") ? (string)parameters["name"] : null));
+                        Logger.Instance.WriteLogInfo("MemberUpdateMemberInfo Phone", analysis.Member.Phone + "->" + (parameters.ContainsKey("phone") ? (string)parameters["phone"] : null));
 
                         if (parameters.ContainsKey("idNumber")) analysis.IdNumber = (string)parameters["idNumber"];
 						if (parameters.ContainsKey("idNumber")) analysis.Member.IdNumber = (string)parameters["idNumber"];
@@ -1330,9 +1335,9 @@ namespace Braledor.Api.RemoteDB
                     ") ")
                     .Replace("#MEMBERID#", EscapeSqlLiteral(id))
                     .Replace("#STDDATE#", EscapeSqlLiteral(stdDate))
-                    .Replace("#USERONEWEEKCONTROL#", UserOneWeekControl.ToString())
-                    .Replace("#USEREXERCISECALORY#", sUserExerciseCalory.ToString())
-                    .Replace("#USERACTIVITYVALUE#", sUserActivityValue.ToString()), _database))
+                    .Replace("#USERONEWEEKCONTROL#", UserOneWeekControl.ToString(CultureInfo.InvariantCulture))
+                    .Replace("#USEREXERCISECALORY#", sUserExerciseCalory.ToString(CultureInfo.InvariantCulture))
+                    .Replace("#USERACTIVITYVALUE#", sUserActivityValue.ToString(CultureInfo.InvariantCulture)), _database))
                 {
                     ret = command.ExecuteNonQuery();
                 }
