@@ -1771,6 +1771,7 @@ namespace Braledor.Manager.Views.Home
                     try
                     {
                         DateTime msg = DateTime.Now;
+                        Directory.CreateDirectory(Settings.Default.BackupPath);
                         File.Copy(@Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", @Settings.Default.BackupPath + "\\BRALEDORDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
                     }
                     catch (Exception exBackup)
@@ -3696,6 +3697,7 @@ namespace Braledor.Manager.Views.Home
             try
             {
                 DateTime msg = DateTime.Now;
+                Directory.CreateDirectory(Properties.Settings.Default.BackupPath);
                 File.Copy(@Properties.Settings.Default.LocalAppDataPath + "\\BRALEDORDB.FDB", @Properties.Settings.Default.BackupPath + "\\BRALEDORDB_" + msg.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + ".FDB");
             }
             catch(Exception exBackup)
