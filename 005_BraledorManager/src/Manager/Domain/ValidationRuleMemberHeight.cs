@@ -80,7 +80,7 @@ namespace Braledor.Manager.Domain
                         return new ValidationResult(false,
                             temp);
                     }
-                    catch (FormatException)
+                    catch (Exception ex) when (ex is FormatException || ex is OverflowException)
                     {
                         string temp = Properties.Resources.ErrorMessageMemberHeightNotDecimal;
 
