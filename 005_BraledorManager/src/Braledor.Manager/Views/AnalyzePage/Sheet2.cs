@@ -723,7 +723,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                 {
                     iManAgeMonth = 0;
                 }
-                addValue = iManAgeMonth;
+                addValue = iManAgeMonth * sngYB / 12f;
                 
                 fuDrawCircle(drawGraph, fore_br, CircleSize,
                     new PointF(
