@@ -126,7 +126,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                         permissionType.Values.Add(new Tuple<decimal, string, string, string>(value, resultstring, string.Empty, string.Empty));
                     }
 
-                    if (rec >= maxBarCount)
+                    if (rec + 1 >= maxBarCount)
                     {
                         break;
                     }
@@ -321,7 +321,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                         permissionType.Values.Add(new Tuple<decimal, string, string, string>(value, resultstring, string.Empty, string.Empty));
                     }
 
-                    if (rec >= maxBarCount)
+                    if (rec + 1 >= maxBarCount)
                     {
                         break;
                     }
