@@ -224,9 +224,9 @@ namespace Braledor.Manager.Views.AnalyzePage
             {
                 try
                 {
-                    Bitmap myBitmap = new Bitmap(1, 1);
+                    using Bitmap myBitmap = new Bitmap(1, 1);
                     myBitmap.SetResolution(150, 150);
-                    Graphics g = Graphics.FromImage(myBitmap);
+                    using Graphics g = Graphics.FromImage(myBitmap);
 
                     System.Drawing.Brush _brush = Brushes.Black;
 

@@ -188,9 +188,9 @@ namespace Braledor.Manager.Views.AnalyzePage
             {
                 try
                 {
-                    var Canvas = new Bitmap(1, 1);
+                    using var Canvas = new Bitmap(1, 1);
                     Canvas.SetResolution(150, 150);
-                    var drawing = Graphics.FromImage(Canvas);
+                    using var drawing = Graphics.FromImage(Canvas);
                     Brush Br = Brushes.Black;
 
                     SizeF size = new Size();

@@ -460,9 +460,9 @@ namespace Braledor.Manager.Views.AnalyzePage
             {
                 try
                 {
-                    Bitmap bmt = new Bitmap(1, 1);
+                    using Bitmap bmt = new Bitmap(1, 1);
                     bmt.SetResolution(150, 150);
-                    Graphics gr = Graphics.FromImage(bmt);
+                    using Graphics gr = Graphics.FromImage(bmt);
                     Brush blackBrush = Brushes.Black;
                     SizeF size = new SizeF();
                     if (nCount == 0)
