@@ -138,6 +138,7 @@ namespace Braledor.Tests
             RemoteDbApi.DeviceVersion = string.Empty;
             gGLOBAL_VAR.Set_PrgZoneCode(0);
             var analyses = Enumerable.Range(1, 9).Select(day => Measured($"202401{day:00}1030", $"{580 + day:0000}")).ToList();
+            analyses[8].VisFatRatio = null; // a result stored without its visceral fat ratio is sent as 0
 
             Accumulate accumulate = RemoteAnalyzeProtocol.GetPreviousMeasureResult(analyses, true);
 

@@ -55,9 +55,8 @@ namespace Braledor.Tests
                     ["height"] = "1625", ["weight_value"] = weight, ["machine_mode"] = "000010",
                 });
 
-        private string NewMember(string idNumber, string name = "김하나")
-        {
-            var parameters = new Dictionary<string, object>
+        private static Dictionary<string, object> MemberParameters(string idNumber, string name) =>
+            new Dictionary<string, object>
             {
                 ["idNumber"] = idNumber, ["name"] = name, ["birthday"] = "19880116", ["sex"] = "1", ["height"] = 162.5m,
                 ["groupName"] = "A반", ["email"] = "", ["phone"] = "010-1234-" + idNumber, ["weight"] = 58.3m, ["goalWeight"] = 55m,
@@ -65,7 +64,10 @@ namespace Braledor.Tests
                 ["neis_hakyunyear"] = "", ["neis_gwajungname"] = "", ["neis_gyeyualname"] = "", ["neis_hakyun"] = "",
                 ["neis_hakgwaname"] = "", ["neis_banname"] = "", ["neis_bancode"] = "", ["neis_hakbunnumber"] = "",
             };
-            IRestResponse<Member> response = Api.Member.Create(string.Empty, parameters);
+
+        private string NewMember(string idNumber, string name = "김하나")
+        {
+            IRestResponse<Member> response = Api.Member.Create(string.Empty, MemberParameters(idNumber, name));
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             return response.Data.MemberId;
         }
@@ -122,6 +124,9 @@ namespace Braledor.Tests
             Assert.Equal(HttpStatusCode.NotFound, Api.Member.Update("unknown", new Dictionary<string, object> { ["name"] = "x" }).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Wait(callback => Api.Member.Delete("unknown", callback)).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Measure("unknown", "202401151030", "0583").StatusCode);
+
+            // a name too long for its column is not saved and not answered OK
+            Assert.NotEqual(HttpStatusCode.OK, Api.Member.Create(string.Empty, MemberParameters("204", new string('가', 51))).StatusCode);
         }
 
         [Fact]

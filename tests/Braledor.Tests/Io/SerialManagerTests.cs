@@ -145,6 +145,24 @@ namespace Braledor.Tests
             Assert.True(manager.IsPersonOnEquipment && manager.HasMeasureResult);
         }
 
+        // The analyser is unplugged: the write fails and so does reopening the port.
+        [Fact]
+        public void Unplugged_WriteFails_ReportsErrorWithoutThrowing()
+        {
+            var pair = new PtyPair();
+            var manager = new SerialManager();
+            _managers.Add(manager);
+            Exception error = null;
+            manager.SerialErrorReceiveEvent += e => error = e;
+            manager.ManualConnectPortOpen(pair.Host, 38400);
+            pair.Dispose();
+
+            manager.TransmitCurrentTime();
+
+            Assert.NotNull(error);
+            Assert.Equal(SerialErrorType.ErrorWriteException, manager.Error);
+        }
+
         [Fact]
         public void BadBcc_RaisesSerialError()
         {

@@ -95,6 +95,29 @@ namespace Braledor.Tests
             Assert.Equal("P001", stored.Get<string>(DicomTag.PatientID, 0));
         }
 
+        // A PACS that refuses the image (0xA700, out of resources) must not be reported as stored.
+        [Fact]
+        public void SendToPACS_StoreRefused_ReturnsError()
+        {
+            _user.DicomFullFileName = ImportResultImage();
+            var refusing = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            refusing.Start();
+            _user.DicomServerPort = ((System.Net.IPEndPoint)refusing.LocalEndpoint).Port;
+            var answered = System.Threading.Tasks.Task.Run(() =>
+            {
+                using var client = refusing.AcceptTcpClient();
+                var stream = client.GetStream();
+                new StreamReader(stream).ReadLine();
+                new StreamWriter(stream) { AutoFlush = true }.WriteLine("{\"status\":42752,\"description\":\"Out of Resources\"}");
+            });
+
+            string error = DICOMtoPACS.SendToPACS(_user);
+
+            answered.Wait();
+            refusing.Stop();
+            Assert.Contains("Out of Resources", error);
+        }
+
         [Fact]
         public void FindOnDicomWorkList_ReturnsEntries()
         {

@@ -102,5 +102,22 @@ namespace Braledor.Tests
 
             Assert.Equal(new[] { "M003;Choi;;2001-03-09;171.5" }, (string[])Excel.ImportDataGridToXLSX(file, "member"));
         }
+
+        // A sheet typed in Excel may hold a computed cell (formula) and a yes/no cell (boolean).
+        [Fact]
+        public void Import_FormulaAndBooleanCells_ReadAsText()
+        {
+            var workbook = new HSSFWorkbook();
+            IRow row = workbook.CreateSheet("Sheet").CreateRow(0);
+            row.CreateCell(0).SetCellValue("M004");
+            row.CreateCell(1).SetCellValue("Yoon");
+            row.CreateCell(2).SetCellFormula("30+4");
+            workbook.GetCreationHelper().CreateFormulaEvaluator().EvaluateFormulaCell(row.GetCell(2));
+            row.CreateCell(3).SetCellValue(true);
+            string file = Path.Combine(_dir, "computed.xls");
+            using (FileStream stream = File.Create(file)) workbook.Write(stream);
+
+            Assert.Equal(new[] { "M004;Yoon;34;True" }, (string[])Excel.ImportDataGridToXLSX(file, "neis"));
+        }
     }
 }
