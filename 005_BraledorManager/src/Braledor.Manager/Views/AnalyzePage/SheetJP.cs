@@ -87,7 +87,7 @@ namespace Braledor.Manager.Views.AnalyzePage
         }
         
         /// <summary>
-        /// #51583フォントを取得する
+        /// フォントを取得する
         /// </summary>
         /// <returns></returns>
         private string fuGetFontName()
@@ -386,7 +386,6 @@ namespace Braledor.Manager.Views.AnalyzePage
 
         /// <summary>
         /// 画像を描画する
-        /// bug #49659 対応
         /// </summary>
         /// <param name="imageNode"></param>
         private void Image_Draw(XmlNode imageNode)
@@ -411,7 +410,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
             var height = int.Parse(attributes["height"].Value);
 
-            //Bug #49811 [Manager]脂肪タイプ判定の描画でファイル名指定が誤っている。
+            //[Manager]脂肪タイプ判定の描画でファイル名指定が誤っている。
             fileName1 = attributes["fileName1"].Value.ToString();
             fileName2 = attributes["fileName2"].Value.ToString();
             fileName3 = attributes["fileName3"].Value.ToString();
@@ -604,7 +603,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                 return;
             }
 
-            //Bug #49767【日本語版のみ】日本のマシンでは中国語版にしても、小児パーセンタイルは日本語表示になる
+            //【日本語版のみ】日本のマシンでは中国語版にしても、小児パーセンタイルは日本語表示になる
             string langCode = Common.LanguageCodeFromApVersion(_analysis.Machine.ApVersion, Settings.Default.LanguageTag); 
             if (langCode.Equals("EN"))
             {
@@ -626,7 +625,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                 return;
             }
 
-            //bug #66741 Bioの小児パーセンタイルは%表記です。
+            //Bioの小児パーセンタイルは%表記です。
             string percentileHeight;
             if (height >= 970)
             {
@@ -646,7 +645,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             else
             {
                 height = height / 10;
-                //bug #66908 ドイツ語版の小児パーセンタイルが％表記になりません。
+                //ドイツ語版の小児パーセンタイルが％表記になりません。
                 if (langCode == "DE")
                 {
                     percentileHeight = string.Format(Resources.ChildPercentileNUnit_DE, height);
@@ -673,7 +672,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             else
             {
                 weight = weight / 10;
-                //bug #66908 ドイツ語版の小児パーセンタイルが％表記になりません。
+                //ドイツ語版の小児パーセンタイルが％表記になりません。
                 if (langCode == "DE")
                 {
                     percentileWeight = string.Format(Resources.ChildPercentileNUnit_DE, weight);

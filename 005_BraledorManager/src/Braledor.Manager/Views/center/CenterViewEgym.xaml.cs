@@ -126,7 +126,7 @@ namespace Braledor.Manager.Views.Center
             }
 
             Braledor.Api.Model.Center newAccount;
-            // HOMIX-3766 상단 운동 자동 기록 팝업 창 내 이글램 관련 URL, ID 등을 수정할 수 입력 창 추가 건.
+            // 상단 운동 자동 기록 팝업 창 내 이글램 관련 URL, ID 등을 수정할 수 입력 창 추가 건.
             if (Properties.Settings.Default.IsExternalEgymMode == 1 || Properties.Settings.Default.IsExternalEgym20Mode == 1 || Properties.Settings.Default.IsExternalMilonMode == 1)
             {
                 newAccount = new Braledor.Api.Model.Center()
@@ -170,7 +170,7 @@ namespace Braledor.Manager.Views.Center
             Properties.Settings.Default.CenterPhone = newAccount.CenterPhone;
             Properties.Settings.Default.CenterLogoPath = newAccount.CenterLogoImgSrc;
 
-            // HOMIX-3766 상단 운동 자동 기록 팝업 창 내 이글램 관련 URL, ID 등을 수정할 수 입력 창 추가 건.
+            // 상단 운동 자동 기록 팝업 창 내 이글램 관련 URL, ID 등을 수정할 수 입력 창 추가 건.
             if (Properties.Settings.Default.IsExternalEgymMode == 1 || Properties.Settings.Default.IsExternalEgym20Mode == 1 || Properties.Settings.Default.IsExternalMilonMode == 1)
             {
                 Properties.Settings.Default.CenterEgymURL = newAccount.CenterEgymURL;

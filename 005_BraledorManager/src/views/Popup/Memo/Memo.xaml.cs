@@ -158,7 +158,6 @@ namespace Braledor.Manager.Views.Popup.Memo
         /// <summary>
         /// 메모 메시지 뷰 입력이벤트 포커스전용
         /// Init_FirstFocus() 메소드는 MemoTextbox가 초기화 되기전에 발생해 Focus 이벤트가 Missed 되는 경우가 발생함.
-        /// JIRA EMDANDROID-650
         /// </summary>
         public void InitFirstFocus()
         {
