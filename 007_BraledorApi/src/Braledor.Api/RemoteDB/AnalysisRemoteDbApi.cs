@@ -67,12 +67,12 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     Logger.Instance.WriteLogInfo("IRestResponse Exception : ", e.ToString());
                     nIndex++;
                 }
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("Create(string id, Dictionary<string, object> parameters)", "nIndex > over");
             }
@@ -108,14 +108,14 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     nIndex++;
                 }
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("Create(string id, Dictionary<string, object> parameters)", "nIndex > over");
-                Logger.Instance.WriteLogInfo("check ==> ", "nIndex : " + nIndex.ToString() + ",  REQUEST_NUM : " + 30.ToString());
+                Logger.Instance.WriteLogInfo("check ==> ", "nIndex : " + nIndex.ToString() + ",  REQUEST_NUM : " + REQUEST_NUM.ToString());
             }
 
             if (member == null)
@@ -294,11 +294,11 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     nIndex++;
                 }
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("DeleteTodayAnalysisData", "nIndex > over");
             }
@@ -318,10 +318,10 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     nIndex++;
                 }
-            } while (nIndex < 30);
+            } while (nIndex < REQUEST_NUM);
 
             try
             {
@@ -391,11 +391,11 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     nIndex++;
                 }
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("DeleteTodayAnalysisData", "nIndex > over");
             }
@@ -1415,7 +1415,7 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception e)
                 {
-                    fuSleep(250, e);
+                    fuSleep(REQUEST_SLEEP, e);
                     nIndex++;
                 }
             } while (nIndex < 1);

@@ -60,12 +60,12 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (System.InvalidOperationException ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex++;
                 }
-            } while (nIndex < 30);
+            } while (nIndex < REQUEST_NUM);
 
-            if (nIndex >= 30 && nIndex < 999)
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("public List<Entity> Find ==>", "nIndex > over");
             }

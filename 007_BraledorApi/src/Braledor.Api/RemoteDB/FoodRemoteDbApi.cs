@@ -101,13 +101,13 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex = nIndex + 1;
                 }
 
-            } while (nIndex < 30);
+            } while (nIndex < REQUEST_NUM);
 
-            if (nIndex >= 30 && nIndex < 999)
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("Create(FoodList foodListAdd)", "nIndex > over");
             }
@@ -533,7 +533,7 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex = nIndex + 1;
                 }
 

@@ -410,12 +410,12 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex++;
                 }
 
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("ModifyFind(string Oldid, string Newid)", "nIndex > over");
             }
@@ -462,12 +462,12 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex++;
                 }
 
             } while (nIndex < 2);
-            if (nIndex >= 30 && nIndex < 999)
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("FindAvailableIdNumber(string centerId)", "nIndex > over");
             }
@@ -741,11 +741,11 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex++;
                 }
-            } while (nIndex < 30);
-            if (nIndex >= 30 && nIndex < 999)
+            } while (nIndex < REQUEST_NUM);
+            if (nIndex >= REQUEST_NUM && nIndex < 999)
             {
                 Logger.Instance.WriteLogInfo("Update(string id, Dictionary<string, object> parameters)", "nIndex > over");
             }
@@ -1113,7 +1113,7 @@ namespace Braledor.Api.RemoteDB
                 }
                 catch (Exception ex)
                 {
-                    fuSleep(250, ex);
+                    fuSleep(REQUEST_SLEEP, ex);
                     nIndex++;
                 }
 
