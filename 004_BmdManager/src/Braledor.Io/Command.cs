@@ -455,10 +455,10 @@ namespace Braledor.Io
             {
                 switch (data[2])
                 {
-                    case 0x06:
+                    case IoCommon.Ack:
                         result = TransmitState.StateTransmitPreviousMemberInformation;
                         break;
-                    case 0x15:
+                    case IoCommon.Nak:
                         result = TransmitState.StateTransmitMemberInformationFailed;
                         break;
                     case 0x57:
@@ -472,10 +472,10 @@ namespace Braledor.Io
             {
                 switch (data[2])
                 {
-                    case 0x06:
+                    case IoCommon.Ack:
                         result = TransmitState.StateTransmitMemberInformationCompleted;
                         break;
-                    case 0x15:
+                    case IoCommon.Nak:
                         result = TransmitState.StateTransmitMemberInformationFailed;
                         break;
                     default:
@@ -486,10 +486,10 @@ namespace Braledor.Io
             {
                 switch (data[2])
                 {
-                    case 0x06:
+                    case IoCommon.Ack:
                         result = TransmitState.StateTransmitPreviousMemberInformation;
                         break;
-                    case 0x15:
+                    case IoCommon.Nak:
                         result = TransmitState.StateTransmitMemberInformationFailed;
                         break;
                     default:
@@ -504,10 +504,10 @@ namespace Braledor.Io
             {
                 switch (data[2])
                 {
-                    case 0x06:
+                    case IoCommon.Ack:
                         result = TransmitState.StateTransmitTimeWriteCompleted;
                         break;
-                    case 0x15:
+                    case IoCommon.Nak:
                         result = TransmitState.StateTransmitTimeWriteFailed;
                         break;
                     default:
@@ -518,10 +518,10 @@ namespace Braledor.Io
             {
                 switch (data[2])
                 {
-                    case 0x06:
+                    case IoCommon.Ack:
                         result = TransmitState.StateTransmitSerialNumberWriteCompleted;
                         break;
-                    case 0x15:
+                    case IoCommon.Nak:
                         result = TransmitState.StateTransmitSerialNumberWriteFailed;
                         break;
                     default:

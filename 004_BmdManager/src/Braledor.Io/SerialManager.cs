@@ -397,7 +397,7 @@ namespace Braledor.Io
                             }
                             try
                             {
-                                if (_readBuffer[1] == (byte)'P' && _readBuffer[2] == 0x06)
+                                if (_readBuffer[1] == (byte)'P' && _readBuffer[2] == IoCommon.Ack)
                                     nLogoSendCount = 9999;
                             }
                             catch
@@ -428,13 +428,13 @@ namespace Braledor.Io
                 {
                     switch (data)
                     {
-                        case 0x02:
+                        case IoCommon.Stx:
                             _checkSum = 0;
                             _readBuffer.Clear();
 
                             _isStx = true;
                             break;
-                        case 0x03:
+                        case IoCommon.Etx:
                             if (_isStx)
                             {
                                 _isEtx = true;
