@@ -164,12 +164,8 @@ namespace Braledor.Manager.Views.AnalyzePage
         }
         private string GetEdemaFluid(string strEdemaValue, float sngDivide)
         {
-            string s = string.Empty;
-
             //Y = aX+b
-            s = (0.9636f * (float.Parse(strEdemaValue) / sngDivide) - 0.0327f).ToString().Substring(0, 5);
-
-            return s;
+            return (0.9636f * (float.Parse(strEdemaValue) / sngDivide) - 0.0327f).ToString().Substring(0, 5);
         }
         private void PraseXmlNode(XmlNode node)
         {

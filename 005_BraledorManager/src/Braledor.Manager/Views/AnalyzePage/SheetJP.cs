@@ -217,9 +217,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
         private string GetEdemaFluid(string strEdemaValue, float sngDivide)
         {
-            string sFormula = string.Empty;
-            sFormula = (0.9636f * (Convert.ToSingle(strEdemaValue) / sngDivide) - 0.0327f).ToString().Substring(0, 5);
-            return sFormula;
+            return (0.9636f * (Convert.ToSingle(strEdemaValue) / sngDivide) - 0.0327f).ToString().Substring(0, 5);
         }
 
         private void PraseXmlNode(XmlNode node)

@@ -170,12 +170,9 @@ namespace Braledor.Manager.Views.AnalyzePage
 
         private string GetEdemaFluid(string strEdemaValue, float sngDivide)
         {
-            string strJarchim = string.Empty;
-
             float fltTemp = 0.9636f * (float.Parse(strEdemaValue) / sngDivide) - 0.0327f;
-            strJarchim = fltTemp.ToString().Substring(0, 5);
 
-            return strJarchim;
+            return fltTemp.ToString().Substring(0, 5);
         }
 
         private void PraseXmlNode(XmlNode node)
