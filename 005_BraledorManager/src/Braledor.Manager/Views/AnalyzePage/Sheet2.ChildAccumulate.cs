@@ -66,7 +66,7 @@ namespace Braledor.Manager.Views.AnalyzePage
 
                     var dataString = child.Attributes["value"].Value;
 
-                    var testLucky = decimal.Parse(
+                    var originData = decimal.Parse(
                         ValueToString(string.Format("{{{{{0}.Value}}}}", dataString)));
 
                     data.Min = new decimal(99999);
@@ -75,16 +75,16 @@ namespace Braledor.Manager.Views.AnalyzePage
                     foreach (var analysis in _recordAnalysis)
                     {
                         _analysis = analysis;
-                        testLucky = decimal.Parse(
+                        originData = decimal.Parse(
                             ValueToString(string.Format("{{{{{0}.Value}}}}", dataString)));
 
-                        if (testLucky > decimal.Zero)
+                        if (originData > decimal.Zero)
                         {
-                            data.Min = Math.Min(data.Min, testLucky);
-                            data.Max = Math.Max(data.Max, testLucky);
+                            data.Min = Math.Min(data.Min, originData);
+                            data.Max = Math.Max(data.Max, originData);
                         }
 
-                        string dataValue = testLucky.ToString(CultureInfo.CurrentCulture);
+                        string dataValue = originData.ToString(CultureInfo.CurrentCulture);
 
                         try        //丸め指定がなかったらもとのテキストのままで表示する。nameとかは丸め指定のない場合nullでエラー起こしていた
                         {
@@ -98,7 +98,7 @@ namespace Braledor.Manager.Views.AnalyzePage
                         }
 
                         data.Values.Add(
-                            new Tuple<decimal, string>(testLucky, dataValue)
+                            new Tuple<decimal, string>(originData, dataValue)
                         );
                     }
                     data.StartPosition = int.Parse(child.Attributes["marginLeft"].Value);
