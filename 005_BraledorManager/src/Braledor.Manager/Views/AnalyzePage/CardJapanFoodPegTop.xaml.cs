@@ -49,7 +49,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             if (UseDialog)
             {
 
-                var spirit = new CardJapanFoodPegTop()
+                var dialog = new CardJapanFoodPegTop()
                 {
                     DataContext = DataContext,
                     Height = double.NaN, //最大高度
@@ -60,21 +60,21 @@ namespace Braledor.Manager.Views.AnalyzePage
                 {
 
                     float iMultiple = 1.5f;
-                    spirit.Width = 788 * iMultiple;
-                    spirit.Height = 350 * 1.5f;
-                    spirit.MainCard.Width = 788 * iMultiple;
-                    spirit.MainCard.Height = 350 * iMultiple;
+                    dialog.Width = 788 * iMultiple;
+                    dialog.Height = 350 * iMultiple;
+                    dialog.MainCard.Width = 788 * iMultiple;
+                    dialog.MainCard.Height = 350 * iMultiple;
                 }
                 catch
                 {
 
                 }
 
-                spirit.CommentGrid.Height = double.NaN;  //改高度
-                spirit.DialogCloseButton.Visibility = Visibility.Visible;
+                dialog.CommentGrid.Height = double.NaN;  //改高度
+                dialog.DialogCloseButton.Visibility = Visibility.Visible;
                 if (!((BraledorWindow)Application.Current.MainWindow).RootDialogHost.IsOpen)
                 {
-                    await DialogHost.Show(spirit, "RootDialog");
+                    await DialogHost.Show(dialog, "RootDialog");
                 }
             }
         }

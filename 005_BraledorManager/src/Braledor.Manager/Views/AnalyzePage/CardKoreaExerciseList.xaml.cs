@@ -49,7 +49,7 @@ namespace Braledor.Manager.Views.AnalyzePage
             if (UseDialog)
             {
                 UseDialog = false;
-                CardJapanComment spirit = new CardJapanComment()
+                CardJapanComment dialog = new CardJapanComment()
                 {
                     DataContext = DataContext,
                     Height = double.NaN, //最大高度
@@ -61,17 +61,17 @@ namespace Braledor.Manager.Views.AnalyzePage
                 {
                     var viewModel = DataContext as FoodKoreaViewModel;
                     if (viewModel != null)
-                        spirit.txtComment.Text = viewModel.CommentTextBootomBlock;
+                        dialog.txtComment.Text = viewModel.CommentTextBootomBlock;
                 }
                 catch
                 {
 
                 }
 
-                spirit.DialogCloseButton.Visibility = Visibility.Visible;
+                dialog.DialogCloseButton.Visibility = Visibility.Visible;
                 if (!((BraledorWindow) Application.Current.MainWindow).RootDialogHost.IsOpen)
                 {
-                    await DialogHost.Show(spirit, "RootDialog");
+                    await DialogHost.Show(dialog, "RootDialog");
                 }
 
                 UseDialog = true;
