@@ -1,4 +1,4 @@
-// Stands in for the Braledor body-composition analyser (the serial device that 004_BmdManager's
+// Stands in for the Braledor body-composition analyser (the serial device that Braledor.Io's
 // SerialManager/Command talk to). It opens one end of a pseudo-terminal pair made by socat and answers
 // the host's frames: STX + command + data + ETX + BCC (sum of STX..ETX & 0xFF), as Command.CombineData builds them.
 // Usage: AnalyzerDevice <pty path> [serial number] [machine code] [version string]
@@ -181,7 +181,7 @@ namespace AnalyzerDevice
             catch (Exception) { return ((char)Nak).ToString(); }
         }
 
-        // The result packet: comma separated fields in the order config.xml (007's protocol field maps, embedded here) gives
+        // The result packet: comma separated fields in the order config.xml (Braledor.Api's protocol field maps, embedded here) gives
         // for the BC series (REV2, REV3, REV3_x and REV4_BC721 share it): [0] machine code, [1] board + protocol + algorithm
         // version ("AP0100"), [2] yyMMddHHmm, [3] ID, [4] sex, [5] age, [6] height, [7] weight, ...; each value is written
         // times 10^point of its field; fields not measured here are "0".

@@ -1,9 +1,9 @@
-// Stand-in for the Braledor cloud REST service behind BraledorRestClient (007 Cloud/Rest), which can't be had here.
+// Stand-in for the Braledor cloud REST service behind BraledorRestClient (Braledor.Api Cloud/Rest), which can't be had here.
 // HttpListener on 127.0.0.1; keeps centres, members, analyses and memos in memory as JSON objects holding the
 // form fields as posted, and answers from them. POST center/login (centerId, centerPassword) sets a session
 // cookie; any other call without it is refused with 401, except joining a new centre (POST center and its
 // e-mail check GET center/email, which answers 200 while the address is free) and the software version check.
-// A posted analysisData packet is read with 007's RemoteAnalyzeProtocol (as AnalysisRemoteDbApi does), so analyses,
+// A posted analysisData packet is read with Braledor.Api's RemoteAnalyzeProtocol (as AnalysisRemoteDbApi does), so analyses,
 // metas, activities, entity history and the analyser's previous results carry the measured values; a memo is
 // answered as plain text (204 when there is none), as MemoRemoteDbApi does.
 using System;

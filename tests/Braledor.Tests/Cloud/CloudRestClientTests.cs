@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Braledor.Tests
 {
-    /// <summary>BraledorRestClient (007 Cloud/Rest) against the cloud stand-in started here.</summary>
+    /// <summary>BraledorRestClient (Braledor.Api Cloud/Rest) against the cloud stand-in started here.</summary>
     // the stand-in reads packets with RemoteAnalyzeProtocol, which uses RemoteDbApi.DeviceVersion and gGLOBAL_VAR (static)
     [Collection("Braledor.Api static state")]
     public class CloudRestClientTests : IDisposable
