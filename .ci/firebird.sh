@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Firebird 3 server for the local database jobs (007 RemoteDB), on a Debian 12 machine run as root
+# Firebird 3 server for the local database jobs (Braledor.Api RemoteDB), on a Debian 12 machine run as root
 # without systemd: installs firebird3.0-server if missing, sets the SYSDBA password, starts the
 # server on 127.0.0.1:3050 in the background and waits until it takes connections. Re-runnable.
 #   BRALEDOR_DB_PASSWORD  the SYSDBA password (masterkey), as RemoteDbApi reads it (user BRALEDOR_DB_USER, SYSDBA)
