@@ -104,6 +104,8 @@ namespace Braledor.Tests
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.Equal("20240105100000", Assert.Single(metas).StdDate);
 
+            Assert.Equal(2, _client.Center.GetAnaysisCount(id));
+
             Activity latest = _client.Analysis.Activities(id, null).Data.ActivityList[0];
             Assert.Equal(("20240210100000", 59.0m, 17.0m, 58.0m), (latest.StdDate, latest.Weight, latest.BodyFatMass, latest.MuscleMass));
 

@@ -140,7 +140,8 @@ namespace Braledor.Api.Cloud
 
         public int GetAnaysisCount(string memberId)
         {
-            return GetAnaysisCount(memberId);
+            var r = Execute(new RestRequest("analysis/count/" + memberId, Method.GET));
+            return r.StatusCode == System.Net.HttpStatusCode.OK ? int.Parse(r.Content) : 0;
         }
 
 
