@@ -219,6 +219,7 @@ namespace Braledor.Tests
             string memberId = NewMember("601", "이복원");
             Measure(memberId, "202401151030", "0583");
             Api.Memo.Create(memberId, "20240115103000", new Dictionary<string, object> { ["content"] = "백업" });
+            Api.Food.UpdateFoodMenu(new FoodMenu { F_MemberId = memberId, F_StdDate = "20240115103000", F_DayIndex = 1, m_Staple = "9-01-001", F_Comment = "식단" });
             string dump = Path.Combine(_db.Folder, "dump.dmp");
 
             Assert.Equal(0, Api.Util.Dump(dump));
@@ -233,6 +234,7 @@ namespace Braledor.Tests
             Assert.Equal("이복원", Api.Member.Find(memberId).Data.Name);
             Assert.Equal(58.3m, Api.Analysis.Find(memberId, "20240115103000").Data.Weight.Value);
             Assert.Equal("백업", Api.Memo.Find(memberId, "20240115103000").Content);
+            Assert.Equal("식단", Api.Food.GetFoodMenu(memberId, "20240115103000", 1).F_Comment);
         }
 
         [Fact]

@@ -225,6 +225,13 @@ namespace Braledor.Api.RemoteDB
                 if (_IsStop) { return UtilRemoteDbApi.ROLLBACK; }
             }
             #endregion
+            //식단 데이터 (DropAllCollections 가 지우는 FoodMenu) 도 복원할 수 있도록 쓴다.
+            try
+            {
+                jsonsb = JsonConvert.SerializeObject(FoodMenu.ToList(), Newtonsoft.Json.Formatting.Indented);
+                SaveData(dumpPath.Replace(".dmp", "_" + nFileIndex.ToString() + ".dmp"), ConvertData("FoodMenus", jsonsb), IsNewFile);
+            }
+            catch (Exception ex) { Logger.Instance.WriteLogInfo("GetRawDatas_FoodMenus", ex.ToString()); return UtilRemoteDbApi.ROLLBACK; }
             return string.Empty;
         }
 
@@ -515,7 +522,7 @@ namespace Braledor.Api.RemoteDB
         }
 
         /// <summary>
-        /// Dump 파일 하나({"Members"|"Memoes"|"Analysises": [...]})를 DB 에 쓴다.
+        /// Dump 파일 하나({"Members"|"Memoes"|"Analysises"|"FoodMenus": [...]})를 DB 에 쓴다.
         /// IsRemove 이면 기존 데이터를 먼저 지운다. 0 성공, 1 중지, -1 실패
         /// </summary>
         private int WriteAllDatas(string jsonText, bool IsRemove)
@@ -542,6 +549,10 @@ namespace Braledor.Api.RemoteDB
                 foreach (Analysis analysis in dump["Analysises"]?.ToObject<List<Analysis>>() ?? new List<Analysis>())
                 {
                     Analysis.Add(analysis);
+                }
+                foreach (FoodMenu foodMenu in dump["FoodMenus"]?.ToObject<List<FoodMenu>>() ?? new List<FoodMenu>())
+                {
+                    FoodMenu.Add(foodMenu);
                 }
                 if (_IsStop) { return 1; }
 
