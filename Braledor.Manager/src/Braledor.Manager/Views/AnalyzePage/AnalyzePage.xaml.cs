@@ -1314,7 +1314,8 @@ namespace Braledor.Manager.Views.AnalyzePage
             public override void OnUpdate(object value)
             {
                 Member item = value as Member;
-                if (item != null)
+                // 보고 있는 측정의 회원이 수정된 경우에만
+                if (item != null && item.MemberId == _analyzePage._analysis?.Member?.MemberId)
                 {
                     _analyzePage._viewModel.MemberName = item.Name;
                     _analyzePage._analysis.Member = item;
