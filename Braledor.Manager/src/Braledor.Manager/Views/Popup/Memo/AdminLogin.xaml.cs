@@ -24,7 +24,12 @@ namespace Braledor.Manager.Views.Popup.Memo
         {
             var controller = ((App)Application.Current).BraledorWindowController;
             controller.sAdminModePwd = AdminPwdTextBox.Password;
-
+            // 관리자 비밀번호일 때만 모드를 바꾼다
+            if (!controller.sAdminModePwd.Equals("3478") && !controller.sAdminModePwd.Equals("3875"))
+            {
+                this.Close();
+                return;
+            }
 
             var lbIsExternalEgymMode = Properties.Settings.Default.IsExternalEgymMode;
             var lbIsExternalEgym20Mode = Properties.Settings.Default.IsExternalEgym20Mode;
