@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -168,7 +170,8 @@ namespace Braledor.Manager.Views.Center
                         Settings setting = Settings.Default;
                         setting.AutoLogin = context.IsAutoLogin;
                         setting.AccountId = accountId;
-                        setting.AccountPassword = context.AccountPassword;
+                        // 재접속(RefreshView) 용 비밀번호는 Windows 사용자 계정으로 암호화(DPAPI)해서 저장
+                        setting.AccountPassword = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(context.AccountPassword), null, DataProtectionScope.CurrentUser));
                         setting.Save();
                         Dispatcher.Invoke(() => (Window.GetWindow(this) as SignInWindow)?.Login());
                     }

@@ -28,6 +28,7 @@ using System.Linq;
 using System.Management;	
 using System.Net;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -1006,7 +1007,7 @@ namespace Braledor.Manager.Views.Home
         public void RefreshView()
         {
             string id = Settings.Default.AccountId;
-            string password = Settings.Default.AccountPassword;
+            string password = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(Settings.Default.AccountPassword), null, DataProtectionScope.CurrentUser));
             ((App)Application.Current).BraledorRestClient.SignIn(id, password, (response, handle) =>
             {
                 Dispatcher.Invoke(() =>
