@@ -66,10 +66,16 @@ namespace Braledor.Manager.Views.Center
                                 context.CurrentPasswordBindingExpression?.UpdateSource();
                             });
                         }
+                        else
+                        {
+                            // 응답이 성공일 때만 닫는다 (실패는 위에서 보여준다)
+                            Dispatcher.Invoke(() =>
+                            {
+                                if (!(Window.GetWindow(this) is SignInWindow window)) return;
+                                window.SingInDialogHost.IsOpen = false;
+                            });
+                        }
                     }, RestSharp.Method.PUT);
-
-            if (!(Window.GetWindow(this) is SignInWindow window)) return;
-            window.SingInDialogHost.IsOpen = false;
         }
     }
 }
