@@ -140,8 +140,7 @@ namespace Braledor.Api.Cloud
 
         public int GetAnaysisCount(string memberId)
         {
-            var r = Execute(new RestRequest("analysis/count/" + memberId, Method.GET));
-            return r.StatusCode == System.Net.HttpStatusCode.OK ? int.Parse(r.Content) : 0;
+            return new AnalysisRestApi(Client).Count(memberId);
         }
 
 
